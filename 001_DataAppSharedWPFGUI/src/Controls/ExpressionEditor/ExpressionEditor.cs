@@ -1,0 +1,29 @@
+using WelmeLio.Core.WPFGUI.TextEditor.CodeEditor;
+using System.IO;
+using System.Xml;
+using System.Reflection;
+using ICSharpCode.AvalonEdit.Highlighting;
+using ICSharpCode.AvalonEdit.Highlighting.Xshd;
+
+namespace DataApp.Shared.WPFGUI.Controls.ExpressionEditor
+{
+    /// <summary>
+    /// Each instance loads its own highlighting definition from the embedded .xshd file.
+    /// </summary>
+    public class ExpressionEditor : MVVMTextEditor
+    {
+        public ExpressionEditor()
+        {
+            // The name is namespace plus file name, so renaming the file or its folder namespace
+            // breaks the match. GetManifestResourceStream returns null on no match.
+            using (Stream s = Assembly.GetExecutingAssembly().
+                    GetManifestResourceStream("DataApp.Shared.WPFGUI.Controls.ExpressionEditor.Expression-Syntax.xshd"))
+            {
+                using (XmlTextReader reader = new XmlTextReader(s))
+                {
+                    this.SyntaxHighlighting = HighlightingLoader.Load(reader, HighlightingManager.Instance);
+                }
+            }
+        }
+    }
+}

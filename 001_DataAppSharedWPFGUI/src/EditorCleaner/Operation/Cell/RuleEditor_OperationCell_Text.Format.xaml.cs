@@ -1,0 +1,41 @@
+namespace DataApp.Shared.WPFGUI.EditorCleaner.Operation.Cell;
+
+using DataApp.Shared.Engine.DataClean.Rules;
+using DataApp.Shared.WPFGUI.EditorCleaner.Interface;
+
+/// <summary>
+/// Interaction logic for <see cref="RuleEditor_OperationCellTextFormat"/>.xaml
+/// </summary>
+public partial class RuleEditor_OperationCellTextFormat : IRuleEditor {
+
+    /// <summary>
+    /// Initialises new instance of <see cref="RuleEditor_OperationCellTextFormat"/>.
+    /// </summary>
+    public RuleEditor_OperationCellTextFormat() {
+        // Unloaded is hooked once here and unhooked on the first unload, so the handler runs at
+        // most once per instance.
+        InitializeComponent();
+        // Reloading the same control after unload does not re-attach this handler.
+        Unloaded += Control_Unloaded;
+    }
+
+    /// <summary>
+    /// Gets the typed data context object.
+    /// </summary>
+    public RuleEditor_OperationCellTextFormatModel ViewModel => (RuleEditor_OperationCellTextFormatModel)DataContext;
+
+    /// <inheritdoc/>
+    CleanRule_Base IRuleEditor.Rule => ViewModel.Rule;
+
+    #region Control Methods
+
+    /// <summary>
+    /// Handles the <see cref="Control.Unloaded"/> event.
+    /// </summary>
+    /// <param name="sender">Reference to the object sending this notificationn.</param>
+    /// <param name="e">Reference to the event information.</param>
+    private void Control_Unloaded(object sender, System.Windows.RoutedEventArgs e)
+        => Unloaded -= Control_Unloaded;
+
+    #endregion
+}

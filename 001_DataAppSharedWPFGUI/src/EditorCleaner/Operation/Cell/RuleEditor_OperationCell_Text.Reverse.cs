@@ -1,0 +1,24 @@
+namespace DataApp.Shared.WPFGUI.EditorCleaner.Operation.Cell;
+
+using DataApp.Shared.Engine.DataClean.Rules.Operation.Cell.Rules;
+using DataApp.Shared.WPFGUI.EditorCleaner.Interface;
+
+/// <summary>
+/// Provides the <see cref="INotifyPropertyChanged"/> model that constructs a modal to edit the <see cref="RuleOperationCell_TextReverse"/> operation rule.
+/// </summary>
+public class RuleEditor_OperationCellTextReverseModel : RuleEditorModel_Base<RuleOperationCell_TextReverse> {
+
+    /// <summary>
+    /// Initialises new instance of <see cref="RuleEditor_OperationCellTextReverseModel"/>.
+    /// </summary>
+    /// <param name="documentContainer">Reference to the dialog document container.</param>
+    /// <param name="ruleEdit">Referece to the active rule being edited.</param>
+    public RuleEditor_OperationCellTextReverseModel(ICleanerContainer documentContainer, RuleOperationCell_TextReverse ruleEdit) : base(documentContainer, ruleEdit) {
+    }
+
+    /// <inheritdoc/>
+    protected override void DisposeObject() {
+        // Holds no resources of its own beyond what the base releases.
+        base.DisposeObject();
+    }
+}

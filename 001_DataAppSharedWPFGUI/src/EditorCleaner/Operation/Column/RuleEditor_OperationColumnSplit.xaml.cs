@@ -1,0 +1,37 @@
+using DataApp.Shared.Engine.DataClean.Rules;
+using DataApp.Shared.WPFGUI.EditorCleaner.Interface;
+using System.Windows;
+using System.Windows.Controls;
+
+namespace DataApp.Shared.WPFGUI.EditorCleaner.Operation.Column
+{
+    /// <summary>
+    /// Interaction logic for RuleEditor_OperationColumnSplit.xaml
+    /// </summary>
+    public partial class RuleEditor_OperationColumnSplit : UserControl, IRuleEditor
+    {
+        /// <summary>
+        /// The Unloaded handler removes itself, so it runs at most once for each control.
+        /// </summary>
+        public RuleEditor_OperationColumnSplit()
+        {
+            InitializeComponent();
+            Unloaded += Control_Unloaded;
+        }
+
+        /// <summary>
+        /// This cast throws if DataContext is not the matching view model.
+        /// </summary>
+        public RuleEditorModel_OperationColumnSplit ViewModel => (RuleEditorModel_OperationColumnSplit)DataContext;
+
+        /// <summary>
+        /// IRuleEditor exposes the rule that the view model is editing.
+        /// </summary>
+        CleanRule_Base IRuleEditor.Rule => ViewModel.Rule;
+
+        private void Control_Unloaded(object sender, RoutedEventArgs e)
+        {
+            Unloaded -= Control_Unloaded;
+        }
+    }
+}

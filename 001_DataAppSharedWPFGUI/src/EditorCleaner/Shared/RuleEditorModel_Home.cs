@@ -1,0 +1,34 @@
+using WelmeLio.ApplicationCore.WPF.Application;
+using WelmeLio.ApplicationCore.WPF.ViewModel;
+using WelmeLio.Core.Architecture.Services;
+using WelmeLio.Core.Serialisation;
+using WelmeLio.Core.Text;
+using WelmeLio.Core.Text.Base;
+using DataApp.Core.EditorCleaner;
+using DataApp.Shared.WPFGUI.EditorCleaner.Interface;
+using DataApplication;
+using System.Windows;
+
+namespace DataApp.Shared.WPFGUI.EditorCleaner.Shared
+{
+    /// <summary>
+    /// Hosted by the editor's panel system through IEditorPanel; it holds no state of its own, so
+    /// there is nothing of its own to release.
+    /// </summary>
+    public class RuleEditorModel_Home : BaseComponentViewModel, IEditorPanel
+    {
+        public RuleEditorModel_Home()
+        {
+
+        }
+
+        /// <summary>
+        /// Only passes disposal to the base class; anything added here later needs releasing before
+        /// that call.
+        /// </summary>
+        protected override void DisposeObject()
+        {
+            base.DisposeObject();
+        }
+    }
+}

@@ -1,0 +1,45 @@
+using DataApp.Shared.WPFGUI.EditorCleaner.Interface;
+
+using WelmeLio.ApplicationCore.WPF.ViewModel;
+using WelmeLio.Core.Expression.Expressions.Boolean;
+using WelmeLio.Core.Helper;
+using WelmeLio.Core.MVVM.Helper;
+using WelmeLio.Core.MVVM.ViewModel;
+using WelmeLio.Core.MVVM.ViewModel.BoundTypes;
+using WelmeLio.Core.MVVM.ViewModel.Helper;
+using WelmeLio.Core.MVVM.ViewModel.PropertyModel;
+using WelmeLio.ApplicationCore.WPF.Themes;
+
+using System.Windows;
+
+namespace DataApp.Shared.WPFGUI.EditorCleaner.Shared
+{
+    /// <summary>
+    /// Interaction logic for RuleHeaderSelection.xaml
+    /// </summary>
+    public partial class RuleHeaderSelection
+    {
+        //**********************
+
+        public RuleHeaderSelection()
+        {
+            // Builds the XAML elements before the unload hook below is attached.
+            InitializeComponent();
+
+            // Self-removing unload hook; the control keeps no other subscriptions that need
+            // releasing.
+            Unloaded += Control_Unloaded;
+        }
+
+        //**********************
+
+        private void Control_Unloaded(object sender, RoutedEventArgs e)
+        {
+            // Unsubscribing on the first unload means a control that is loaded again has no
+            // handler attached.
+            Unloaded -= Control_Unloaded;
+        }
+
+        //********************
+    }
+}

@@ -1,0 +1,12 @@
+using DataApp.Shared.Engine.Exchange.Source.Common;
+using WelmeLio.Core.Text.Serialisation.Attributes.Descriptor;
+using WelmeLio.Core.Text.Serialisation.Descriptor;
+
+namespace DataApp.Shared.Engine.Exchange.Source.Instance.Profile {
+    /// <summary>
+    /// Profile for a SQL Server table source; it carries no settings of its own.
+    /// </summary>
+    public class SQLSourceInstance : BaseSourceInstanceDescriptor {
+        public SQLSourceInstance() { }
+    }
+}

@@ -1,0 +1,108 @@
+using System.Collections.Generic;
+using System.Text;
+using DataApp.Shared.Engine.Exchange.Model;
+using DataApp.Shared.Engine.Exchange.Source.Descriptor;
+using DataApp.Shared.Engine.Exchange.Stage;
+using RonsPlace.Core.Architecture.Logging.Interface;
+using RonsPlace.Core.Text.Serialisation.Collections.ValueBag;
+using RonsPlace.Core.TextTable.Storage.Shared.Storage;
+using RonsPlace.Core.TextTable.TableReader.HTMLTableReader;
+using RonsPlace.Core.WEB.Markup.HTML.Common;
+using RonsPlace.Core.WEB.Markup.HTML.Constant;
+using DataApp.Shared.Engine.Exchange.Source.Interface;
+
+namespace DataApp.Shared.Engine.Exchange.Source.TableSupplier
+{
+    public class SourceHTML : SourceBase
+    {
+        private readonly HTMLSourceDescriptor _sourceDescriptor;
+
+        private ITextReader _dataReader;
+        private HTMLDataReader _htmlReader;
+        private readonly List<string> _rowBuffer = new ();
+
+        public SourceHTML(HTMLSourceDescriptor sourceDescriptor, ILogTarget logTarget) : base(logTarget)
+        {
+            _sourceDescriptor = sourceDescriptor;
+        }
+
+        public override StageColumns OpenSchema()
+        {
+            if (_sourceDescriptor.Container is not ISourceContainerDescriptorStream containerDescriptor)
+            {
+                return null;
+            }
+
+            // Selects the table element by index and, optionally, by attribute name and value.
+            ElementIdentifier target = new (TagID._table)
+            {
+                ElementIndex = _sourceDescriptor.Instance.ElementIndex,
+                AttributeName = _sourceDescriptor.Instance.AttributeName,
+                AttributeValue = _sourceDescriptor.Instance.AttributeValue
+            };
+
+            ValueBag["Include-Header"] = _sourceDescriptor.Instance.HasHeader;
+            ValueBag["Required-Encoding"] = _sourceDescriptor.Instance.Encoding;
+            
+            _dataReader = containerDescriptor.CreateReaderText(_sourceDescriptor, ValueBag);
+            
+            // Reads the stream positioned by _dataReader. Disposing _dataReader first would break
+            // row reads.
+            _htmlReader = new (_dataReader.Reader, target, _sourceDescriptor.Instance.HasHeader);
+            ValueBag["Text-Encoding"] = _dataReader.EncodingDocument;
+
+            return FetchHeader();
+        }
+        
+        #region Overrides
+
+        public override bool FetchRow(SourceData rowData)
+        {
+            if (_htmlReader.Read())
+            {
+                // The one buffer is reused for every row, so rowData.Cells stays valid only until
+                // the next FetchRow.
+                _rowBuffer.Clear();
+                
+                _htmlReader.GetValues(_rowBuffer);
+                
+                rowData.Source = null;
+                rowData.Cells = _rowBuffer;
+                return true;
+            }
+            
+            return false;
+        }
+
+        public override void Close()
+        {
+            _htmlReader?.Dispose();
+            _htmlReader = null;
+
+            _dataReader?.Dispose();
+            _dataReader = null;
+        }
+
+        #endregion
+
+        #region Private
+
+        public StageColumns FetchHeader()
+        {
+            StageColumns columns = new ();
+            
+            // The null checks allow an empty column set when no table or header was found.
+            if (_htmlReader?.Headers != null)
+            {
+                for (int i = 0; i < _htmlReader.Headers.Count; i++)
+                {
+                    columns.Add(_htmlReader.Headers[i].Name, null);
+                }
+            }
+            
+            return columns;
+        }
+
+        #endregion
+    }
+}

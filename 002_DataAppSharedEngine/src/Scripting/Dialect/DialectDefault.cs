@@ -1,0 +1,6 @@
+namespace DataApp.Shared.Engine.Scripting.Dialect
+{
+    public class DialectDefault : DialectBase
+    {
+    }
+}
