@@ -1,7 +1,6 @@
 using DataApp.Shared.Engine.DataClean.Events;
 using DataApp.Shared.Engine.DataClean.Helper;
 using DataApp.Shared.Engine.DataClean.Rules;
-using DataApp.Shared.Engine.DataClean.Rules.Common;
 using DataApp.Shared.Engine.DataClean.Rules.Interface;
 using DataApp.Shared.Engine.DataClean.UndoAction;
 

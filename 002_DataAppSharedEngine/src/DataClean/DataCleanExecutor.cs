@@ -1,3 +1,4 @@
+using DataApp.Shared.Engine.DataClean.Processors;
 using DataApp.Shared.Engine.DataClean.Processors.Interface;
 using DataApp.Shared.Engine.DataClean.Processors.Operation.Cell.Shared;
 using DataApp.Shared.Engine.DataClean.Processors.Operation.Column.MapOperators;

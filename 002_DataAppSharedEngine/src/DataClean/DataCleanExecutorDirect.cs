@@ -2,12 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using DataApp.Shared.Engine.DataClean.Processors.Interface;
-using DataApp.Shared.Engine.DataClean.Processors.Selection.Column.Process;
 using DataApp.Shared.Engine.DataClean.Processors.Selection.Column.Selectors;
 using DataApp.Shared.Engine.DataClean.Processors.Selection.Column.Shared;
-using DataApp.Shared.Engine.DataClean.Processors.Selection.Row.Process;
 using DataApp.Shared.Engine.DataClean.Processors.Selection.Row.Shared;
-using RonsPlace.Core.Data.Schema.Dynamic.Table;
+using WelmeLio.Core.Data.Schema.Dynamic.Table;
 
 namespace DataApp.Shared.Engine.DataClean
 {

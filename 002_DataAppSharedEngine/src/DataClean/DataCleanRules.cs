@@ -5,7 +5,6 @@ using WelmeLio.Core.Collections.Events;
 
 using DataApp.Shared.Engine.DataClean.Events;
 using DataApp.Shared.Engine.DataClean.Helper;
-using DataApp.Shared.Engine.DataClean.Rules.Common;
 using DataApp.Shared.Engine.DataClean.Rules.Interface;
 using DataApp.Shared.Engine.DataClean.Rules.Operation.Cell.Shared;
 using DataApp.Shared.Engine.DataClean.Rules.Operation.Column.Shared;

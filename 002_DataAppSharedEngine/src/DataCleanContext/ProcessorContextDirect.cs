@@ -1,5 +1,4 @@
 using DataApp.Shared.Engine.DataClean;
-using DataApp.Shared.Engine.DataClean.Actions.Actions.Tokens;
 using DataApp.Shared.Engine.DataClean.Monitor;
 using DataApp.Shared.Engine.DataClean.Processors.Interface;
 using DataApp.Shared.Engine.DataClean.Shared;

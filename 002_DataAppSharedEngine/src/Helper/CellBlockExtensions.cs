@@ -10,15 +10,15 @@ namespace DataApp.Shared.Engine.Helper
     /// Adds the iterator's current column for each visited cell's row. The block is ended even if
     /// iteration throws.
     /// </summary>
-    public static void Capture(this RonsPlace.Core.TextTable.Storage.TextStoreEditable.CellOperation.CellBlock cbTarget, RonsPlace.Core.TextTable.Storage.TextStoreEditable.Views.View viewUpdate, RonsPlace.Core.TextTable.Storage.TextStoreEditable.Interfaces.ICellIteratorSource cellIterator)
+    public static void Capture(this WelmeLio.Core.TextTable.Storage.TextStoreEditable.CellOperation.CellBlock cbTarget, WelmeLio.Core.TextTable.Storage.TextStoreEditable.Views.View viewUpdate, WelmeLio.Core.TextTable.Storage.TextStoreEditable.Interfaces.ICellIteratorSource cellIterator)
     {
       try
       {
         cbTarget.BeginLoad();
-        foreach (RonsPlace.Core.TextTable.Storage.TextStoreEditable.Interfaces.ICell cell in ((RonsPlace.Core.TextTable.Storage.TextStoreEditable.Interfaces.ICellIterator) cellIterator).Cells())
+        foreach (WelmeLio.Core.TextTable.Storage.TextStoreEditable.Interfaces.ICell cell in ((WelmeLio.Core.TextTable.Storage.TextStoreEditable.Interfaces.ICellIterator) cellIterator).Cells())
         {
-          RonsPlace.Core.TextTable.Storage.TextStoreEditable.CellOperation.Cell cellEdit = (RonsPlace.Core.TextTable.Storage.TextStoreEditable.CellOperation.Cell) cell;
-          cbTarget.AddCell((RonsPlace.Core.TextTable.Storage.TextStoreEditable.Interfaces.ICellSource) viewUpdate, cellEdit.Row, cellIterator.Column);
+          WelmeLio.Core.TextTable.Storage.TextStoreEditable.CellOperation.Cell cellEdit = (WelmeLio.Core.TextTable.Storage.TextStoreEditable.CellOperation.Cell) cell;
+          cbTarget.AddCell((WelmeLio.Core.TextTable.Storage.TextStoreEditable.Interfaces.ICellSource) viewUpdate, cellEdit.Row, cellIterator.Column);
         }
       }
       finally
@@ -32,7 +32,7 @@ namespace DataApp.Shared.Engine.Helper
     /// returns that text.
     /// </summary>
     public static string ToText(
-      this RonsPlace.Core.TextTable.Storage.TextStoreEditable.CellOperation.CellBlock cellSave,
+      this WelmeLio.Core.TextTable.Storage.TextStoreEditable.CellOperation.CellBlock cellSave,
       DataApp.Shared.Engine.ExchangeEdit.Interface.IConfiguration configuration)
     {
       DataApp.Shared.Engine.ExchangeEdit.Container.BufferContainer container = new DataApp.Shared.Engine.ExchangeEdit.Container.BufferContainer();
@@ -49,23 +49,23 @@ namespace DataApp.Shared.Engine.Helper
     /// Returns null for null or empty input. Rows longer than the detected schema widen the block,
     /// so no cell is dropped.
     /// </summary>
-    public static RonsPlace.Core.TextTable.Storage.TextStoreEditable.CellOperation.CellBlock ToCellBlock(
+    public static WelmeLio.Core.TextTable.Storage.TextStoreEditable.CellOperation.CellBlock ToCellBlock(
       this string strSource,
       DataApp.Shared.Engine.ExchangeEdit.Configuration.ExchangeOptionsCSV autoDetectOptions,
       DataApp.Shared.Engine.ExchangeEdit.Interface.IConfiguration configuration)
     {
       if (string.IsNullOrEmpty(strSource))
-        return (RonsPlace.Core.TextTable.Storage.TextStoreEditable.CellOperation.CellBlock) null;
-      RonsPlace.Core.TextTable.Storage.TextStoreEditable.CellOperation.CellBlock cellBlock = (RonsPlace.Core.TextTable.Storage.TextStoreEditable.CellOperation.CellBlock) null;
-      RonsPlace.Core.TextTable.Storage.TextStoreEditable.Row row;
+        return (WelmeLio.Core.TextTable.Storage.TextStoreEditable.CellOperation.CellBlock) null;
+      WelmeLio.Core.TextTable.Storage.TextStoreEditable.CellOperation.CellBlock cellBlock = (WelmeLio.Core.TextTable.Storage.TextStoreEditable.CellOperation.CellBlock) null;
+      WelmeLio.Core.TextTable.Storage.TextStoreEditable.Row row;
       using (DataApp.Shared.Engine.ExchangeEdit.Interface.ISource source = 
         DataApp.Shared.Engine.ExchangeEdit.Macro.AdapterMacros.CreateCSVAdaptor(
                         configuration, 
                         (DataApp.Shared.Engine.ExchangeEdit.Interface.ISourceProfile) autoDetectOptions, 
         (DataApp.Shared.Engine.ExchangeEdit.Interface.IContainer) new DataApp.Shared.Engine.ExchangeEdit.Container.BufferContainer(strSource)).CreateSource())
       {
-        RonsPlace.Core.TextTable.Storage.TextStoreEditable.ColumnCollection columnCollection = source.OpenSchema();
-        cellBlock = new RonsPlace.Core.TextTable.Storage.TextStoreEditable.CellOperation.CellBlock(columnCollection);
+        WelmeLio.Core.TextTable.Storage.TextStoreEditable.ColumnCollection columnCollection = source.OpenSchema();
+        cellBlock = new WelmeLio.Core.TextTable.Storage.TextStoreEditable.CellOperation.CellBlock(columnCollection);
         try
         {
           cellBlock.BeginLoad();
@@ -80,8 +80,8 @@ namespace DataApp.Shared.Engine.Helper
             // Shorter rows leave their trailing cells unset.
             for (int count = Math.Min(cellBlock.Columns.Count, rowData.Count); index < count; ++index)
             {
-              RonsPlace.Core.TextTable.Storage.TextStoreEditable.Column column = cellBlock.Columns[index];
-              row[(RonsPlace.Core.TextTable.Storage.Shared.Interface.IColumnEx) column] = rowData[index];
+              WelmeLio.Core.TextTable.Storage.TextStoreEditable.Column column = cellBlock.Columns[index];
+              row[(WelmeLio.Core.TextTable.Storage.Shared.Interface.IColumnEx) column] = rowData[index];
             }
           }
           // Recomputes the block shape once after all rows are loaded.
@@ -96,7 +96,7 @@ namespace DataApp.Shared.Engine.Helper
     }
 
     private static void ExpandColumns(
-      RonsPlace.Core.TextTable.Storage.TextStoreEditable.CellOperation.CellBlock cellBlock,
+      WelmeLio.Core.TextTable.Storage.TextStoreEditable.CellOperation.CellBlock cellBlock,
       int rowColumns)
     {
       while (cellBlock.Columns.Count < rowColumns)

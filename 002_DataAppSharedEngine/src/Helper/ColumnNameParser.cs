@@ -118,7 +118,7 @@ namespace DataApp.Shared.Engine.Helper
       string str = string.Empty;
       if (this._sbBuffer.Length > 0)
       {
-        RonsPlace.Core.Text.Extensions.StringBuilderExtensions.RTrim(this._sbBuffer);
+        WelmeLio.Core.Text.Extensions.StringBuilderExtensions.RTrim(this._sbBuffer);
         str = this._sbBuffer.ToString();
       }
       this._sbBuffer.Length = 0;

@@ -10,7 +10,7 @@ namespace DataApp.Shared.Engine.Helper
     {
       return (DataApp.Shared.Engine.ExchangeEdit.Interface.IConfiguration) new DataApp.Shared.Engine.ExchangeEdit.Configuration.ConfigurationCSV()
       {
-        Delimeters = RonsPlace.Core.TextTable.Shared.DelimeterSet.CreateTAB()
+        Delimeters = WelmeLio.Core.TextTable.Shared.DelimeterSet.CreateTAB()
       };
     }
 
@@ -21,7 +21,7 @@ namespace DataApp.Shared.Engine.Helper
     {
       return (DataApp.Shared.Engine.ExchangeEdit.Interface.IConfiguration) new DataApp.Shared.Engine.ExchangeEdit.Configuration.ConfigurationCSV()
       {
-        Delimeters = RonsPlace.Core.TextTable.Shared.DelimeterSet.CreateTAB(),
+        Delimeters = WelmeLio.Core.TextTable.Shared.DelimeterSet.CreateTAB(),
         HasHeader = false
       };
     }
@@ -35,12 +35,12 @@ namespace DataApp.Shared.Engine.Helper
     {
       if (configuration is DataApp.Shared.Engine.ExchangeEdit.Configuration.ConfigurationCSV configurationCsv)
       {
-        if (RonsPlace.Core.TextTable.Shared.DelimeterSet.HasOpenClose(configurationCsv.DelimetersProfile))
+        if (WelmeLio.Core.TextTable.Shared.DelimeterSet.HasOpenClose(configurationCsv.DelimetersProfile))
         {
           configurationCsv.Delimeters.FieldOpen = configurationCsv.DelimetersProfile.FieldOpen;
           configurationCsv.Delimeters.FieldClose = configurationCsv.DelimetersProfile.FieldClose;
         }
-        return RonsPlace.Core.TextTable.Shared.DelimeterSet.HasOpenClose(configurationCsv.Delimeters);
+        return WelmeLio.Core.TextTable.Shared.DelimeterSet.HasOpenClose(configurationCsv.Delimeters);
       }
       return false;
     }
@@ -63,18 +63,18 @@ namespace DataApp.Shared.Engine.Helper
       bool createDefault)
     {
       System.Text.Encoding encoding = (System.Text.Encoding) null;
-      System.Nullable<RonsPlace.Core.Text.TextFile.TextFileEncoding.EncodingSupported> encoding1 = profileDescriptor.Encoding;
+      System.Nullable<WelmeLio.Core.Text.TextFile.TextFileEncoding.EncodingSupported> encoding1 = profileDescriptor.Encoding;
       
       if (encoding1.HasValue)
       {
         encoding1 = profileDescriptor.Encoding;
-        encoding = RonsPlace.Core.Text.TextFile.TextFileEncoding.CreateEncoding(encoding1.Value, false);
+        encoding = WelmeLio.Core.Text.TextFile.TextFileEncoding.CreateEncoding(encoding1.Value, false);
       }
 
       if (encoding == null)
       {
         encoding1 = profileDescriptor.Encoding;
-        RonsPlace.Core.Text.TextFile.TextFileEncoding.EncodingSupported encodingSupported = RonsPlace.Core.Text.TextFile.TextFileEncoding.EncodingSupported.ISO_FR;
+        WelmeLio.Core.Text.TextFile.TextFileEncoding.EncodingSupported encodingSupported = WelmeLio.Core.Text.TextFile.TextFileEncoding.EncodingSupported.ISO_FR;
         if (encoding1.GetValueOrDefault() == encodingSupported & encoding1.HasValue && !string.IsNullOrWhiteSpace(profileDescriptor.EncodingSpecific))
         {
           try
@@ -88,7 +88,7 @@ namespace DataApp.Shared.Engine.Helper
       }
       
       if (createDefault && encoding == null)
-        encoding = RonsPlace.Core.Text.TextFile.TextFileEncoding.CreateEncoding(RonsPlace.Core.Text.TextFile.TextFileEncoding.EncodingSupported.ISO_EN, true);
+        encoding = WelmeLio.Core.Text.TextFile.TextFileEncoding.CreateEncoding(WelmeLio.Core.Text.TextFile.TextFileEncoding.EncodingSupported.ISO_EN, true);
       
       return encoding;
     }

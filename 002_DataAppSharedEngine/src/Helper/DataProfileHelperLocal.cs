@@ -1,6 +1,5 @@
 using DataApp.Shared.Engine.FormatList;
 using DataApp.Shared.Engine.FormatList.Helper;
-using DataApp.Shared.Engine.NameRender.NameFormatter;
 using DataApp.Shared.Engine.Exchange.Source;
 using DataApp.Shared.Engine.Exchange.Source.Interface;
 using DataApp.Shared.Engine.Exchange.Shaper.Interface;

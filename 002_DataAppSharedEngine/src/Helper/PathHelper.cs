@@ -23,7 +23,7 @@ namespace DataApp.Shared.Engine.Helper
         {
           case '/':
           case '\\':
-            if (index == 1 || !RonsPlace.Core.Text.Extensions.StringBuilderExtensions.EndsWithAny(stringBuilder, separators))
+            if (index == 1 || !WelmeLio.Core.Text.Extensions.StringBuilderExtensions.EndsWithAny(stringBuilder, separators))
             {
               stringBuilder.Append('\\');
               continue;

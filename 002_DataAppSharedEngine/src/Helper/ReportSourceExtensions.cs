@@ -7,7 +7,7 @@ namespace DataApp.Shared.Engine.Helper
     /// Renders every row as an HTML table into memory. On failure the target is closed without
     /// committing and the error is rethrown.
     /// </summary>
-    public static string CompileHTMLData(this RonsPlace.Core.TextTable.Storage.TextStoreEditable.Interfaces.IReportSource reportSource, DataApp.Shared.Engine.ExchangeEdit.Configuration.ConfigurationHTML configuration)
+    public static string CompileHTMLData(this WelmeLio.Core.TextTable.Storage.TextStoreEditable.Interfaces.IReportSource reportSource, DataApp.Shared.Engine.ExchangeEdit.Configuration.ConfigurationHTML configuration)
     {
       int index = 0;
       DataApp.Shared.Engine.ExchangeEdit.Container.BufferContainer container = new DataApp.Shared.Engine.ExchangeEdit.Container.BufferContainer();
@@ -15,9 +15,9 @@ namespace DataApp.Shared.Engine.Helper
       {
         try
         {
-          target.Open(((RonsPlace.Core.TextTable.Storage.TextStoreEditable.Interfaces.ICellSource) reportSource).Columns);
-          for (; index < ((RonsPlace.Core.TextTable.Storage.TextStoreEditable.Interfaces.ICellSource) reportSource).Rows.Count; ++index)
-            target.WriteRow(((RonsPlace.Core.TextTable.Storage.TextStoreEditable.Interfaces.ICellSource) reportSource).Columns, ((RonsPlace.Core.TextTable.Storage.TextStoreEditable.Interfaces.ICellSource) reportSource).Rows[index]);
+          target.Open(((WelmeLio.Core.TextTable.Storage.TextStoreEditable.Interfaces.ICellSource) reportSource).Columns);
+          for (; index < ((WelmeLio.Core.TextTable.Storage.TextStoreEditable.Interfaces.ICellSource) reportSource).Rows.Count; ++index)
+            target.WriteRow(((WelmeLio.Core.TextTable.Storage.TextStoreEditable.Interfaces.ICellSource) reportSource).Columns, ((WelmeLio.Core.TextTable.Storage.TextStoreEditable.Interfaces.ICellSource) reportSource).Rows[index]);
           target.Close(true);
         }
         catch

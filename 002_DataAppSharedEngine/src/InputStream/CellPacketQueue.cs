@@ -18,7 +18,7 @@ namespace DataApp.Shared.Engine.InputStream
       }
     }
 
-    public RonsPlace.Core.TextTable.Storage.TextStoreEditable.ColumnCollection SchemaColumns
+    public WelmeLio.Core.TextTable.Storage.TextStoreEditable.ColumnCollection SchemaColumns
     {
       get => this._schemaColumns;
       set => this._schemaColumns = value;
@@ -101,7 +101,7 @@ namespace DataApp.Shared.Engine.InputStream
       }
     }
 
-    private RonsPlace.Core.TextTable.Storage.TextStoreEditable.ColumnCollection _schemaColumns;
+    private WelmeLio.Core.TextTable.Storage.TextStoreEditable.ColumnCollection _schemaColumns;
     private readonly object _scopeLock = new object();
     private readonly System.Collections.Generic.LinkedList<DataApp.Shared.Engine.InputStream.CellPacket> _blockQueue =
       new System.Collections.Generic.LinkedList<DataApp.Shared.Engine.InputStream.CellPacket>();

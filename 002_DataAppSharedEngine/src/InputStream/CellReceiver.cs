@@ -6,7 +6,7 @@ namespace DataApp.Shared.Engine.InputStream
   public sealed class CellReceiver
   {
     public CellReceiver(
-      RonsPlace.Core.TextTable.Storage.TextStoreEditable.Table loadTable,
+      WelmeLio.Core.TextTable.Storage.TextStoreEditable.Table loadTable,
       CellReceiver.Mode addMode)
     {
       this._loadTable = loadTable;
@@ -14,7 +14,7 @@ namespace DataApp.Shared.Engine.InputStream
     }
 
     public CellReceiver(
-      RonsPlace.Core.TextTable.Storage.TextStoreEditable.Table loadTable,
+      WelmeLio.Core.TextTable.Storage.TextStoreEditable.Table loadTable,
       int?[] sourceDestMap)
     {
       this._loadTable = loadTable;
@@ -22,7 +22,7 @@ namespace DataApp.Shared.Engine.InputStream
       this._sourceDestMap = sourceDestMap;
     }
 
-    public RonsPlace.Core.TextTable.Storage.TextStoreEditable.Table LoadTable => this._loadTable;
+    public WelmeLio.Core.TextTable.Storage.TextStoreEditable.Table LoadTable => this._loadTable;
 
     public CellReceiver.Mode AddMode => this._addMode;
 
@@ -43,8 +43,8 @@ namespace DataApp.Shared.Engine.InputStream
       System.TimeSpan? maxTime)
     {
       DateTime now1 = DateTime.Now;
-      RonsPlace.Core.TextTable.Storage.TextStoreEditable.Column column;
-      RonsPlace.Core.TextTable.Storage.TextStoreEditable.Row row;
+      WelmeLio.Core.TextTable.Storage.TextStoreEditable.Column column;
+      WelmeLio.Core.TextTable.Storage.TextStoreEditable.Row row;
       DataApp.Shared.Engine.InputStream.CellPacket next;
       // Column setup runs once, before the first row, so mappings exist before any cell is
       // written.
@@ -69,7 +69,7 @@ namespace DataApp.Shared.Engine.InputStream
             // Unmapped source columns are skipped, but sourceIndex still moves on so the following
             // cells stay aligned.
             if (column != null)
-              row[(RonsPlace.Core.TextTable.Storage.Shared.Interface.IColumnEx) column] =
+              row[(WelmeLio.Core.TextTable.Storage.Shared.Interface.IColumnEx) column] =
                 next.Store[sourceIndex] as string;
             ++sourceIndex;
           }
@@ -100,10 +100,10 @@ namespace DataApp.Shared.Engine.InputStream
     /// In Refresh mode the row with the running index is reused when it exists. Otherwise, and in
     /// every other mode, a new row is appended.
     /// </summary>
-    private RonsPlace.Core.TextTable.Storage.TextStoreEditable.Row ResolveTargetRow(
+    private WelmeLio.Core.TextTable.Storage.TextStoreEditable.Row ResolveTargetRow(
       ulong rowIndex)
     {
-      RonsPlace.Core.TextTable.Storage.TextStoreEditable.Row row = (RonsPlace.Core.TextTable.Storage.TextStoreEditable.Row) null;
+      WelmeLio.Core.TextTable.Storage.TextStoreEditable.Row row = (WelmeLio.Core.TextTable.Storage.TextStoreEditable.Row) null;
       if (this._addMode == CellReceiver.Mode.Refresh)
         row = this._loadTable.Rows.FindID(rowIndex);
       if (row == null)
@@ -114,10 +114,10 @@ namespace DataApp.Shared.Engine.InputStream
       return row;
     }
 
-    private RonsPlace.Core.TextTable.Storage.TextStoreEditable.Column ResolveTargetColumn(
+    private WelmeLio.Core.TextTable.Storage.TextStoreEditable.Column ResolveTargetColumn(
       int sourceColumn)
     {
-      RonsPlace.Core.TextTable.Storage.TextStoreEditable.Column column = (RonsPlace.Core.TextTable.Storage.TextStoreEditable.Column) null;
+      WelmeLio.Core.TextTable.Storage.TextStoreEditable.Column column = (WelmeLio.Core.TextTable.Storage.TextStoreEditable.Column) null;
       if (sourceColumn < this._columnMappings.Count)
       {
         int? columnMapping = this._columnMappings[sourceColumn];
@@ -155,7 +155,7 @@ namespace DataApp.Shared.Engine.InputStream
       try
       {
         this._loadTable.Columns.BeginEdit();
-        this._loadTable.Columns.AddCopy((RonsPlace.Core.TextTable.Storage.TextStoreEditable.Interfaces.IColumnCollection) blockQueue.SchemaColumns);
+        this._loadTable.Columns.AddCopy((WelmeLio.Core.TextTable.Storage.TextStoreEditable.Interfaces.IColumnCollection) blockQueue.SchemaColumns);
         this.CreateDefaultMappings(blockQueue.SchemaColumns);
       }
       finally
@@ -177,7 +177,7 @@ namespace DataApp.Shared.Engine.InputStream
         while (this._columnMappings.Count < blockColumns)
         {
           string columnName = string.Empty;
-          RonsPlace.Core.TextTable.Storage.TextStoreEditable.Column column = this._loadTable.Columns.Add(columnName);
+          WelmeLio.Core.TextTable.Storage.TextStoreEditable.Column column = this._loadTable.Columns.Add(columnName);
           this._columnMappings.Add(new int?(column.Ordinal));
         }
       }
@@ -193,7 +193,7 @@ namespace DataApp.Shared.Engine.InputStream
       try
       {
         this._loadTable.Columns.BeginEdit();
-        this._loadTable.Columns.AddSync((RonsPlace.Core.TextTable.Storage.TextStoreEditable.Interfaces.IColumnCollection) blockQueue.SchemaColumns);
+        this._loadTable.Columns.AddSync((WelmeLio.Core.TextTable.Storage.TextStoreEditable.Interfaces.IColumnCollection) blockQueue.SchemaColumns);
         this.CreateDefaultMappings(blockQueue.SchemaColumns);
       }
       finally
@@ -232,12 +232,12 @@ namespace DataApp.Shared.Engine.InputStream
     /// unmapped. Source columns beyond the map fall back to a lookup by ID.
     /// </summary>
     private void CreateImportMappings(
-      RonsPlace.Core.TextTable.Storage.TextStoreEditable.ColumnCollection schemaColumns)
+      WelmeLio.Core.TextTable.Storage.TextStoreEditable.ColumnCollection schemaColumns)
     {
       this._columnMappings = new System.Collections.Generic.List<int?>((System.Collections.Generic.IEnumerable<int?>) new int?[schemaColumns.Count]);
       for (int index = 0; index < schemaColumns.Count; ++index)
       {
-        RonsPlace.Core.TextTable.Storage.TextStoreEditable.Column column = (RonsPlace.Core.TextTable.Storage.TextStoreEditable.Column) null;
+        WelmeLio.Core.TextTable.Storage.TextStoreEditable.Column column = (WelmeLio.Core.TextTable.Storage.TextStoreEditable.Column) null;
         if (index < this._sourceDestMap.Length)
         {
           int? nullable = this._sourceDestMap[index];
@@ -260,17 +260,17 @@ namespace DataApp.Shared.Engine.InputStream
     /// none.
     /// </summary>
     private void CreateDefaultMappings(
-      RonsPlace.Core.TextTable.Storage.TextStoreEditable.ColumnCollection schemaColumns)
+      WelmeLio.Core.TextTable.Storage.TextStoreEditable.ColumnCollection schemaColumns)
     {
       this._columnMappings = new System.Collections.Generic.List<int?>((System.Collections.Generic.IEnumerable<int?>) new int?[schemaColumns.Count]);
       for (int index = 0; index < schemaColumns.Count; ++index)
       {
-        RonsPlace.Core.TextTable.Storage.TextStoreEditable.Column column = this._loadTable.Columns.FindID((uint) index);
+        WelmeLio.Core.TextTable.Storage.TextStoreEditable.Column column = this._loadTable.Columns.FindID((uint) index);
         this._columnMappings[index] = column?.Ordinal;
       }
     }
 
-    private readonly RonsPlace.Core.TextTable.Storage.TextStoreEditable.Table _loadTable;
+    private readonly WelmeLio.Core.TextTable.Storage.TextStoreEditable.Table _loadTable;
     private readonly CellReceiver.Mode _addMode;
     private readonly int?[] _sourceDestMap;
     private System.Collections.Generic.List<int?> _columnMappings;

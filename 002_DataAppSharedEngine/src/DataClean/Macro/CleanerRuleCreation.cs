@@ -1,7 +1,5 @@
 using DataApp.Shared.Engine.DataClean.Rules.Operation.Cell.Shared;
-using DataApp.Shared.Engine.DataClean.Rules.Operation.Column.Operators;
 using DataApp.Shared.Engine.DataClean.Rules.Operation.Column.Rules;
-using DataApp.Shared.Engine.DataClean.Rules.Operation.Row.Operators;
 using DataApp.Shared.Engine.DataClean.Rules.Operation.Row.Rules;
 using DataApp.Shared.Engine.DataClean.Rules.Selection.Column.Selectors;
 using DataApp.Shared.Engine.DataClean.Rules.Selection.Row.Selectors;

@@ -1,8 +1,8 @@
 using System.Collections.Generic;
 using System.Linq;
 using DataApp.Shared.Engine.DataLocation.Location.Interface;
-using RonsPlace.Core.Architecture.AsyncWorker;
-using RonsPlace.Core.Architecture.Interface;
+using WelmeLio.Core.Architecture.AsyncWorker;
+using WelmeLio.Core.Architecture.Interface;
 
 namespace DataApp.Shared.Engine.DataLocation.Actions
 {

@@ -5,8 +5,8 @@ using DataApp.Shared.Engine.DataLocation.Container.Interface;
 using DataApp.Shared.Engine.DataLocation.Container.Model;
 using DataApp.Shared.Engine.DataLocation.LocationFilter;
 using DataApp.Shared.Engine.DataLocation.Location.Interface;
-using RonsPlace.Core.Architecture.AsyncWorker;
-using RonsPlace.Core.Architecture.Interface;
+using WelmeLio.Core.Architecture.AsyncWorker;
+using WelmeLio.Core.Architecture.Interface;
 
 namespace DataApp.Shared.Engine.DataLocation.Actions
 {

@@ -1,6 +1,6 @@
 using DataApp.Shared.Engine.DataLocation.Location.Interface;
-using RonsPlace.Core.Collections.Constant;
-using RonsPlace.Core.Collections.List.Indexed;
+using WelmeLio.Core.Collections.Constant;
+using WelmeLio.Core.Collections.List.Indexed;
 using System;
 using System.Linq;
 

@@ -1,4 +1,4 @@
-using RonsPlace.Core.Text.Extensions;
+using WelmeLio.Core.Text.Extensions;
 using System;
 
 namespace DataApp.Shared.Engine.DataLocation.LocationFilter

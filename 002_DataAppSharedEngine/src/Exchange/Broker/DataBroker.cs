@@ -3,7 +3,6 @@ using DataApp.Shared.Engine.DataClean;
 using DataApp.Shared.Engine.DataClean.Monitor;
 using DataApp.Shared.Engine.DataClean.Processors.Interface;
 using DataApp.Shared.Engine.DataCleanContext;
-using DataApp.Shared.Engine.DataCleanContext.Rows;
 using DataApp.Shared.Engine.Exchange.Broker.Factory;
 using DataApp.Shared.Engine.Exchange.Broker.Interface;
 using DataApp.Shared.Engine.Exchange.Interface;

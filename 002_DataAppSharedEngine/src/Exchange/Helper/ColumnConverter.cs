@@ -1,6 +1,6 @@
-using RonsPlace.Core.Data.Schema.Model;
-using RonsPlace.Core.TextTable.Storage.Shared.Constants;
-using RonsPlace.Core.TextTable.Storage.Shared.Storage;
+using WelmeLio.Core.Data.Schema.Model;
+using WelmeLio.Core.TextTable.Storage.Shared.Constants;
+using WelmeLio.Core.TextTable.Storage.Shared.Storage;
 
 namespace DataApp.Shared.Engine.Exchange.Helper
 {
@@ -25,118 +25,118 @@ namespace DataApp.Shared.Engine.Exchange.Helper
             // with it.
             switch (fieldSource.FieldType)
             {
-                case RonsPlace.Core.Data.Schema.Shared.FieldType.String:
-                case RonsPlace.Core.Data.Schema.Shared.FieldType.UnicodeString:
+                case WelmeLio.Core.Data.Schema.Shared.FieldType.String:
+                case WelmeLio.Core.Data.Schema.Shared.FieldType.UnicodeString:
                     // Text keeps the declared field size with scale 0.
                     dataColumn.DataSize = fieldSource.Size;
                     dataColumn.DataScale = 0;
                     break;
-                case RonsPlace.Core.Data.Schema.Shared.FieldType.Single:
-                case RonsPlace.Core.Data.Schema.Shared.FieldType.StringNumber:
+                case WelmeLio.Core.Data.Schema.Shared.FieldType.Single:
+                case WelmeLio.Core.Data.Schema.Shared.FieldType.StringNumber:
                     dataColumn.DataSize = fieldSource.Size;
                     // Single and StringNumber stay String storage with scale 1.
                     dataColumn.DataScale = 1;
                     break;
-                case RonsPlace.Core.Data.Schema.Shared.FieldType.Double:
-                case RonsPlace.Core.Data.Schema.Shared.FieldType.LongDouble:
+                case WelmeLio.Core.Data.Schema.Shared.FieldType.Double:
+                case WelmeLio.Core.Data.Schema.Shared.FieldType.LongDouble:
                     // Double types map to IntegerAuto, sized by numeric precision.
                     dataColumn.DataType = StorageType.IntegerAuto;
                     dataColumn.DataSize = fieldSource.NumericPrecision;
                     break;
-                case RonsPlace.Core.Data.Schema.Shared.FieldType.Decimal:
-                case RonsPlace.Core.Data.Schema.Shared.FieldType.Money:
-                case RonsPlace.Core.Data.Schema.Shared.FieldType.Numeric:
+                case WelmeLio.Core.Data.Schema.Shared.FieldType.Decimal:
+                case WelmeLio.Core.Data.Schema.Shared.FieldType.Money:
+                case WelmeLio.Core.Data.Schema.Shared.FieldType.Numeric:
                     // Decimal, Money and Numeric keep both precision and scale.
                     dataColumn.DataType = StorageType.NumberDecimal;
                     dataColumn.DataSize = fieldSource.NumericPrecision;
                     dataColumn.DataScale = fieldSource.NumericScale;
                     break;
 
-                case RonsPlace.Core.Data.Schema.Shared.FieldType.Int64:
-                case RonsPlace.Core.Data.Schema.Shared.FieldType.SmallDateTime:
+                case WelmeLio.Core.Data.Schema.Shared.FieldType.Int64:
+                case WelmeLio.Core.Data.Schema.Shared.FieldType.SmallDateTime:
                     // Each integer pair gets its own size code: 8, 16, 32 or 64. These codes
                     // differ from the bit widths the type names suggest and must not be changed to
                     // match them.
                     dataColumn.DataType = StorageType.NumberInteger;
                     dataColumn.DataSize = 8;
                     break;
-                case RonsPlace.Core.Data.Schema.Shared.FieldType.Int32:
-                case RonsPlace.Core.Data.Schema.Shared.FieldType.BigInt:
+                case WelmeLio.Core.Data.Schema.Shared.FieldType.Int32:
+                case WelmeLio.Core.Data.Schema.Shared.FieldType.BigInt:
                     dataColumn.DataType = StorageType.NumberInteger;
                     dataColumn.DataSize = 16;
                     break;
-                case RonsPlace.Core.Data.Schema.Shared.FieldType.Int16:
-                case RonsPlace.Core.Data.Schema.Shared.FieldType.Int:
+                case WelmeLio.Core.Data.Schema.Shared.FieldType.Int16:
+                case WelmeLio.Core.Data.Schema.Shared.FieldType.Int:
                     dataColumn.DataType = StorageType.NumberInteger;
                     dataColumn.DataSize = 32;
                     break;
-                case RonsPlace.Core.Data.Schema.Shared.FieldType.Int2:
-                case RonsPlace.Core.Data.Schema.Shared.FieldType.SmallInt:
+                case WelmeLio.Core.Data.Schema.Shared.FieldType.Int2:
+                case WelmeLio.Core.Data.Schema.Shared.FieldType.SmallInt:
                     dataColumn.DataType = StorageType.NumberInteger;
                     dataColumn.DataSize = 64;
                     break;
 
-                case RonsPlace.Core.Data.Schema.Shared.FieldType.Time:
-                case RonsPlace.Core.Data.Schema.Shared.FieldType.TimeOffset:
+                case WelmeLio.Core.Data.Schema.Shared.FieldType.Time:
+                case WelmeLio.Core.Data.Schema.Shared.FieldType.TimeOffset:
                     // Time types stay String, with only the scale cleared.
                     dataColumn.DataScale = null;
                     break;
 
-                case RonsPlace.Core.Data.Schema.Shared.FieldType.Bool:
+                case WelmeLio.Core.Data.Schema.Shared.FieldType.Bool:
                     dataColumn.DataType = StorageType.Bool;
                     // Bool and Boolean differ only by scale: 0 for Bool, 1 for Boolean.
                     dataColumn.DataSize = fieldSource.Size;
                     dataColumn.DataScale = 0;
                     break;
-                case RonsPlace.Core.Data.Schema.Shared.FieldType.Boolean:
+                case WelmeLio.Core.Data.Schema.Shared.FieldType.Boolean:
                     dataColumn.DataType = StorageType.Bool;
                     dataColumn.DataSize = fieldSource.Size;
                     dataColumn.DataScale = 1;
                     break;
-                case RonsPlace.Core.Data.Schema.Shared.FieldType.Bit:
+                case WelmeLio.Core.Data.Schema.Shared.FieldType.Bit:
                     dataColumn.DataType = StorageType.Bool;
                     // Bit clears both size and scale.
                     dataColumn.DataSize = null;
                     dataColumn.DataScale = null;
                     break;
 
-                case RonsPlace.Core.Data.Schema.Shared.FieldType.Guid:
+                case WelmeLio.Core.Data.Schema.Shared.FieldType.Guid:
                     dataColumn.DataType = StorageType.Guid;
                     dataColumn.DataSize = fieldSource.Size;
                     dataColumn.DataScale = 0;
                     break;
 
-                case RonsPlace.Core.Data.Schema.Shared.FieldType.DateTime:
+                case WelmeLio.Core.Data.Schema.Shared.FieldType.DateTime:
                     // Dates are stored as ISO 8601 text; size and scale are left as they were.
                     dataColumn.DataType = StorageType.DateTimeIso8601;
                     break;
-                case RonsPlace.Core.Data.Schema.Shared.FieldType.DateTimeOffset:
+                case WelmeLio.Core.Data.Schema.Shared.FieldType.DateTimeOffset:
                     dataColumn.DataType = StorageType.DateTimeOffsetIso8601;
                     break;
 
-                case RonsPlace.Core.Data.Schema.Shared.FieldType.Binary:
+                case WelmeLio.Core.Data.Schema.Shared.FieldType.Binary:
                     dataColumn.DataType = StorageType.Binary;
                     // Binary kinds differ only by size code: 0 for Binary, 1 for VaryingBinary, 2
                     // for LongBinary.
                     dataColumn.DataSize = 0;
                     break;
-                case RonsPlace.Core.Data.Schema.Shared.FieldType.VaryingBinary:
+                case WelmeLio.Core.Data.Schema.Shared.FieldType.VaryingBinary:
                     dataColumn.DataType = StorageType.Binary;
                     dataColumn.DataSize = 1;
                     break;
-                case RonsPlace.Core.Data.Schema.Shared.FieldType.LongBinary:
+                case WelmeLio.Core.Data.Schema.Shared.FieldType.LongBinary:
                     dataColumn.DataType = StorageType.Binary;
                     dataColumn.DataSize = 2;
                     break;
 
-                case RonsPlace.Core.Data.Schema.Shared.FieldType.Array:
+                case WelmeLio.Core.Data.Schema.Shared.FieldType.Array:
                     // Array, Record and Custom set only the storage type.
                     dataColumn.DataType = StorageType.Array;
                     break;
-                case RonsPlace.Core.Data.Schema.Shared.FieldType.Record:
+                case WelmeLio.Core.Data.Schema.Shared.FieldType.Record:
                     dataColumn.DataType = StorageType.Record;
                     break;
-                case RonsPlace.Core.Data.Schema.Shared.FieldType.Custom:
+                case WelmeLio.Core.Data.Schema.Shared.FieldType.Custom:
                     dataColumn.DataType = StorageType.Custom;
                     break;
             }

@@ -1,8 +1,8 @@
 using System.IO;
-using RonsPlace.Core.Architecture.Logging.Components;
-using RonsPlace.Core.Architecture.Logging.Interface;
-using RonsPlace.Core.Architecture.Logging.LogSinks;
-using RonsPlace.Core.Architecture.Logging.Target;
+using WelmeLio.Core.Architecture.Logging.Components;
+using WelmeLio.Core.Architecture.Logging.Interface;
+using WelmeLio.Core.Architecture.Logging.LogSinks;
+using WelmeLio.Core.Architecture.Logging.Target;
 using DataApp.Shared.Engine.Exchange.LoggerDescriptor.Common;
 using DataApp.Shared.Engine.Exchange.LoggerDescriptor.Instance;
 

@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using RonsPlace.Core.Common;
+using WelmeLio.Core.Common;
 using DataApp.Shared.Engine.Exchange.Target.Interface;
 
 namespace DataApp.Shared.Engine.Exchange.Model

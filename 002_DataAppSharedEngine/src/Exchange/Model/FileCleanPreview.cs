@@ -1,8 +1,8 @@
 using System;
 using System.Text;
-using RonsPlace.Core.Common;
-using RonsPlace.Core.Data.Model.Interfaces.StorageList;
-using RonsPlace.Core.Encrypt.Hash.FNV;
+using WelmeLio.Core.Common;
+using WelmeLio.Core.Data.Model.Interfaces.StorageList;
+using WelmeLio.Core.Encrypt.Hash.FNV;
 using DataApp.Shared.Engine.Exchange.Source.Interface;
 using DataApp.Shared.Engine.Exchange.Target.Interface;
 

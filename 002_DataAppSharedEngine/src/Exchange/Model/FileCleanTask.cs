@@ -1,5 +1,5 @@
 using System;
-using RonsPlace.Core.Architecture.AsyncWorker;
+using WelmeLio.Core.Architecture.AsyncWorker;
 using DataApp.Shared.Engine.AsyncOperations.JobExecution;
 using DataApp.Shared.Engine.AsyncOperations.JobExecution.Shared;
 using DataApp.Shared.Engine.Exchange.Source.Interface;

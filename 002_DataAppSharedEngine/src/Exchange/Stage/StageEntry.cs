@@ -1,7 +1,7 @@
-using RonsPlace.Core.TextTable.Storage.Shared.Interface;
-using RonsPlace.Core.TextTable.Storage.Shared.Storage;
-using RonsPlace.Core.TextTable.Storage.TextStore.Interface;
-using RonsPlace.Core.TextTable.Storage.TextStore.Storage;
+using WelmeLio.Core.TextTable.Storage.Shared.Interface;
+using WelmeLio.Core.TextTable.Storage.Shared.Storage;
+using WelmeLio.Core.TextTable.Storage.TextStore.Interface;
+using WelmeLio.Core.TextTable.Storage.TextStore.Storage;
 using System.IO;
 
 namespace DataApp.Shared.Engine.Exchange.Stage
@@ -63,18 +63,18 @@ namespace DataApp.Shared.Engine.Exchange.Stage
         {
             #region IDataColumn
 
-            public RonsPlace.Core.TextTable.Storage.Shared.Interface.IDataColumn CreateColumn(RonsPlace.Core.TextTable.Storage.Shared.Interface.IDataColumnCollection columnsOwner)
+            public WelmeLio.Core.TextTable.Storage.Shared.Interface.IDataColumn CreateColumn(WelmeLio.Core.TextTable.Storage.Shared.Interface.IDataColumnCollection columnsOwner)
             {                
                 return new DataColumn(columnsOwner);
             }
 
-            public RonsPlace.Core.TextTable.Storage.Shared.Interface.IDataColumn CreateColumn(RonsPlace.Core.TextTable.Storage.Shared.Interface.IDataColumnCollection columnsOwner, RonsPlace.Core.TextTable.Storage.Shared.Interface.IColumnEx column)
+            public WelmeLio.Core.TextTable.Storage.Shared.Interface.IDataColumn CreateColumn(WelmeLio.Core.TextTable.Storage.Shared.Interface.IDataColumnCollection columnsOwner, WelmeLio.Core.TextTable.Storage.Shared.Interface.IColumnEx column)
             {
                 // Passes false, matching the flag StageRow uses when it copies a row.
                 return new DataColumn(columnsOwner, column, false);
             }
 
-            public RonsPlace.Core.TextTable.Storage.Shared.Interface.IDataColumn CreateColumn(RonsPlace.Core.TextTable.Storage.Shared.Interface.IDataColumnCollection columnsOwner, BinaryReader binaryReader)
+            public WelmeLio.Core.TextTable.Storage.Shared.Interface.IDataColumn CreateColumn(WelmeLio.Core.TextTable.Storage.Shared.Interface.IDataColumnCollection columnsOwner, BinaryReader binaryReader)
             {
                 // Reads the column back from binary. It must consume exactly what the matching
                 // writer produced.
@@ -85,17 +85,17 @@ namespace DataApp.Shared.Engine.Exchange.Stage
 
             #region ITextRow
 
-            public RonsPlace.Core.TextTable.Storage.Shared.Interface.ITextRow CreateRow(ITextStore textStore)
+            public WelmeLio.Core.TextTable.Storage.Shared.Interface.ITextRow CreateRow(ITextStore textStore)
             {
                 return new StageRow(textStore);
             }
 
-            public RonsPlace.Core.TextTable.Storage.Shared.Interface.ITextRow CreateRow(ITextStore textStore, RonsPlace.Core.TextTable.Storage.Shared.Interface.ITextRow rowCopy)
+            public WelmeLio.Core.TextTable.Storage.Shared.Interface.ITextRow CreateRow(ITextStore textStore, WelmeLio.Core.TextTable.Storage.Shared.Interface.ITextRow rowCopy)
             {
                 return new StageRow(textStore, rowCopy);
             }
 
-            public RonsPlace.Core.TextTable.Storage.Shared.Interface.ITextRow CreateRow(ITextStore textStore, BinaryReader binaryReader)
+            public WelmeLio.Core.TextTable.Storage.Shared.Interface.ITextRow CreateRow(ITextStore textStore, BinaryReader binaryReader)
             {
                 return new StageRow(textStore, binaryReader);
             }

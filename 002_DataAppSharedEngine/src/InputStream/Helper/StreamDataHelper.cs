@@ -7,12 +7,12 @@ namespace DataApp.Shared.Engine.InputStream.Helper
     /// Builds a new table from the schema and drains every ready packet into it, without recycling
     /// them. Cells past the schema width go into added columns named from "X".
     /// </summary>
-    public static RonsPlace.Core.TextTable.Storage.TextStoreEditable.Table ToTable(
+    public static WelmeLio.Core.TextTable.Storage.TextStoreEditable.Table ToTable(
       this DataApp.Shared.Engine.InputStream.CellPacketQueue blockQueue)
     {
-      RonsPlace.Core.TextTable.Storage.TextStoreEditable.ColumnCollection schemaColumns = blockQueue.SchemaColumns;
+      WelmeLio.Core.TextTable.Storage.TextStoreEditable.ColumnCollection schemaColumns = blockQueue.SchemaColumns;
       int count = schemaColumns.Count;
-      RonsPlace.Core.TextTable.Storage.TextStoreEditable.Table table = new RonsPlace.Core.TextTable.Storage.TextStoreEditable.Table((RonsPlace.Core.TextTable.Storage.TextStoreEditable.Interfaces.IColumnCollection) schemaColumns);
+      WelmeLio.Core.TextTable.Storage.TextStoreEditable.Table table = new WelmeLio.Core.TextTable.Storage.TextStoreEditable.Table((WelmeLio.Core.TextTable.Storage.TextStoreEditable.Interfaces.IColumnCollection) schemaColumns);
       DataApp.Shared.Engine.InputStream.CellPacket cellPacket;
       while ((cellPacket = blockQueue.PopBlock()) != null)
       {
@@ -20,13 +20,13 @@ namespace DataApp.Shared.Engine.InputStream.Helper
         int sourceIndex = 0;
         for (; num < cellPacket.Height; ++num)
         {
-          RonsPlace.Core.TextTable.Storage.TextStoreEditable.Row row = table.CreateRow();
+          WelmeLio.Core.TextTable.Storage.TextStoreEditable.Row row = table.CreateRow();
           table.Rows.Add(row);
           int num1 = (int) cellPacket.Store[sourceIndex];
           ++sourceIndex;
           for (int index = 0; index < num1; ++index)
           {
-            RonsPlace.Core.TextTable.Storage.TextStoreEditable.Column column;
+            WelmeLio.Core.TextTable.Storage.TextStoreEditable.Column column;
             if (index < count)
             {
               // Cells whose index is within the schema always go to the schema column, even after
@@ -45,7 +45,7 @@ namespace DataApp.Shared.Engine.InputStream.Helper
                 table.Columns.EndEdit();
               }
             }
-            row[(RonsPlace.Core.TextTable.Storage.Shared.Interface.IColumnEx) column] =
+            row[(WelmeLio.Core.TextTable.Storage.Shared.Interface.IColumnEx) column] =
               cellPacket.Store[sourceIndex] as string;
             ++sourceIndex;
           }

@@ -14,16 +14,16 @@ namespace DataApp.Shared.Engine.Scripting.Dialect
     /// type.
     /// </summary>
     public override string FormatData(
-      RonsPlace.Core.TextTable.Storage.Shared.Interface.IDataColumn dataColumn,
+      WelmeLio.Core.TextTable.Storage.Shared.Interface.IDataColumn dataColumn,
       string value)
     {
       return this._objectFactory.FormatterValue.ToValue((object) value);
     }
 
     public override string FormatDataType(
-      RonsPlace.Core.TextTable.Storage.Shared.Interface.IDataColumn dataColumn)
+      WelmeLio.Core.TextTable.Storage.Shared.Interface.IDataColumn dataColumn)
     {
-      RonsPlace.Core.Data.Schema.Interfaces.IField field = this.GetField(dataColumn);
+      WelmeLio.Core.Data.Schema.Interfaces.IField field = this.GetField(dataColumn);
       return this._objectFactory.FormatterField.FieldDefinition(field);
     }
 
@@ -31,10 +31,10 @@ namespace DataApp.Shared.Engine.Scripting.Dialect
     /// The first call for a column builds its field and stores it, so later calls for the same
     /// column reuse that field.
     /// </summary>
-    private RonsPlace.Core.Data.Schema.Interfaces.IField GetField(
-      RonsPlace.Core.TextTable.Storage.Shared.Interface.IDataColumn dataColumn)
+    private WelmeLio.Core.Data.Schema.Interfaces.IField GetField(
+      WelmeLio.Core.TextTable.Storage.Shared.Interface.IDataColumn dataColumn)
     {
-      RonsPlace.Core.Data.Schema.Interfaces.IField field;
+      WelmeLio.Core.Data.Schema.Interfaces.IField field;
       if (!this._lookupFieldMap.TryGetValue(dataColumn, out field))
       {
         field = DataApp.Shared.Engine.Exchange.Helper.DatabaseTableHelper.ToField(dataColumn);
@@ -43,14 +43,14 @@ namespace DataApp.Shared.Engine.Scripting.Dialect
       return field;
     }
 
-    private readonly RonsPlace.Core.Data.FactorySql.SqlDataObjectFactory _objectFactory =
-      new RonsPlace.Core.Data.FactorySql.SqlDataObjectFactory();
+    private readonly WelmeLio.Core.Data.FactorySql.SqlDataObjectFactory _objectFactory =
+      new WelmeLio.Core.Data.FactorySql.SqlDataObjectFactory();
 
     /// <summary>
     /// Keyed by column instance, so two equal-looking column objects each get their own entry.
     /// </summary>
-    private readonly System.Collections.Generic.Dictionary<RonsPlace.Core.TextTable.Storage.Shared.Interface.IDataColumn, RonsPlace.Core.Data.Schema.Interfaces.IField> _lookupFieldMap =
-      new System.Collections.Generic.Dictionary<RonsPlace.Core.TextTable.Storage.Shared.Interface.IDataColumn, RonsPlace.Core.Data.Schema.Interfaces.IField>();
+    private readonly System.Collections.Generic.Dictionary<WelmeLio.Core.TextTable.Storage.Shared.Interface.IDataColumn, WelmeLio.Core.Data.Schema.Interfaces.IField> _lookupFieldMap =
+      new System.Collections.Generic.Dictionary<WelmeLio.Core.TextTable.Storage.Shared.Interface.IDataColumn, WelmeLio.Core.Data.Schema.Interfaces.IField>();
   }
 
   /********************************************************************************************/

@@ -6,7 +6,7 @@ using DataApp.Shared.Engine.DataLocation.Container.Constant;
 using DataApp.Shared.Engine.DataLocation.Container.Interface;
 using DataApp.Shared.Engine.DataLocation.Container.Model;
 using DataApp.Shared.Engine.DataLocation.LocationFilter;
-using RonsPlace.Windows.API.Wrapper;
+using WelmeLio.Windows.API.Wrapper;
 using static DataApp.Shared.Engine.DataLocation.Constant.Common;
 
 namespace DataApp.Shared.Engine.DataLocation.Container.Implementation

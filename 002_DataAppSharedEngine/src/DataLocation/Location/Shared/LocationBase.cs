@@ -1,10 +1,11 @@
 using DataApp.Shared.Engine.DataLocation.Container.Interface;
 using DataApp.Shared.Engine.DataLocation.Location.Constant;
+using DataApp.Shared.Engine.DataLocation.Location.Interface;
 using DataApp.Shared.Engine.DataLocation.Monitor.Interface;
 using DataApp.Shared.Engine.DataLocation.Constant;
 using System;
 using System.Xml.Serialization;
-using RonsPlace.Core.Common;
+using WelmeLio.Core.Common;
 
 namespace DataApp.Shared.Engine.DataLocation.Location.Shared
 {

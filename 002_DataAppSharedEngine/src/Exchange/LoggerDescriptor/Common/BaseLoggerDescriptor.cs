@@ -1,6 +1,6 @@
 using System;
-using RonsPlace.Core.Architecture.Logging.Interface;
-using RonsPlace.Core.Common;
+using WelmeLio.Core.Architecture.Logging.Interface;
+using WelmeLio.Core.Common;
 using DataApp.Shared.Engine.Exchange.LoggerDescriptor.Interface;
 
 

@@ -1,5 +1,5 @@
 using DataApp.Shared.Engine.Exchange.LoggerDescriptor.Common;
-using RonsPlace.Core.Text.TextFile;
+using WelmeLio.Core.Text.TextFile;
 
 namespace DataApp.Shared.Engine.Exchange.LoggerDescriptor.Instance
 {

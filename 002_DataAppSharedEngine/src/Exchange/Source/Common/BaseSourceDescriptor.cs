@@ -1,7 +1,7 @@
 using System.Diagnostics;
-using RonsPlace.Core.Architecture.Logging.Interface;
-using RonsPlace.Core.Common;
-using RonsPlace.Core.Extensions;
+using WelmeLio.Core.Architecture.Logging.Interface;
+using WelmeLio.Core.Common;
+using WelmeLio.Core.Extensions;
 using DataApp.Shared.Engine.Exchange.Source.Interface;
 
 namespace DataApp.Shared.Engine.Exchange.Source.Common

@@ -1,5 +1,5 @@
-using RonsPlace.Core.Architecture.Logging.Interface;
-using RonsPlace.Core.Text.Serialisation.Collections.ValueBag;
+using WelmeLio.Core.Architecture.Logging.Interface;
+using WelmeLio.Core.Text.Serialisation.Collections.ValueBag;
 using DataApp.Shared.Engine.Exchange.Source.Interface;
 
 namespace DataApp.Shared.Engine.Exchange.Source.Common

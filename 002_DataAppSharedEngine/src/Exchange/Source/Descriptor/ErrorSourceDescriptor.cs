@@ -1,6 +1,5 @@
 using System;
 
-using DataApp.Shared.Engine.Exchange.Profile;
 using DataApp.Shared.Engine.Exchange.Source.Common;
 using DataApp.Shared.Engine.Exchange.Source.Interface;
 using DataApp.Shared.Engine.Exchange.Source.TableSupplier;

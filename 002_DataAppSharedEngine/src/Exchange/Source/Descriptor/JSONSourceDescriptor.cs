@@ -1,4 +1,3 @@
-using DataApp.Shared.Engine.Exchange.Profile;
 using DataApp.Shared.Engine.Exchange.Source.Common;
 using DataApp.Shared.Engine.Exchange.Source.Instance.Profile;
 using DataApp.Shared.Engine.Exchange.Source.Interface;

@@ -1,8 +1,8 @@
 using System;
 using DataApp.Shared.Engine.Exchange.Model;
 using DataApp.Shared.Engine.Exchange.Source.Interface;
-using RonsPlace.Core.Architecture.Logging.Interface;
-using RonsPlace.Core.Text.Serialisation.Collections.ValueBag;
+using WelmeLio.Core.Architecture.Logging.Interface;
+using WelmeLio.Core.Text.Serialisation.Collections.ValueBag;
 
 namespace DataApp.Shared.Engine.Exchange.Source.TableSupplier
 {

@@ -1,11 +1,11 @@
 using DataApp.Shared.Engine.Exchange.Model;
 using DataApp.Shared.Engine.Exchange.Source.Descriptor;
 using DataApp.Shared.Engine.Exchange.Stage;
-using RonsPlace.Core.Architecture.Logging.Interface;
-using RonsPlace.Core.Text.Serialisation.Collections.ValueBag;
-using RonsPlace.Core.TextTable.TableReader.TabularParser;
-using RonsPlace.Core.TextTable.TableReader.TabularParser.Helper;
-using RonsPlace.Core.TextTable.TableReader.TabularParser.Interface;
+using WelmeLio.Core.Architecture.Logging.Interface;
+using WelmeLio.Core.Text.Serialisation.Collections.ValueBag;
+using WelmeLio.Core.TextTable.TableReader.TabularParser;
+using WelmeLio.Core.TextTable.TableReader.TabularParser.Helper;
+using WelmeLio.Core.TextTable.TableReader.TabularParser.Interface;
 using System.IO;
 
 namespace DataApp.Shared.Engine.Exchange.Source.TableSupplier

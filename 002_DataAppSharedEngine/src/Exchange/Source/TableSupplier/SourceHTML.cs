@@ -3,12 +3,12 @@ using System.Text;
 using DataApp.Shared.Engine.Exchange.Model;
 using DataApp.Shared.Engine.Exchange.Source.Descriptor;
 using DataApp.Shared.Engine.Exchange.Stage;
-using RonsPlace.Core.Architecture.Logging.Interface;
-using RonsPlace.Core.Text.Serialisation.Collections.ValueBag;
-using RonsPlace.Core.TextTable.Storage.Shared.Storage;
-using RonsPlace.Core.TextTable.TableReader.HTMLTableReader;
-using RonsPlace.Core.WEB.Markup.HTML.Common;
-using RonsPlace.Core.WEB.Markup.HTML.Constant;
+using WelmeLio.Core.Architecture.Logging.Interface;
+using WelmeLio.Core.Text.Serialisation.Collections.ValueBag;
+using WelmeLio.Core.TextTable.Storage.Shared.Storage;
+using WelmeLio.Core.TextTable.TableReader.HTMLTableReader;
+using WelmeLio.Core.WEB.Markup.HTML.Common;
+using WelmeLio.Core.WEB.Markup.HTML.Constant;
 using DataApp.Shared.Engine.Exchange.Source.Interface;
 
 namespace DataApp.Shared.Engine.Exchange.Source.TableSupplier

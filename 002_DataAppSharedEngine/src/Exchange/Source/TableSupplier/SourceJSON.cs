@@ -3,10 +3,10 @@ using System.Collections.Generic;
 using System.Text;
 using DataApp.Shared.Engine.Exchange.Source.Descriptor;
 using DataApp.Shared.Engine.Exchange.Stage;
-using RonsPlace.Core.Architecture.Logging.Interface;
-using RonsPlace.Core.TextTable.Implementation.TableRecord;
-using RonsPlace.Core.TextTable.Storage.Shared.Storage;
-using RonsPlace.Core.TextTable.TableReader.JSONTableReader;
+using WelmeLio.Core.Architecture.Logging.Interface;
+using WelmeLio.Core.TextTable.Implementation.TableRecord;
+using WelmeLio.Core.TextTable.Storage.Shared.Storage;
+using WelmeLio.Core.TextTable.TableReader.JSONTableReader;
 using DataApp.Shared.Engine.Exchange.Source.Interface;
 using DataApp.Shared.Engine.Exchange.Model;
 

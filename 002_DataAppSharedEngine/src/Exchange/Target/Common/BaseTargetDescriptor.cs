@@ -1,7 +1,7 @@
 using DataApp.Shared.Engine.Exchange.LoggerDescriptor.Interface;
 using DataApp.Shared.Engine.Exchange.Target.Interface;
-using RonsPlace.Core.Architecture.Logging.Interface;
-using RonsPlace.Core.Common;
+using WelmeLio.Core.Architecture.Logging.Interface;
+using WelmeLio.Core.Common;
 using System;
 
 namespace DataApp.Shared.Engine.Exchange.Target.Common
@@ -13,7 +13,7 @@ namespace DataApp.Shared.Engine.Exchange.Target.Common
     public abstract class BaseTargetDescriptor<TContainer, TProfile> :
         NotificationObject,
         ITargetDescriptor,
-        RonsPlace.Core.Collections.Interfaces.IIdenifiable<string> where TProfile : class, ITargetInstanceDescriptor where TContainer : class, ITargetContainerDescriptor
+        WelmeLio.Core.Collections.Interfaces.IIdenifiable<string> where TProfile : class, ITargetInstanceDescriptor where TContainer : class, ITargetContainerDescriptor
     {
         private readonly TContainer _containerShared;
         private readonly TProfile _descriptorShared;
@@ -22,7 +22,7 @@ namespace DataApp.Shared.Engine.Exchange.Target.Common
 
         private ILoggerDescriptor _loggerDescriptor;
 
-        public abstract ITarget CreateTarget(string groupName, RonsPlace.Core.Text.Serialisation.Collections.ValueBag.NameValueBagObject valueBag, ILogTarget logTarget);
+        public abstract ITarget CreateTarget(string groupName, WelmeLio.Core.Text.Serialisation.Collections.ValueBag.NameValueBagObject valueBag, ILogTarget logTarget);
 
         protected BaseTargetDescriptor(TContainer containerShared, TProfile descriptorShared,string strName, string strLocation)
         {
@@ -132,9 +132,9 @@ namespace DataApp.Shared.Engine.Exchange.Target.Common
         /// </summary>
         public override int GetHashCode()
         {
-            return RonsPlace.Core.Extensions.HashCode.HashObject(
-                RonsPlace.Core.Extensions.HashCode.HashObject(
-                    RonsPlace.Core.Extensions.HashCode.HashObject(17, _strLocation), 
+            return WelmeLio.Core.Extensions.HashCode.HashObject(
+                WelmeLio.Core.Extensions.HashCode.HashObject(
+                    WelmeLio.Core.Extensions.HashCode.HashObject(17, _strLocation), 
                         _strName), 
                             _containerShared?.ContainerID);
         }

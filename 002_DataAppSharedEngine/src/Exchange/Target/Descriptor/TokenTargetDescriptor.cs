@@ -3,7 +3,6 @@ using System.IO;
 using DataApp.Shared.Engine.Exchange.Target.Common;
 using DataApp.Shared.Engine.Exchange.Target.Helper;
 using DataApp.Shared.Engine.Exchange.Target.Instance.Target;
-using DataApp.Shared.Engine.Windows.Experimental;
 
 using WelmeLio.Core.Architecture.Logging.Interface;
 using WelmeLio.Core.Data.Schema.PropertyType;

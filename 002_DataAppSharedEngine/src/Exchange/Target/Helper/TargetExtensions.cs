@@ -1,5 +1,3 @@
-using DataApp.Shared.Engine.Controller;
-using DataApp.Shared.Engine.Exchange.Concrete.SourceConsumer;
 using DataApp.Shared.Engine.Exchange.Target.Instance.Target;
 using DataApp.Shared.Engine.Helper;
 using DataApp.Shared.Engine.Scripting;

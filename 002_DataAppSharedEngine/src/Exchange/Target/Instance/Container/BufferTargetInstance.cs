@@ -1,14 +1,9 @@
 using System;
 
-using DataApp.Shared.Engine.Concrete.Client.TableDesignAndCreate;
-using DataApp.Shared.Engine.Control.Data;
 using DataApp.Shared.Engine.Exchange.Target.Common;
 using DataApp.Shared.Engine.Exchange.Target.Interface;
 using DataApp.Shared.Engine.Exchange.Target.Sink;
-using DataApp.Shared.Engine.Schema.DataApp;
-using DataApp.Shared.Engine.Schema.Temporal;
 
-using DataApp.Shared.Schema.DataApp;
 using WelmeLio.Core.Data.Schema.PropertyType;
 using WelmeLio.Core.Text.Extensions.LineBreak;
 

@@ -1,7 +1,5 @@
-using DataApp.Shared.Control.Experimental.SqlSelect;
 using DataApp.Shared.Engine.Exchange.Target.Common;
 using DataApp.Shared.Engine.Exchange.Target.Interface;
-using DataApp.Shared.Engine.Windows.Experimental;
 
 using System.ComponentModel;
 using System.Data.SqlClient;

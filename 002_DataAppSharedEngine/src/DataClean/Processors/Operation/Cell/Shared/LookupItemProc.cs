@@ -1,5 +1,4 @@
 using DataApp.Shared.Engine.DataCleanContext.Interface;
-using DataApp.Shared.Engine.DataCleanContext.Shared;
 using DataApp.Shared.Engine.DataClean.Rules.Operation.Cell.Rules;
 using DataApp.Shared.Engine.DataClean.Processors.Operation.Cell.Operators;
 using DataApp.Shared.Engine.DataClean.Processors.Operation.Cell.Shared;

@@ -3,8 +3,8 @@ using DataApp.Shared.Engine.DataClean.Constant;
 using DataApp.Shared.Engine.DataClean.Processors;
 using DataApp.Shared.Engine.DataClean.Processors.Operation.Cell.Operators;
 using DataApp.Shared.Engine.DataClean.Rules.Operation.Cell.Shared;
-using RonsPlace.Core.Architecture.Interface;
-using RonsPlace.Core.Data.Schema.Dynamic.Table;
+using WelmeLio.Core.Architecture.Interface;
+using WelmeLio.Core.Data.Schema.Dynamic.Table;
 
 namespace DataApp.Shared.Engine.DataClean.Rules.Operation.Cell.Rules
 {
