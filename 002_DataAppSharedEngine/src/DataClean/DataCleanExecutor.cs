@@ -199,7 +199,7 @@ namespace DataApp.Shared.Engine.DataClean
         /// selector state whatever the one before it matched. They are reset once more at the end
         /// so later stages start clean.
         /// </summary>
-        public void ExecuteColumnActions(IProcessorContext processorContext, StageColumns sourceSchema, ColumnMapCollection columnMap)
+        public void ExecuteColumnActions(IProcessorContext processorContext, StageColumnCollection sourceSchema, ColumnMapCollection columnMap)
         {
             foreach (var columnOperator in _listColumnOperations)
             {

@@ -5,7 +5,6 @@ using DataApp.Shared.Engine.DataClean.Processors.Interface;
 using DataApp.Shared.Engine.DataClean.Processors.Selection.Column.Selectors;
 using DataApp.Shared.Engine.DataClean.Processors.Selection.Column.Shared;
 using DataApp.Shared.Engine.DataClean.Processors.Selection.Row.Shared;
-using WelmeLio.Core.Data.Schema.Dynamic.Table;
 
 namespace DataApp.Shared.Engine.DataClean
 {

@@ -589,8 +589,7 @@ namespace DataApp.Shared.Engine.DataClean
             string strFileName
             )
           {
-            return Path.GetDirectoryName(strFileName) + Path.DirectorySeparatorChar
-                    + Path.GetFileNameWithoutExtension(strFileName) + ".dataclean";
+            return Path.ChangeExtension(strFileName, ".dataclean");
           }
 
         #endregion

@@ -11,7 +11,7 @@ namespace DataApp.Shared.Engine.DataCleanContext
     /// </summary>
     public class DataStage
     {
-        private readonly StageColumns _sourceColumns;
+        private readonly StageColumnCollection _sourceColumns;
         private readonly StageTable _storeOutput;
 
         private readonly ColumnMapCollection _columnMap = new ColumnMapCollection();
@@ -20,14 +20,14 @@ namespace DataApp.Shared.Engine.DataCleanContext
 
         public DataStage()
         {
-            _sourceColumns = new StageColumns();
+            _sourceColumns = new StageColumnCollection();
             _storeOutput = new StageTable();
         }
 
         #endregion
         #region Properties
 
-        public StageColumns SourceColumns
+        public StageColumnCollection SourceColumns
         {
             get { return _sourceColumns; }
         }
@@ -50,7 +50,7 @@ namespace DataApp.Shared.Engine.DataCleanContext
         /// Adds to the existing columns instead of replacing them, and the map is extended each
         /// call, so calling this twice would duplicate columns and maps.
         /// </summary>
-        public void UpdateSourceColumns(StageColumns sourceSchema)
+        public void UpdateSourceColumns(StageColumnCollection sourceSchema)
         {
             _sourceColumns.AddShadowCopy(sourceSchema);
             _storeOutput.Columns.AddShadowCopy(sourceSchema);

@@ -25,6 +25,7 @@ namespace DataApp.Shared.Engine.DataClean.Constant
         TextRemove,
         TextReplace,
         TextReverse,
-        TextFormat
+        TextFormat,
+        SplitURL
     }
 }

@@ -9,6 +9,8 @@ namespace DataApp.Shared.Engine.DataClean.Constant
         Move,
         Delete,
         Split,
-        Merge
+        Merge,
+        Copy,
+        Update
     }
 }

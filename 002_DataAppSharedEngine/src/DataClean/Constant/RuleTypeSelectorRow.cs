@@ -8,6 +8,7 @@ namespace DataApp.Shared.Engine.DataClean.Constant
         All, 
         Empty, 
         Range,
-        Filter
+        Filter,
+        Header
     }
 }

@@ -7,7 +7,6 @@ using DataApp.Shared.Engine.DataClean.Processors.Operation.Row.Shared;
 using WelmeLio.Core.TextTable.Storage.Shared.Helper;
 using WelmeLio.Core.TextTable.Storage.Shared.Interface;
 using WelmeLio.Core.TextTable.Storage.Shared.Storage;
-using WelmeLio.Core.TextTable.Storage.Storage;
 using System;
 using System.Collections.Generic;
 
@@ -55,7 +54,8 @@ namespace DataApp.Shared.Engine.DataClean.Monitor
         /// </summary>
         public void AddColumnDelete(DataColumn column, ProcessorOperationColumn_Delete processorOperationColumn_Delete)
         {
-
+            var list = FindCreateList(_dictColumns, column.ID);
+            list.Add(processorOperationColumn_Delete.ID);
         }
 
         public void AddRowChange(ITextRow row, ProcessorOperationRow_Base processorRow)
@@ -65,7 +65,8 @@ namespace DataApp.Shared.Engine.DataClean.Monitor
         }
         public void AddRowDelete(ITextRow row, ProcessorOperationRow_Base processorRow)
         {
-
+            var list = FindCreateList(_dictRows, row.ID);
+            list.Add(processorRow.ID);
         }
 
         public void AddCellChange(IDataColumn column, ITextRow row, ProcessorOperationRow_Base processorCell)

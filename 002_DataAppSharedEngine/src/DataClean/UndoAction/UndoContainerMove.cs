@@ -27,30 +27,18 @@ namespace DataApp.Shared.Engine.DataClean.UndoAction
 
         public void Undo()
           {
-            int intOld = _intIndexFrom;
-
-            // MoveItem may change _intIndexFrom through the container's callbacks. The offset is
-            // then rebuilt from the new value and the old start is restored, so the next call
-            // reverses the move.
-            _ruleContainer.MoveItem(_intIndexFrom, _intOffset);
-
-            _intOffset = _intIndexFrom - intOld;
-            _intIndexFrom = intOld;
+            // The item now stands at the target index; moving it back by the offset restores it.
+            _ruleContainer.MoveItem(_intIndexFrom + _intOffset, -_intOffset);
           }
 
         public void Redo()
           {
-            int intOld = _intIndexFrom;
-
             _ruleContainer.MoveItem(_intIndexFrom, _intOffset);
-
-            _intOffset = _intIndexFrom - intOld;
-            _intIndexFrom = intOld;
           }
 
 
         private readonly ICleanRuleContainer _ruleContainer;
-        private int _intIndexFrom;
-        private int _intOffset;
+        private readonly int _intIndexFrom;
+        private readonly int _intOffset;
       }
 }

@@ -2,7 +2,7 @@ using DataApp.Shared.Engine.DataClean.Monitor;
 using DataApp.Shared.Engine.DataClean.Processors.Interface;
 using DataApp.Shared.Engine.Exchange.Stage;
 using WelmeLio.Core.Architecture.Logging.Interface;
-using WelmeLio.Core.Text.Serialisation.Scripting;
+using WelmeLio.Core.Text.Scripting;
 using WelmeLio.Core.TextTable.Storage.Shared.Interface;
 using WelmeLio.Core.TextTable.Storage.Shared.Storage;
 using System;

@@ -40,7 +40,7 @@ namespace DataApp.Shared.Engine.Exchange.Broker {
 			set => _processorContext.Monitor = value;
 		}
 
-		public void Initialise(StageColumns sourceSchema, ITargetDescriptor targetDescriptor, NameValueBagObject valueBag, ILogTarget logTarget) {
+		public void Initialise(StageColumnCollection sourceSchema, ITargetDescriptor targetDescriptor, NameValueBagObject valueBag, ILogTarget logTarget) {
 			_processorContext.LogTarget = logTarget;
 
 			// Grouping is used only when the profile asks for a split, the target supports groups

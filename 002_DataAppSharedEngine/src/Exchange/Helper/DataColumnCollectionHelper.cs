@@ -17,8 +17,8 @@ namespace DataApp.Shared.Engine.Exchange.Helper {
 		/// is checked against the columns already added, column order decides which duplicate keeps
 		/// the plain name.
 		/// </summary>
-		public static StageColumns CleanForDatabase(this IDataColumnCollection columnCollection, Func<string, string> funcCleanName) {
-			StageColumns stageColumns = new StageColumns();
+		public static StageColumnCollection CleanForDatabase(this IDataColumnCollection columnCollection, Func<string, string> funcCleanName) {
+			StageColumnCollection stageColumns = new StageColumnCollection();
 
 			foreach (IDataColumn column in columnCollection) {
 				string fieldName = CreateFieldName(column, stageColumns, funcCleanName);

@@ -17,7 +17,7 @@ namespace DataApp.Shared.Engine.Exchange.Interface
         /// Has to be called before ProcessRow.
         /// </summary>
         void Initialise(
-            StageColumns sourceSchema,
+            StageColumnCollection sourceSchema,
             ITargetDescriptor targetDescriptor,
             NameValueBagObject valueBag,
             ILogTarget logTarget);

@@ -1,5 +1,4 @@
 using DataApp.Shared.Engine.FormatList;
-using WelmeLio.Core.MVVM;
 using WelmeLio.Core.TextTable.Storage.Shared.Storage;
 using WelmeLio.Core.TextTable.Storage.Shared.Interface;
 

@@ -1,9 +1,9 @@
 using DataApp.Shared.Engine.Scripting.Token.Constant;
 using DataApp.Shared.Engine.Scripting.Token.Model;
-using WelmeLio.Core.Text.Serialisation.Scripting;
-using WelmeLio.Core.Text.Serialisation.Scripting.Interfaces;
-using WelmeLio.Core.Text.Serialisation.Scripting.Parser;
-using WelmeLio.Core.Text.Serialisation.Scripting.Resolver;
+using WelmeLio.Core.Text.Scripting;
+using WelmeLio.Core.Text.Scripting.Interfaces;
+using WelmeLio.Core.Text.Scripting.Parser;
+using WelmeLio.Core.Text.Scripting.Resolver;
 using WelmeLio.Core.TextTable.Storage.Shared.Interface;
 using System;
 

@@ -12,7 +12,7 @@ namespace DataApp.Shared.Engine.Exchange.Source.Interface
     {
         NameValueBagObject ValueBag { get; }
 
-        StageColumns OpenSchema();
+        StageColumnCollection OpenSchema();
 
         /// <summary>
         /// Fills the supplied rowData and returns false when there are no more rows.

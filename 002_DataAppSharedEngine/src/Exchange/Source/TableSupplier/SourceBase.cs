@@ -17,7 +17,7 @@ namespace DataApp.Shared.Engine.Exchange.Source.TableSupplier
         private readonly ILogTarget _logTarget;
         private NameValueBagObject _valueBag;
         
-        public abstract Stage.StageColumns OpenSchema();
+        public abstract Stage.StageColumnCollection OpenSchema();
 
         public abstract bool FetchRow(SourceData rowData);
 

@@ -30,7 +30,7 @@ namespace DataApp.Shared.Engine.Exchange.Source.TableSupplier
 
         #region Overrides
 
-        public override StageColumns OpenSchema()
+        public override StageColumnCollection OpenSchema()
         {
             ICellParser parser = CellParserFactory.FromTokenSet(_sourceDescriptor.Instance.Tokens,
                 _sourceDescriptor.Instance.MaxCellSize);
@@ -86,9 +86,9 @@ namespace DataApp.Shared.Engine.Exchange.Source.TableSupplier
 
         #region Private
 
-        private StageColumns FetchHeader()
+        private StageColumnCollection FetchHeader()
         {
-            StageColumns columns = new ();
+            StageColumnCollection columns = new ();
 
             // Columns are added by header name with a null second argument. When HasHeader is
             // false, the names come from the parser's Headers.

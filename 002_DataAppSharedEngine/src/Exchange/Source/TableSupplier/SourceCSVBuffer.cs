@@ -28,7 +28,7 @@ namespace DataApp.Shared.Engine.Exchange.Source.TableSupplier
 
         #region Overrides
 
-        public override StageColumns OpenSchema()
+        public override StageColumnCollection OpenSchema()
         {
             // Unlike SourceCSV, no maximum cell size or lines-to-skip is passed, and no container
             // is involved.
@@ -73,9 +73,9 @@ namespace DataApp.Shared.Engine.Exchange.Source.TableSupplier
         /// <summary>
         /// Public but used here only by OpenSchema. It requires _csvReader to be set already.
         /// </summary>
-        public StageColumns FetchHeader()
+        public StageColumnCollection FetchHeader()
         {
-            StageColumns columns = new ();
+            StageColumnCollection columns = new ();
 
             for (int i = 0; i < _csvReader.Headers.Count; i++)
             {

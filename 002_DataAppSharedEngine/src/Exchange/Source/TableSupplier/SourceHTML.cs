@@ -26,7 +26,7 @@ namespace DataApp.Shared.Engine.Exchange.Source.TableSupplier
             _sourceDescriptor = sourceDescriptor;
         }
 
-        public override StageColumns OpenSchema()
+        public override StageColumnCollection OpenSchema()
         {
             if (_sourceDescriptor.Container is not ISourceContainerDescriptorStream containerDescriptor)
             {
@@ -87,9 +87,9 @@ namespace DataApp.Shared.Engine.Exchange.Source.TableSupplier
 
         #region Private
 
-        public StageColumns FetchHeader()
+        public StageColumnCollection FetchHeader()
         {
-            StageColumns columns = new ();
+            StageColumnCollection columns = new ();
             
             // The null checks allow an empty column set when no table or header was found.
             if (_htmlReader?.Headers != null)

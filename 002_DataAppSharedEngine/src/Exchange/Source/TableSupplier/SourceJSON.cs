@@ -38,7 +38,7 @@ namespace DataApp.Shared.Engine.Exchange.Source.TableSupplier
             _sourceDescriptor = sourceDescriptor;
         }
 
-        public override StageColumns OpenSchema()
+        public override StageColumnCollection OpenSchema()
         {
             if (_sourceDescriptor.Container is not ISourceContainerDescriptorStream containerDescriptor)
             {
@@ -91,9 +91,9 @@ namespace DataApp.Shared.Engine.Exchange.Source.TableSupplier
 
         #region Private
 
-        private StageColumns FetchHeader()
+        private StageColumnCollection FetchHeader()
         {
-            StageColumns columns = new();
+            StageColumnCollection columns = new();
 
             // Reads the first row to learn the columns. An empty document gives no columns and
             // leaves _recordColumns null.

@@ -28,9 +28,9 @@ namespace DataApp.Shared.Engine.Exchange.Source.TableSupplier
             // _bufferTable is still null.
             _rowCurrent = -1;
         }
-        public override Stage.StageColumns OpenSchema()
+        public override Stage.StageColumnCollection OpenSchema()
         {
-            Stage.StageColumns stageColumns = new();
+            Stage.StageColumnCollection stageColumns = new();
 
             // The table is read at open time, so a table set on the container later is not seen
             // until OpenSchema runs again.

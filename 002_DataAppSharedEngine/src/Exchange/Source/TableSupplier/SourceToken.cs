@@ -26,7 +26,7 @@ namespace DataApp.Shared.Engine.Exchange.Source.TableSupplier
         {
             _sourceDescriptor = sourceDescriptor;
         }
-        public override Stage.StageColumns OpenSchema()
+        public override Stage.StageColumnCollection OpenSchema()
         {
             WelmeLio.Core.TextTable.TableReader.TabularParser.Interface.ICellParser cellParser = CellParserFactory.FromTokenSet(_sourceDescriptor.Instance.Tokens);
 
@@ -77,9 +77,9 @@ namespace DataApp.Shared.Engine.Exchange.Source.TableSupplier
             }
         }
 
-        public Stage.StageColumns FetchHeader()
+        public Stage.StageColumnCollection FetchHeader()
         {
-            Stage.StageColumns stageColumns = [];
+            Stage.StageColumnCollection stageColumns = [];
 
             // With no header row the parser still supplies header entries; their names come from
             // the parser, not from the data.

@@ -37,7 +37,7 @@ namespace DataApp.Shared.Engine.Exchange.Source.TableSupplier
             _sourceDescriptor = sourceDescriptor;
         }
 
-        public override Stage.StageColumns OpenSchema()
+        public override Stage.StageColumnCollection OpenSchema()
         {
             if (_sourceDescriptor.Container is not ISourceContainerDescriptorStream streamSource)
             {
@@ -86,9 +86,9 @@ namespace DataApp.Shared.Engine.Exchange.Source.TableSupplier
                 _dataReader = null;
             }
         }
-        private Stage.StageColumns FetchHeader()
+        private Stage.StageColumnCollection FetchHeader()
         {
-            Stage.StageColumns stageColumns = [];
+            Stage.StageColumnCollection stageColumns = [];
 
             // The first row is read only to learn the columns; resetting the index makes the next
             // FetchRow return that same row again.

@@ -1,6 +1,3 @@
-using WelmeLio.Core.Text.Controls.Init;
-using WelmeLio.Core.TextTable.Exchange.Expression.Test.Supporting;
-using WelmeLio.Core.TextTable.Exchange.Target.Interface;
 using WelmeLio.Core.TextTable.Storage.Shared.Storage;
 using WelmeLio.Core.TextTable.Storage.TextStoreEditable.CellOperation;
 using WelmeLio.Core.TextTable.Storage.TextStoreEditable.Interfaces;

@@ -187,8 +187,8 @@ namespace DataApp.Shared.Engine.DataClean.Processors.Operation.Cell.Operators
                 //Perform text padding in one place:
                 switch (_ataAdd.TextAction)
                 {
-                    case Rule_AddTextAction.Action.None:
-                    case Rule_AddTextAction.Action.Add:
+                    case Rule_AddTextAction.Action.AddFront:
+                    case Rule_AddTextAction.Action.AddEnd:
                         // Padding is added only on a side where the date does not sit at the start
                         // or end of the existing text, so it separates the date from neighbouring
                         // text.
@@ -202,7 +202,7 @@ namespace DataApp.Shared.Engine.DataClean.Processors.Operation.Cell.Operators
                         }
                         break;
 
-                    case Rule_AddTextAction.Action.Overwrite:
+                    case Rule_AddTextAction.Action.Replace:
                         //do nothing
                         break;
                     default:

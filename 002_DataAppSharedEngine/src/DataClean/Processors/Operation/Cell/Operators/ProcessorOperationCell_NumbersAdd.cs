@@ -78,8 +78,8 @@ namespace DataApp.Shared.Engine.DataClean.Processors.Operation.Cell.Operators {
 			_sbBuffer.AppendFormat(_strFormat, nInt);
 
 			switch (_ataAdd.TextAction) {
-				case Rule_AddTextAction.Action.Before:
-				case Rule_AddTextAction.Action.After:
+				case Rule_AddTextAction.Action.AddFront:
+				case Rule_AddTextAction.Action.AddEnd:
 					// The padding text is only added on a side where the number does not sit at
 					// the cell's start or end, so no stray padding reaches the outside of the
 					// cell.

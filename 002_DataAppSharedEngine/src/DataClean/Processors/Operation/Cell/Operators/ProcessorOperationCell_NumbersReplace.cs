@@ -160,7 +160,7 @@ namespace DataApp.Shared.Engine.DataClean.Processors.Operation.Cell.Operators {
 		/// <returns>The new value for the cell</returns>
 		public override string ProcessValue(IProcessorContext processorContext, IColumnEx columnSource, ITextRow rowSource, string strSource) {
 			//We can't bother doing anything
-			if (_rmMatch == RuleOperationCell_NumbersReplace.ReplaceMatch.None && !_decFind.HasValue)
+			if (_rmMatch == RuleOperationCell_NumbersReplace.ReplaceMatch.Number && !_decFind.HasValue)
 				return strSource;
 			// Null and empty cells are returned unchanged after the no-op check above.
 			if (string.IsNullOrEmpty(strSource))

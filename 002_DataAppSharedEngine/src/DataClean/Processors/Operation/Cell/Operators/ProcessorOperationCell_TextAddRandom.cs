@@ -123,8 +123,8 @@ namespace DataApp.Shared.Engine.DataClean.Processors.Operation.Cell.Operators
             // ********
             switch (_ataAdd.TextAction)
             {
-                case Rule_AddTextAction.Action.AddIfNotEmpty:
-                case Rule_AddTextAction.Action.AddIfEmpty:
+                case Rule_AddTextAction.Action.AddFront:
+                case Rule_AddTextAction.Action.AddEnd:
                     {
                         // Padding is added only on the side where the new text meets existing
                         // text.

@@ -1,7 +1,6 @@
 using DataApp.Shared.Engine.DataClean.Processors.Operation.Cell.Shared;
 using DataApp.Shared.Engine.DataClean.Rules.Operation.Cell.Rules;
 using DataApp.Shared.Engine.DataCleanContext.Interface;
-using WelmeLio.Core.Data.Model.Engine;
 using WelmeLio.Core.TextTable.Storage.Shared.Interface;
 using System;
 using System.Linq;

@@ -48,7 +48,7 @@ namespace DataApp.Shared.Engine.DataClean.Processors.Operation.Column.Operators
 
         #region Process
 
-        public override void ProcessColumns(IProcessorContext processorContext, StageColumns sourceSchema, ColumnMapCollection columnMap)
+        public override void ProcessColumns(IProcessorContext processorContext, StageColumnCollection sourceSchema, ColumnMapCollection columnMap)
         {
             for (int i = 0; i < _newColumnList.Length; i++)
             {

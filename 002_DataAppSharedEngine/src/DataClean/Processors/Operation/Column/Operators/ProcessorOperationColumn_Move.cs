@@ -47,7 +47,7 @@ namespace DataApp.Shared.Engine.DataClean.Processors.Operation.Column.Operators
 
         #region Processing
 
-        public override void ProcessColumns(IProcessorContext processorContext, StageColumns sourceSchema, ColumnMapCollection columnMap)
+        public override void ProcessColumns(IProcessorContext processorContext, StageColumnCollection sourceSchema, ColumnMapCollection columnMap)
         {
             var lstColumns = processorContext.MatchingDestColumns(SelectorID).ToList();
 

@@ -51,7 +51,7 @@ namespace DataApp.Shared.Engine.DataClean.Processors.Operation.Column.Operators
 
         #region Processing
 
-        public override void ProcessColumns(IProcessorContext processorContext, StageColumns sourceSchema, ColumnMapCollection columnMap)
+        public override void ProcessColumns(IProcessorContext processorContext, StageColumnCollection sourceSchema, ColumnMapCollection columnMap)
         {
             var colSources = processorContext.MatchingDestColumns(SelectorID).ToList();
 

@@ -50,7 +50,7 @@ namespace DataApp.Shared.Engine.DataClean.Processors.Operation.Column.Shared
         /// columnMap reads from sourceSchema ordinals.
         /// </summary>
         public abstract void ProcessColumns(
-            IProcessorContext processorContext, StageColumns sourceSchema, ColumnMapCollection columnMap);
+            IProcessorContext processorContext, StageColumnCollection sourceSchema, ColumnMapCollection columnMap);
 
         #endregion
 

@@ -4,7 +4,6 @@ using DataApp.Shared.Engine.DataClean.Processors;
 using DataApp.Shared.Engine.DataClean.Processors.Operation.Cell.Operators;
 using DataApp.Shared.Engine.DataClean.Rules.Operation.Cell.Shared;
 using WelmeLio.Core.Architecture.Interface;
-using WelmeLio.Core.Data.Schema.Dynamic.Table;
 
 namespace DataApp.Shared.Engine.DataClean.Rules.Operation.Cell.Rules
 {

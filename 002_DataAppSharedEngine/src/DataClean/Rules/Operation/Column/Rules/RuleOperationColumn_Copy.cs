@@ -50,7 +50,7 @@ namespace DataApp.Shared.Engine.DataClean.Rules.Operation.Column.Rules
 
 		#region Properties
 		[XmlIgnore]
-		public override RuleTypeOperatorColumn RuleType => RuleTypeOperatorColumn.Add;
+		public override RuleTypeOperatorColumn RuleType => RuleTypeOperatorColumn.Copy;
 		public override string TypeName => "Copy Column";
 		#endregion
 

@@ -51,7 +51,7 @@ namespace DataApp.Shared.Engine.DataClean.Rules.Operation.Column.Rules
 		
 	//read-only properties
 		[XmlIgnore]
-		public override RuleTypeOperatorColumn RuleType { get { return RuleTypeOperatorColumn.Delete; } }
+		public override RuleTypeOperatorColumn RuleType { get { return RuleTypeOperatorColumn.Update; } }
 		[XmlIgnore]
 		public override string TypeName { get { return "Update Column"; } }
 		
@@ -63,7 +63,7 @@ namespace DataApp.Shared.Engine.DataClean.Rules.Operation.Column.Rules
 			get {
 				return _dataType;
 			} set {
-				if(SetAndNotifyChanging(ref _dataType, value, NotifyChanging) && !this.IsLoading()) { DatumHelper.DefaultSizeScale(this); }
+				if(SetAndNotifyChanging(ref _dataType, value, NotifyChanging) && !this.IsLoading(true)) { DatumHelper.DefaultSizeScale(this); }
 			}
 		}
 		
@@ -75,7 +75,7 @@ namespace DataApp.Shared.Engine.DataClean.Rules.Operation.Column.Rules
 			get {
 				return _dataSize;
 			} set {
-				if(SetAndNotifyChanging(ref _dataSize, value, NotifyChanging) && !this.IsLoading()) { DatumHelper.CheckSizeScale(this); }
+				if(SetAndNotifyChanging(ref _dataSize, value, NotifyChanging) && !this.IsLoading(true)) { DatumHelper.CheckSizeScale(this); }
 			}
 		}
 		
@@ -88,7 +88,7 @@ namespace DataApp.Shared.Engine.DataClean.Rules.Operation.Column.Rules
 				return _dataScale;
 			}
 			set {
-				if(SetAndNotifyChanging(ref _dataScale, value, NotifyChanging) && !this.IsLoading()) { DatumHelper.CheckSizeScale(this); }
+				if(SetAndNotifyChanging(ref _dataScale, value, NotifyChanging) && !this.IsLoading(true)) { DatumHelper.CheckSizeScale(this); }
 			}
 		}
 		

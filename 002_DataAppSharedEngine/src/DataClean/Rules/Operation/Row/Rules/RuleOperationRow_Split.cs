@@ -39,7 +39,7 @@ namespace DataApp.Shared.Engine.DataClean.Rules.Operation.Row.Rules {
         [XmlIgnore]
         public override string TypeName => "Split Row";
         [XmlIgnore]
-        public RuleSelectionColumn_Base ColumnSelector => GetRootElementFull()?.ResolveColumnSelector(_selectorIDColumn) as RuleSelectionColumn_Base;
+        public RuleSelectionColumn_Base ColumnSelector => this.GetRootElementFull()?.ResolveColumnSelector(_selectorIDColumn) as RuleSelectionColumn_Base;
         public Guid ColumnSelectorID {
             get => _selectorIDColumn;
             set {

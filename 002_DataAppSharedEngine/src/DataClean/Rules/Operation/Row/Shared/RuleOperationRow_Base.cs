@@ -25,7 +25,7 @@ namespace DataApp.Shared.Engine.DataClean.Rules.Operation.Row.Shared {
         [XmlIgnore]
         public override string ClassName => "Row Operator";
         [XmlIgnore]
-        public RuleSelectionRow_Base RowSelector => GetRootElementFull()?.ResolveRowSelector(_selectorID) as RuleSelectionRow_Base;
+        public RuleSelectionRow_Base RowSelector => this.GetRootElementFull()?.ResolveRowSelector(_selectorID) as RuleSelectionRow_Base;
         public Guid SelectorID {
             get => _selectorID;
             set {

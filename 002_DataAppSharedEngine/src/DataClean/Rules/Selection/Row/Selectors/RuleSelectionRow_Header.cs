@@ -36,11 +36,11 @@ namespace DataApp.Shared.Engine.DataClean.Rules.Selection.Row.Selectors
         #region Properties
 
         /// <summary>
-        /// Reports the All rule type, the same value the select-all selector reports.
+        /// Reports the Header rule type.
         /// </summary>
         [XmlIgnore]
         public override RuleTypeSelectorRow RuleType
-            => RuleTypeSelectorRow.All;
+            => RuleTypeSelectorRow.Header;
 
         [XmlIgnore]
         public override string TypeName
