@@ -1,7 +1,7 @@
 using DataApp.Shared.Engine.ExchangeEdit.Interface;
 using WelmeLio.Core.Architecture.AsyncWorker;
 using WelmeLio.Core.Architecture.Interface;
-using WelmeLio.Core.Text.TextFile.TextFileEncoding;
+using static WelmeLio.Core.Text.TextFile.TextFileEncoding;
 using WelmeLio.Core.TextTable.TableReader.TabularParser;
 using WelmeLio.Core.TextTable.TableReader.TabularParser.Direct;
 

@@ -9,7 +9,7 @@ using DataApp.Shared.Engine.ExchangeEdit.Constant;
 using DataApp.Shared.Engine.ExchangeEdit.Interface;
 using WelmeLio.Core.TextTable.Storage.Shared.Interface;
 using WelmeLio.Core.WEB.Common.MIMETypes;
-using WelmeLio.Core.Text.Helper.TextFile;
+using WelmeLio.Core.Text.TextFile;
 using WelmeLio.Core.TextTable.TableReader.TabularParser.Direct;
 using WelmeLio.Core.TextTable.TableReader.TabularParser;
 using WelmeLio.Core.TextTable.Storage.TextStoreEditable;

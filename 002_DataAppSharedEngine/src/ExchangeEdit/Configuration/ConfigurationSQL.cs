@@ -140,11 +140,11 @@ namespace DataApp.Shared.Engine.ExchangeEdit.Configuration
     {
         public TextEncodingFactory()
         {
-            _fileEncoding = WelmeLio.Core.Text.Helper.TextFile.TextFileEncoding.EncodingSupported.UTF8;
+            _fileEncoding = WelmeLio.Core.Text.TextFile.TextFileEncoding.EncodingSupported.UTF8;
             _encodingSpecific = string.Empty;
         }
 
-        public TextEncodingFactory(WelmeLio.Core.Text.Helper.TextFile.TextFileEncoding.EncodingSupported fileEncoding, string encodingSpecific)
+        public TextEncodingFactory(WelmeLio.Core.Text.TextFile.TextFileEncoding.EncodingSupported fileEncoding, string encodingSpecific)
         {
             _fileEncoding = fileEncoding;
             _encodingSpecific = encodingSpecific;
@@ -156,7 +156,7 @@ namespace DataApp.Shared.Engine.ExchangeEdit.Configuration
             _encodingSpecific = configCopy._encodingSpecific;
         }
 
-        public WelmeLio.Core.Text.Helper.TextFile.TextFileEncoding.EncodingSupported Encoding => _fileEncoding;
+        public WelmeLio.Core.Text.TextFile.TextFileEncoding.EncodingSupported Encoding => _fileEncoding;
 
         public string EncodingSpecific => _encodingSpecific;
 
@@ -164,7 +164,7 @@ namespace DataApp.Shared.Engine.ExchangeEdit.Configuration
         {
             System.Text.Encoding encodingToReturn = null;
 
-            if (_fileEncoding == WelmeLio.Core.Text.Helper.TextFile.TextFileEncoding.EncodingSupported.Custom)
+            if (_fileEncoding == WelmeLio.Core.Text.TextFile.TextFileEncoding.EncodingSupported.Custom)
             {
                 // A blank or unknown name is ignored here and handled by the UTF-8 fallback below.
                 if (!string.IsNullOrWhiteSpace(_encodingSpecific))
@@ -181,13 +181,13 @@ namespace DataApp.Shared.Engine.ExchangeEdit.Configuration
             }
             else
             {
-                encodingToReturn = WelmeLio.Core.Text.Helper.TextFile.TextFileEncoding.CreateEncoding(_fileEncoding, false);
+                encodingToReturn = WelmeLio.Core.Text.TextFile.TextFileEncoding.CreateEncoding(_fileEncoding, false);
             }
 
             // Check if still null
             if (encodingToReturn == null)
             {
-                encodingToReturn = WelmeLio.Core.Text.Helper.TextFile.TextFileEncoding.CreateEncoding(WelmeLio.Core.Text.Helper.TextFile.TextFileEncoding.EncodingSupported.UTF8, true);
+                encodingToReturn = WelmeLio.Core.Text.TextFile.TextFileEncoding.CreateEncoding(WelmeLio.Core.Text.TextFile.TextFileEncoding.EncodingSupported.UTF8, true);
             }
 
             // Return encoding
@@ -199,7 +199,7 @@ namespace DataApp.Shared.Engine.ExchangeEdit.Configuration
             return new TextEncodingFactory(this);
         }
 
-        private readonly WelmeLio.Core.Text.Helper.TextFile.TextFileEncoding.EncodingSupported _fileEncoding;
+        private readonly WelmeLio.Core.Text.TextFile.TextFileEncoding.EncodingSupported _fileEncoding;
         private readonly string _encodingSpecific;
     }
 }

@@ -1,5 +1,5 @@
 using DataApp.Shared.Engine.ExchangeEdit.Interface;
-using WelmeLio.Core.Text.Helper.TextFile;
+using WelmeLio.Core.Text.TextFile;
 using System.Text;
 
 namespace DataApp.Shared.Engine.ExchangeEdit.Helper

@@ -1,4 +1,4 @@
-using WelmeLio.Core.Text.TextFile.TextFileEncoding;
+using static WelmeLio.Core.Text.TextFile.TextFileEncoding;
 using System;
 
 namespace DataApp.Shared.Engine.ExchangeEdit.Interface

@@ -1,6 +1,6 @@
-using WelmeLio.Core.Text.Extensions.LineBreak;
+using static WelmeLio.Core.Text.Extensions.LineBreak;
 using WelmeLio.Core.Text.Serialisation.Collections.ValueBag;
-using WelmeLio.Core.Text.TextFile.TextFileEncoding;
+using static WelmeLio.Core.Text.TextFile.TextFileEncoding;
 using System;
 using System.Text;
 

@@ -1,4 +1,4 @@
-using WelmeLio.Core.Text.Helper.TextFile;
+using WelmeLio.Core.Text.TextFile;
 using System;
 using System.Text;
 

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using WelmeLio.Core.Text.Constant;
-using WelmeLio.Core.Text.Extensions.LineBreak;
+using static WelmeLio.Core.Text.Extensions.LineBreak;
 using WelmeLio.Core.Text.Serialisation.Collections.ValueBag;
 using WelmeLio.Core.Text.TextFile;
 using WelmeLio.Core.TextTable.Detect.Delimit;

@@ -1,4 +1,4 @@
-using WelmeLio.Core.Text.Extensions.LineBreak;
+using static WelmeLio.Core.Text.Extensions.LineBreak;
 using WelmeLio.Core.Text.Serialisation.Collections.ValueBag;
 using WelmeLio.Core.TextTable.Storage.Shared.Constants;
 using WelmeLio.Core.TextTable.Storage.TextStoreEditable;

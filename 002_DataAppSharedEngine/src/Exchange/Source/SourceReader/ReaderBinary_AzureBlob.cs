@@ -1,7 +1,7 @@
 namespace DataApp.Shared.Engine.Exchange.Source.SourceReader
 {
     using WelmeLio.Core.Text.Serialisation.Collections.ValueBag;
-    using WelmeLio.Core.Text.TextFile.TextFileEncoding;
+    using static WelmeLio.Core.Text.TextFile.TextFileEncoding;
     using WelmeLio.Core.Text.TextFile.TextLineReader;
     using WelmeLio.Core.WEB.Shared;
     using WelmeLio.Core.WEBEngine.Helper;

@@ -1,6 +1,6 @@
 namespace DataApp.Shared.Engine.Exchange.Source.SourceReader
 {
-    using WelmeLio.Core.Text.TextFile.TextFileEncoding;
+    using static WelmeLio.Core.Text.TextFile.TextFileEncoding;
     using System;
     using System.Text;
 

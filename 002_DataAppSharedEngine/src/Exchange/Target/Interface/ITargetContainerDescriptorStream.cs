@@ -1,4 +1,4 @@
-using WelmeLio.Core.Text.Extensions.LineBreak;
+using static WelmeLio.Core.Text.Extensions.LineBreak;
 using System;
 using System.Text;
 

@@ -1,5 +1,5 @@
-using WelmeLio.Core.Text.Extensions.LineBreak;
-using WelmeLio.Core.Text.TextFile.TextFileEncoding;
+using static WelmeLio.Core.Text.Extensions.LineBreak;
+using static WelmeLio.Core.Text.TextFile.TextFileEncoding;
 using System;
 
 namespace DataApp.Shared.Engine.Exchange.Target.Interface

@@ -3,7 +3,7 @@ using DataApp.Shared.Engine.Exchange.Target.Sink;
 using DataApp.Shared.Engine.Helper;
 
 using WelmeLio.Core.IO;
-using WelmeLio.Core.Text.Extensions.LineBreak;
+using static WelmeLio.Core.Text.Extensions.LineBreak;
 using WelmeLio.Core.Data.Schema.PropertyType;
 
 using System;

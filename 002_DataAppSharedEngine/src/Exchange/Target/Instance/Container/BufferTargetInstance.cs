@@ -5,7 +5,7 @@ using DataApp.Shared.Engine.Exchange.Target.Interface;
 using DataApp.Shared.Engine.Exchange.Target.Sink;
 
 using WelmeLio.Core.Data.Schema.PropertyType;
-using WelmeLio.Core.Text.Extensions.LineBreak;
+using static WelmeLio.Core.Text.Extensions.LineBreak;
 
 using System.Text;
 

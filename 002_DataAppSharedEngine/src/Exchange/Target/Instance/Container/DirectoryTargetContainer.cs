@@ -4,7 +4,7 @@ using DataApp.Shared.Engine.Exchange.Target.Common;
 using DataApp.Shared.Engine.Exchange.Target.Sink;
 
 using WelmeLio.Core.IO;
-using WelmeLio.Core.Text.Extensions.LineBreak;
+using static WelmeLio.Core.Text.Extensions.LineBreak;
 
 using System.Text;
 

@@ -2,7 +2,7 @@ using System;
 using System.ComponentModel;
 using System.Text;
 
-using WelmeLio.Core.Text.Extensions.LineBreak;
+using static WelmeLio.Core.Text.Extensions.LineBreak;
 using WelmeLio.Core.Text.TextFile;
 
 using DataApp.Shared.Engine.Scripting.Constant;

@@ -2,7 +2,7 @@ using System;
 using System.ComponentModel;
 using System.Text;
 
-using WelmeLio.Core.Text.Extensions.LineBreak;
+using static WelmeLio.Core.Text.Extensions.LineBreak;
 using WelmeLio.Core.Text.TextFile;
 
 namespace DataApp.Shared.Engine.Exchange.Target.Instance.Target
