@@ -2,9 +2,10 @@
 // methods that write information, warnings and errors to them.
 using System;
 using WelmeLio.Core.Architecture.Logging;
+using WelmeLio.Core.Architecture.Logging.Components;
 using WelmeLio.Core.Architecture.Logging.Interface;
 
-namespace WelmeLio.Core.Architecture.Logging
+namespace WelmeLio.Core.Architecture.Logging.Components
 {
     [Flags]
     public enum MessageType
@@ -15,6 +16,18 @@ namespace WelmeLio.Core.Architecture.Logging
         All = Information | Warning | Error
     }
 
+    /// <summary>What a log line carries beside its message.</summary>
+    [Flags]
+    public enum AdditionalInfo
+    {
+        None = 0,
+        Time = 1,
+        Source = 2
+    }
+}
+
+namespace WelmeLio.Core.Architecture.Logging
+{
     /// <summary>One line of a log.</summary>
     public class LogEntry
     {
@@ -50,12 +63,12 @@ namespace WelmeLio.Core.Architecture.Logging.Extentions
     public static class LogTargetExtentions
     {
         public static void WriteInformation(this ILogTarget target, string message, string source, string category)
-            => target.Write(new LogEntry(MessageType.Information, message, source, category, null));
+            => target?.Write(new LogEntry(MessageType.Information, message, source, category, null));
 
         public static void WriteWarning(this ILogTarget target, string message, string source, string category)
-            => target.Write(new LogEntry(MessageType.Warning, message, source, category, null));
+            => target?.Write(new LogEntry(MessageType.Warning, message, source, category, null));
 
         public static void WriteError(this ILogTarget target, string message, string source, Exception exception)
-            => target.Write(new LogEntry(MessageType.Error, message, source, exception?.GetType().Name, exception));
+            => target?.Write(new LogEntry(MessageType.Error, message, source, exception?.GetType().Name, exception));
     }
 }

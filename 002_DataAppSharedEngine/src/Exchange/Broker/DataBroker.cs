@@ -55,7 +55,9 @@ namespace DataApp.Shared.Engine.Exchange.Broker {
 			if (_rowSelectorGroup == null) {
 				_targetFactory = new TargetGroup.TargetFactoryDirect(targetDescriptor, valueBag, logTarget);
 			} else {
-				_targetFactory = TargetFactoryFactory.CreateTargetFactory(_rowSelectorGroup, targetDescriptor, valueBag, logTarget);
+				// A selector that cannot group rows (the Header selector) has no factory: write to one target.
+				_targetFactory = TargetFactoryFactory.CreateTargetFactory(_rowSelectorGroup, targetDescriptor, valueBag, logTarget)
+					?? new TargetGroup.TargetFactoryDirect(targetDescriptor, valueBag, logTarget);
 			}
 
 			// Initialise all the Processors
@@ -79,12 +81,15 @@ namespace DataApp.Shared.Engine.Exchange.Broker {
 			
 			// The group name is taken from the first output row only, and all output rows for this
 			// source row go to the same target. Without a group selector the name passed on is
-			// whatever CleanGroupName returns for null.
-			string groupName = _targetFactory.Descriptor.CleanGroupName(_rowSelectorGroup?.MakeGroupName(_processorContext, _dataStage.Output.Rows[0]));
-			ITarget target = _targetFactory.ResolveTarget(monitor, groupName, _dataStage.Output.Columns);
+			// whatever CleanGroupName returns for null. With grouping on and every row deleted
+			// there is no row to name a group and nothing to write.
+			if (_rowSelectorGroup == null || _dataStage.Output.Rows.Count > 0) {
+				string groupName = _targetFactory.Descriptor.CleanGroupName(_rowSelectorGroup?.MakeGroupName(_processorContext, _dataStage.Output.Rows[0]));
+				ITarget target = _targetFactory.ResolveTarget(monitor, groupName, _dataStage.Output.Columns);
 
-			foreach (StageRow row in _dataStage.Output.Rows) {
-				target.WriteRow(monitor, _dataStage.Output.Columns, row);
+				foreach (StageRow row in _dataStage.Output.Rows) {
+					target.WriteRow(monitor, _dataStage.Output.Columns, row);
+				}
 			}
 
 			_processorContext.IncrementRow();

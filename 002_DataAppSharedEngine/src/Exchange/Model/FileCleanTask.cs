@@ -32,8 +32,8 @@ namespace DataApp.Shared.Engine.Exchange.Model
                 if (StateConflict == ConflictState.Normal)
                 {
                     if (_traskerTask == null
-                        || (_traskerTask.Status != ActionState.Status.Success
-                            && _traskerTask.Status != ActionState.Status.Cancel
+                        || (_traskerTask.Status != ActionState.Status.Complete
+                            && _traskerTask.Status != ActionState.Status.Abandoned
                             && _traskerTask.Status != ActionState.Status.Error))
                     {
                         return _traskerTask?.Status;
@@ -138,13 +138,13 @@ namespace DataApp.Shared.Engine.Exchange.Model
             string strPrefix = null;
             switch (_traskerTask.Status)
             {
-                case ActionState.Status.Running:
+                case ActionState.Status.Executing:
                     strPrefix = "Processing row ";
                     break;
-                case ActionState.Status.Cancel:
+                case ActionState.Status.Abandoned:
                     strPrefix = "Canceled at ";
                     break;
-                case ActionState.Status.Success:
+                case ActionState.Status.Complete:
                     strPrefix = "Complete at ";
                     break;
                 case ActionState.Status.Error:

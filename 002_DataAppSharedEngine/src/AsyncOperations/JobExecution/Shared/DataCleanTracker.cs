@@ -17,6 +17,7 @@ namespace DataApp.Shared.Engine.AsyncOperations.JobExecution.Shared
     /// handling.
     /// </summary>
     private DateTime? _dtLastChange;
+    private DateTime? _dtStarted;
     private int _intRowCount;
     private int _intWarningCount;
     private int _intErrorCount;
@@ -175,6 +176,7 @@ namespace DataApp.Shared.Engine.AsyncOperations.JobExecution.Shared
       lock (_objLock)
       {
         _dtLastChange = DateTime.Now;
+        _dtStarted = _dtLastChange;
       }
       _stStatus.SetStateElevate(ActionState.Status.Executing);
     }
@@ -221,6 +223,9 @@ namespace DataApp.Shared.Engine.AsyncOperations.JobExecution.Shared
       {
         _tResult = tResult;
         _dtLastChange = DateTime.Now;
+        // The run is timed from Initialise (or from creation when it never started) to here.
+        tResult.Started = _dtStarted ?? _dtCreated;
+        tResult.Complete = _dtLastChange;
       }
       // A ResultError marks the task as Error and any other result marks it Complete. Whether
       // these states can override Abandoned depends on SetStateElevate.

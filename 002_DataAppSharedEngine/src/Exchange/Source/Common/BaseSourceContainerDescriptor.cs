@@ -2,8 +2,6 @@ using System;
 
 using DataApp.Shared.Engine.Exchange.Source.Interface;
 
-using WelmeLio.Core.Text.Serialisation.Attributes.Descriptor;
-using WelmeLio.Core.Text.Serialisation.Descriptor;
 using WelmeLio.Core.Text.TextFile;
 
 namespace DataApp.Shared.Engine.Exchange.Source.Common {

@@ -5,7 +5,6 @@ using DataApp.Shared.Engine.Exchange.Source.Interface;
 using DataApp.Shared.Engine.Exchange.Source.TableSupplier;
 
 using WelmeLio.Core.Architecture.Logging.Interface;
-using WelmeLio.Core.IO.Files.Shared;
 using DataApp.Shared.Engine.Exchange.Source.Instance.Profile;
 
 namespace DataApp.Shared.Engine.Exchange.Source.Descriptor {

@@ -4,7 +4,6 @@ using DataApp.Shared.Engine.Exchange.Source.Interface;
 using DataApp.Shared.Engine.Exchange.Source.TableSupplier;
 
 using WelmeLio.Core.Architecture.Logging.Interface;
-using WelmeLio.Core.IO.Files.Shared;
 
 namespace DataApp.Shared.Engine.Exchange.Source.Descriptor {
     /// <summary>

@@ -1,6 +1,7 @@
 namespace DataApp.Shared.Engine.Exchange.Source.SourceReader
 {
     using WelmeLio.Core.Text.Serialisation.Collections.ValueBag;
+    using WelmeLio.Core.Text.TextFile;
     using static WelmeLio.Core.Text.TextFile.TextFileEncoding;
     using WelmeLio.Core.WEB.Shared;
     using System;

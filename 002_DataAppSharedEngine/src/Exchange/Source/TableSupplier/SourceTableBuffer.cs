@@ -7,7 +7,6 @@ namespace DataApp.Shared.Engine.Exchange.Source.TableSupplier
     using System;
     using System.Collections.Generic;
     using DataColumn = WelmeLio.Core.TextTable.Storage.Shared.Storage.DataColumn;
-    using DataRow = WelmeLio.Core.TextTable.Storage.Shared.Storage.DataRow;
 
     /// <summary>
     /// Supplies rows from an in-memory staging table held by the descriptor's container; no stream

@@ -9,7 +9,6 @@ namespace DataApp.Shared.Engine.Exchange.Source.TableSupplier
     using WelmeLio.Core.TextTable.TableReader.TabularParser.Helper;
     using System.Text;
     using DataColumn = WelmeLio.Core.TextTable.Storage.Shared.Storage.DataColumn;
-    using DataRow = WelmeLio.Core.TextTable.Storage.Shared.Storage.DataRow;
 
     /// <summary>
     /// Reads delimited text from a stream container, splitting cells with a parser built from the

@@ -11,7 +11,6 @@ namespace DataApp.Shared.Engine.Exchange.Source.TableSupplier
     using System.Collections.Generic;
     using System.Text;
     using DataColumn = WelmeLio.Core.TextTable.Storage.Shared.Storage.DataColumn;
-    using DataRow = WelmeLio.Core.TextTable.Storage.Shared.Storage.DataRow;
 
     /// <summary>
     /// Reads records from XML under a container path and element name, flattening each record's

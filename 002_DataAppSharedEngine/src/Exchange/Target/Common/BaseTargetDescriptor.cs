@@ -82,12 +82,11 @@ namespace DataApp.Shared.Engine.Exchange.Target.Common
         #region Equality
 
         /// <summary>
-        /// Defers to reference equality. Only the typed overload and the == and != operators
-        /// compare by value.
+        /// Compares by value through the typed overload, the same values GetHashCode uses.
         /// </summary>
         public override bool Equals(object obj)
         {
-            return base.Equals(obj);
+            return Equals(obj as BaseTargetDescriptor<TContainer, TProfile>);
         }
 
         public bool Equals(BaseTargetDescriptor<TContainer, TProfile> other)

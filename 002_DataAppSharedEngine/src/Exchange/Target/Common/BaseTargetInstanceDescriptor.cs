@@ -1,6 +1,6 @@
 namespace DataApp.Shared.Engine.Exchange.Target.Common
 {
-    public abstract class BaseTargetInstanceDescriptor
+    public abstract class BaseTargetInstanceDescriptor : Interface.ITargetInstanceDescriptor
     {
         private System.Nullable<System.Guid> _profileID;
         

@@ -8,11 +8,8 @@ using WelmeLio.Core.TextTable.Shared;
 using WelmeLio.Core.Text.Serialisation.Collections.ValueBag;
 using WelmeLio.Core.Text.TextFile;
 using WelmeLio.Core.Data.Schema.PropertyType;
-using WelmeLio.Core.Text.Extensions.Object;
-using WelmeLio.Core.Windows;
 using WelmeLio.Core.Architecture.Logging.Interface;
 
-using System.Diagnostics.Eventing.Reader;
 
 using System.Text;
 

@@ -29,8 +29,8 @@ namespace DataApp.Shared.Engine.Exchange.Target.Helper
                 return fileName;
 
             // The suffix goes before the extension, e.g. "C:\out\a.csv" with "N" gives
-            // "C:\out\a-N.csv"; a bare name gets a leading backslash.
-            return Path.GetDirectoryName(fileName) + "\\" + Path.GetFileNameWithoutExtension(fileName) + "-" + groupName + Path.GetExtension(fileName);
+            // "C:\out\a-N.csv", and "a.csv" gives "a-N.csv".
+            return Path.Combine(Path.GetDirectoryName(fileName), Path.GetFileNameWithoutExtension(fileName) + "-" + groupName + Path.GetExtension(fileName));
         }
         #endregion
     }

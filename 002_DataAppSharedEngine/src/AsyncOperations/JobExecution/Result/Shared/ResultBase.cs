@@ -41,13 +41,13 @@ namespace DataApp.Shared.Engine.AsyncOperations.JobExecution.Result.Shared
     public DateTime? Started
     {
       get => _dtStarted;
-      protected set => _dtStarted = value;
+      protected internal set => _dtStarted = value;
     }
 
     public DateTime? Complete
     {
       get => _dtComplete;
-      protected set => _dtComplete = value;
+      protected internal set => _dtComplete = value;
     }
 
     /// <summary>

@@ -2,9 +2,7 @@ using DataApp.Shared.Engine.Exchange.Source.Common;
 using DataApp.Shared.Engine.Exchange.Source.Interface;
 using DataApp.Shared.Engine.Exchange.Source.SourceReader;
 
-using WelmeLio.Core.Text.Serialisation.Attributes.Descriptor;
 using WelmeLio.Core.Text.Serialisation.Collections.ValueBag;
-using WelmeLio.Core.Text.Serialisation.Descriptor;
 using System.IO;
 
 namespace DataApp.Shared.Engine.Exchange.Source.Instance.Container {

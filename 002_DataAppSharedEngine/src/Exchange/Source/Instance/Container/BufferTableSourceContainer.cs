@@ -4,8 +4,6 @@ using DataApp.Shared.Engine.Exchange.Source.Common;
 using DataApp.Shared.Engine.Exchange.Source.Interface;
 using DataApp.Shared.Engine.Exchange.Stage;
 
-using WelmeLio.Core.Text.Serialisation.Attributes.Descriptor;
-using WelmeLio.Core.Text.Serialisation.Descriptor;
 using WelmeLio.Core.Text.TextFile;
 
 namespace DataApp.Shared.Engine.Exchange.Source.Instance.Container {

@@ -3,8 +3,6 @@ using System;
 using DataApp.Shared.Engine.Exchange.Source.Common;
 using DataApp.Shared.Engine.Exchange.Source.Interface;
 
-using WelmeLio.Core.Text.Serialisation.Attributes.Descriptor;
-using WelmeLio.Core.Text.Serialisation.Descriptor;
 
 namespace DataApp.Shared.Engine.Exchange.Source.Instance.Container {
     /// <summary>

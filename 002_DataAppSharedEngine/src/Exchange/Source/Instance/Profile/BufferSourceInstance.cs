@@ -1,6 +1,4 @@
 using DataApp.Shared.Engine.Exchange.Source.Common;
-using WelmeLio.Core.Text.Serialisation.Attributes.Descriptor;
-using WelmeLio.Core.Text.Serialisation.Descriptor;
 
 namespace DataApp.Shared.Engine.Exchange.Source.Instance.Profile {
     /// <summary>

@@ -1,7 +1,5 @@
 using System.Text;
 using DataApp.Shared.Engine.Exchange.Source.Common;
-using WelmeLio.Core.Text.Serialisation.Attributes.Descriptor;
-using WelmeLio.Core.Text.Serialisation.Descriptor;
 using WelmeLio.Core.Text.TextFile;
 
 namespace DataApp.Shared.Engine.Exchange.Source.Instance.Profile {

@@ -1,10 +1,7 @@
 using System.Text;
 using DataApp.Shared.Engine.Exchange.Source.Common;
-using WelmeLio.Core.Text.Serialisation.Attributes.Descriptor;
-using WelmeLio.Core.Text.Serialisation.Descriptor;
 using WelmeLio.Core.Text.TextFile;
 using WelmeLio.Core.TextTable.Shared;
-using WelmeLio.Core.TextTable.Shared.BodyParse;
 
 namespace DataApp.Shared.Engine.Exchange.Source.Instance.Profile {
     /// <summary>

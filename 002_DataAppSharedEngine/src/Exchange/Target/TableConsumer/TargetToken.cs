@@ -1,0 +1,190 @@
+using System.Text;
+using WelmeLio.Core.Text.Serialisation.Collections.ValueBag;
+using WelmeLio.Core.Architecture.Logging.Interface;
+using DataApp.Shared.Engine.Exchange.Target.Interface;
+using DataApp.Shared.Engine.AsyncOperations.JobExecution.Interface;
+using WelmeLio.Core.TextTable.Storage.Shared.Storage;
+using DataApp.Shared.Engine.Exchange.Stage;
+using DataApp.Shared.Engine.Exchange.Target.Descriptor;
+using WelmeLio.Core.Architecture.Logging.Extentions;
+using DataApp.Shared.Engine.Exchange.Target.Helper;
+
+namespace DataApp.Shared.Engine.Exchange.Target.TableConsumer
+{
+    /// <summary>
+    /// Writes token-delimited text: each record between the record open and close tokens, records
+    /// split by the record separator (and a line break when asked), each cell between the field
+    /// open and close tokens, cells split by the field separator (and a line break when asked).
+    /// A token given on one side only is used on both.
+    /// </summary>
+    public class TargetToken :
+        TargetBase,
+        ITargetInteruptable
+    {
+        private readonly TokenTargetDescriptor _targetDescriptor;
+        private ISinkText _textStorage = null;
+        private int _rowCount = 0;
+
+        private string _strRecordOpen = string.Empty;
+        private string _strRecordClose = string.Empty;
+        private string _strRecordSeparate = string.Empty;
+        private bool _recordSeparateNewLine;
+        private string _strFieldOpen = string.Empty;
+        private string _strFieldClose = string.Empty;
+        private string _strFieldSeparate = string.Empty;
+        private bool _fieldSeparateNewLine;
+
+        public TargetToken(string groupName, TokenTargetDescriptor targetDescriptor, NameValueBagObject valueBag, ILogTarget logTarget) : base(groupName, valueBag, logTarget)
+        {
+            _targetDescriptor = targetDescriptor;
+        }
+
+        public ISink Storage => _textStorage;
+
+        public override void Open(ITaskMonitor monitor, DataColumnCollection<DataColumn> sourceSchema)
+        {
+            var bAppendOutput = ValueBag.GetValue("Include-Header", true);
+
+            LogTarget.WriteInformation("Processing '" + _targetDescriptor.Location + "'", GetType().Name, _targetDescriptor.Name);
+
+            _rowCount = 0;
+            Sink_Open(false);
+            Output_Initialise();
+
+            if (bAppendOutput == false)
+                return;
+
+            Output_RecordStart();
+            for (var intColumn = 0; intColumn < sourceSchema.Count; intColumn++)
+            {
+                Output_FieldSeparator(intColumn);
+                Output_Cell(sourceSchema[intColumn].Name);
+            }
+            Output_RecordEnd();
+        }
+
+        public void Suspend()
+        {
+            Sink_Close(false, false);
+        }
+
+        public void Resume()
+        {
+            Sink_Open(true);
+        }
+
+        public override void WriteRow(ITaskMonitor monitor, DataColumnCollection<DataColumn> sourceSchema, StageRow dataRow)
+        {
+            Output_RecordStart();
+            for (var intColumn = 0; intColumn < sourceSchema.Count; intColumn++)
+            {
+                Output_FieldSeparator(intColumn);
+                Output_Cell(dataRow[sourceSchema[intColumn]]);
+            }
+            Output_RecordEnd();
+        }
+
+        public override void Close(ITaskMonitor monitor, bool bSuccessful)
+        {
+            if (_textStorage == null)
+                return;
+
+            if (bSuccessful && _targetDescriptor.Profile.AppendExtraLine)
+                _textStorage.Output.WriteLine();
+
+            Sink_Close(true, bSuccessful);
+
+            LogTarget.WriteInformation($"{monitor.RowCount} rows processed", GetType().Name, _targetDescriptor.Name);
+        }
+
+        private void Output_Initialise()
+        {
+            var tokens = _targetDescriptor.Profile.Tokens;
+            _strRecordOpen = tokens.RecordOpen ?? string.Empty;
+            _strRecordClose = tokens.RecordClose ?? string.Empty;
+            _strRecordSeparate = tokens.RecordSeparate ?? string.Empty;
+            _recordSeparateNewLine = tokens.RecordSeparateNewLine;
+            _strFieldOpen = tokens.FieldOpen ?? string.Empty;
+            _strFieldClose = tokens.FieldClose ?? string.Empty;
+            _strFieldSeparate = tokens.FieldSeparate ?? string.Empty;
+            _fieldSeparateNewLine = tokens.FieldSeparateNewLine;
+
+            if (_strRecordOpen.Length > 0 && _strRecordClose.Length == 0)
+                _strRecordClose = _strRecordOpen;
+            if (_strRecordOpen.Length == 0 && _strRecordClose.Length > 0)
+                _strRecordOpen = _strRecordClose;
+            if (_strFieldOpen.Length > 0 && _strFieldClose.Length == 0)
+                _strFieldClose = _strFieldOpen;
+            if (_strFieldOpen.Length == 0 && _strFieldClose.Length > 0)
+                _strFieldOpen = _strFieldClose;
+        }
+
+        private void Output_RecordStart()
+        {
+            // Separators go between records only, never before the first.
+            if (_rowCount > 0)
+            {
+                _textStorage.Output.Write(_strRecordSeparate);
+                if (_recordSeparateNewLine)
+                    _textStorage.Output.WriteLine();
+            }
+            _textStorage.Output.Write(_strRecordOpen);
+        }
+
+        private void Output_RecordEnd()
+        {
+            _textStorage.Output.Write(_strRecordClose);
+            _rowCount++;
+        }
+
+        private void Output_FieldSeparator(int intColumn)
+        {
+            if (intColumn == 0)
+                return;
+            _textStorage.Output.Write(_strFieldSeparate);
+            if (_fieldSeparateNewLine)
+                _textStorage.Output.WriteLine();
+        }
+
+        private void Output_Cell(string strContent)
+        {
+            _textStorage.Output.Write(_strFieldOpen);
+            if (!string.IsNullOrEmpty(strContent))
+                _textStorage.Output.Write(strContent);
+            _textStorage.Output.Write(_strFieldClose);
+        }
+
+        private void Sink_Open(bool appendText)
+        {
+            if (_textStorage == null)
+            {
+                var encoding = ValueBag.GetValue("Text-Encoding", (Encoding)null);
+                var textEncoding = _targetDescriptor.Profile.CreateEncoding(encoding);
+                var strFileName = TargetNameHelper.FileNameWithGroup(_targetDescriptor.Location, GroupName);
+
+                if (_targetDescriptor.Container is ITargetContainerDescriptorStream targetContainer)
+                {
+                    if (PreviewMode)
+                        _textStorage = new Sink.SinkText_Buffer(textEncoding);
+                    else
+                        _textStorage = targetContainer.CreateSink(strFileName, textEncoding, _targetDescriptor.Profile.LineSeperator);
+                }
+            }
+
+            _textStorage.OutputOpen(appendText);
+        }
+
+        private void Sink_Close(bool finalClose, bool bSuccessful)
+        {
+            if (_textStorage == null)
+                return;
+
+            _textStorage.OutputClose(finalClose, bSuccessful);
+
+            if (finalClose && bSuccessful)
+                SetPreviewOutput(_textStorage);
+
+            _textStorage = null;
+        }
+    }
+}
