@@ -227,12 +227,15 @@ namespace WelmeLio.Core.Architecture.AsyncWorker
 
         public Status State { get { lock (_lock) return _state; } }
 
-        /// <summary>Moves to <paramref name="state"/> when it is later than the current one.</summary>
+        /// <summary>
+        /// Moves to <paramref name="state"/> when it is later than the current one; once a final
+        /// state (Complete, Error, Abandoned) is reached it stays.
+        /// </summary>
         public void SetStateElevate(Status state)
         {
             lock (_lock)
             {
-                if (state > _state)
+                if (state > _state && _state < Status.Complete)
                 {
                     _state = state;
                     Monitor.PulseAll(_lock);

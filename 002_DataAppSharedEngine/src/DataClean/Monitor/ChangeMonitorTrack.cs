@@ -49,9 +49,6 @@ namespace DataApp.Shared.Engine.DataClean.Monitor
             var list = FindCreateList(_dictColumns, column.ID);
             list.Add(processorColumn.ID);
         }
-        /// <summary>
-        /// Deletes are not recorded here, unlike in the counting monitor.
-        /// </summary>
         public void AddColumnDelete(DataColumn column, ProcessorOperationColumn_Delete processorOperationColumn_Delete)
         {
             var list = FindCreateList(_dictColumns, column.ID);

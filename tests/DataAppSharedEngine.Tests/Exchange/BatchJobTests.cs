@@ -1,0 +1,221 @@
+using System;
+using System.IO;
+using System.Linq;
+using DataApp.Shared.Engine.AsyncOperations.JobExecution;
+using DataApp.Shared.Engine.AsyncOperations.JobExecution.Shared;
+using DataApp.Shared.Engine.DataClean;
+using DataApp.Shared.Engine.DataClean.Macro;
+using DataApp.Shared.Engine.DataClean.Rules.Operation.Cell.Rules;
+using DataApp.Shared.Engine.DataClean.Rules.Operation.Cell.Shared;
+using DataApp.Shared.Engine.DataClean.Rules.Operation.Row.Rules;
+using DataApp.Shared.Engine.DataClean.Rules.Selection.Row.Selectors;
+using DataApp.Shared.Engine.Exchange.LoggerDescriptor;
+using DataApp.Shared.Engine.Exchange.LoggerDescriptor.Instance;
+using DataApp.Shared.Engine.Exchange.Constant;
+using DataApp.Shared.Engine.Exchange.Model;
+using DataApp.Shared.Engine.Exchange.Source.Descriptor;
+using DataApp.Shared.Engine.Exchange.Source.Instance.Container;
+using DataApp.Shared.Engine.Exchange.Source.Instance.Profile;
+using DataApp.Shared.Engine.Exchange.Source.Interface;
+using DataApp.Shared.Engine.Exchange.Stage;
+using DataApp.Shared.Engine.Exchange.Target.Descriptor;
+using DataApp.Shared.Engine.Exchange.Target.Instance.Container;
+using DataApp.Shared.Engine.Exchange.Target.Instance.Target;
+using DataApp.Shared.Engine.Exchange.Target.Interface;
+using WelmeLio.Core.Architecture.AsyncWorker;
+using WelmeLio.Core.TextTable.Shared;
+using Xunit;
+
+namespace DataAppSharedEngine.Tests.Exchange
+{
+    /// <summary>The batch clean job: sources and targets run through the job manager.</summary>
+    public class BatchJobTests : IDisposable
+    {
+        private readonly string _dir = Directory.CreateTempSubdirectory("batch").FullName;
+
+        public void Dispose() => Directory.Delete(_dir, true);
+
+        private string PathOf(string name) => Path.Combine(_dir, name);
+
+        /// <summary>Rules that trim spaces and title-case every cell of every data row.</summary>
+        internal static DataCleanRules TidyRules()
+        {
+            var rules = DataCleanRules.CreateNew(true).InitialiseNew();
+            var rows = rules.RowSelectors.OfType<RuleSelectionRow_All>().First();
+            var trim = new RuleOperationCell_SpaceRemove();
+            var title = new RuleOperationCell_ChangeCase { NewCase = RuleOperationCell_ChangeCase.CaseChange.Title };
+            foreach (var rule in new RuleOperationCell_Base[] { trim, title })
+            {
+                rules.CellOperators.Add(rule);
+                rule.ColumnSelectorID = rules.ColumnSelectors[0].ID;
+                rule.RowSelectorID = rows.ID;
+            }
+            return rules;
+        }
+
+        internal static DataCleanTracker Run(DataCleanRules rules, ISourceDescriptor source, ITargetDescriptor target)
+        {
+            var manager = new JobExecuteManager(true);
+            manager.StartProcessing(rules == null ? null : new[] { rules });
+            var tracker = manager.QueueCleanTask(source, target);
+            tracker.WaitComplete(20000);
+            for (int wait = 0; manager.IsActive() && wait < 200; wait++)
+                System.Threading.Thread.Sleep(10);
+            manager.StopProcessing();
+            Assert.True(tracker.IsCompleted(), "job did not finish");
+            return tracker;
+        }
+
+        private CSVSourceDescriptor CsvFile(string name, string text)
+        {
+            File.WriteAllText(PathOf(name), text);
+            return new CSVSourceDescriptor(new DirectorySourceContainer { Location = _dir }, new CSVSourceInstance { HasHeader = true }, string.Empty, name);
+        }
+
+        private CSVTargetDescriptor CsvTarget(string name, CSVTargetInstanceDescriptor profile = null)
+            => new CSVTargetDescriptor(new DirectoryTargetContainer { DirectoryPath = _dir }, profile ?? new CSVTargetInstanceDescriptor(), PathOf(name));
+
+        [Fact]
+        public void CsvFileIsCleanedIntoCsvFile()
+        {
+            var tracker = Run(TidyRules(), CsvFile("in.csv", "Name,City\r\n  alice  smith ,\"london, uk\"\r\nBOB,paris\r\n"), CsvTarget("out.csv"));
+
+            Assert.True(tracker.IsSucessful());
+            Assert.Equal(2, tracker.RowCount);
+            Assert.True(tracker.Duration >= 0);
+            Assert.Equal("Name,City\r\nAlice Smith,\"London, Uk\"\r\nBob,Paris", File.ReadAllText(PathOf("out.csv")).TrimStart('\uFEFF'));
+        }
+
+        [Fact]
+        public void CsvTextBufferIsReadAsSource()
+        {
+            var source = new CSVSourceBufferDescriptor(new BufferTextSourceContainer(), new CSVSourceBufferInstance { HasHeader = true }, "A,B\n x ,y\n");
+            Run(TidyRules(), source, CsvTarget("buffer.csv"));
+
+            Assert.Equal("A,B\r\nX,Y", File.ReadAllText(PathOf("buffer.csv")).TrimStart('\uFEFF'));
+        }
+
+        [Fact]
+        public void StageTableBufferIsReadAsSource()
+        {
+            var table = new StageTable();
+            var column = table.Columns.Add("Word");
+            var row = table.CreateRow();
+            row[column] = "hello world";
+            table.Rows.Add(row);
+            var source = new BufferSourceDescriptor(new BufferTableSourceContainer { BufferTable = table }, new BufferSourceInstance());
+            Run(TidyRules(), source, CsvTarget("table.csv"));
+
+            Assert.Equal("Word\r\nHello World", File.ReadAllText(PathOf("table.csv")).TrimStart('\uFEFF'));
+        }
+
+        [Fact]
+        public void TokenFilesAreReadAndWritten()
+        {
+            var tokens = new TokenSet { RecordOpen = "<", RecordClose = ">", RecordSeparateNewLine = true, FieldSeparate = "|", FieldOpen = "'", FieldClose = "'" };
+            File.WriteAllText(PathOf("in.tok"), "<'Name'|'Town'>\n<'ann lee'|'york'>\n<'tom'|'hull'>\n");
+            var source = new TokenSourceDescriptor(new DirectorySourceContainer { Location = _dir }, new TokenSourceInstance { Tokens = tokens, HasHeader = true }, string.Empty, "in.tok");
+            var target = new TokenTargetDescriptor(new DirectoryTargetContainer { DirectoryPath = _dir }, new TokenTargetInstanceDescriptor { Tokens = tokens }, PathOf("out.tok"));
+
+            var tracker = Run(TidyRules(), source, target);
+
+            Assert.Equal(2, tracker.RowCount);
+            Assert.Equal("<'Name'|'Town'>\r\n<'Ann Lee'|'York'>\r\n<'Tom'|'Hull'>", File.ReadAllText(PathOf("out.tok")).TrimStart('\uFEFF'));
+        }
+
+        [Fact]
+        public void SplitOutputWritesOneFilePerGroup()
+        {
+            var rules = TidyRules();
+            var rows = rules.RowSelectors.OfType<RuleSelectionRow_All>().First();
+            rows.GroupBlockSize = 2;
+            rows.SetGroupName = true;
+            var profile = new CSVTargetInstanceDescriptor { SplitFile = true, SplitRowSelectorID = rows.ID };
+
+            Run(rules, CsvFile("in.csv", "N\na\nb\nc\n"), CsvTarget("out.csv", profile));
+
+            Assert.Equal("N\r\nA\r\nB", File.ReadAllText(PathOf("out-0001.csv")).TrimStart('\uFEFF'));
+            Assert.Equal("N\r\nC", File.ReadAllText(PathOf("out-0002.csv")).TrimStart('\uFEFF'));
+            Assert.False(File.Exists(PathOf("out.csv")));
+        }
+
+        [Fact]
+        public void SplitOnHeaderSelectorOrOnDeletedRowsStillCompletes()
+        {
+            var rules = TidyRules();
+            var header = rules.RowSelectors.OfType<RuleSelectionRow_Header>().First();
+            var all = rules.RowSelectors.OfType<RuleSelectionRow_All>().First();
+            header.SetGroupName = true;
+            var byHeader = Run(rules, CsvFile("in.csv", "N\na\n"), CsvTarget("h.csv", new CSVTargetInstanceDescriptor { SplitFile = true, SplitRowSelectorID = header.ID }));
+            Assert.True(byHeader.IsSucessful(), byHeader.Message);
+            Assert.Equal("N\r\nA", File.ReadAllText(PathOf("h.csv")).TrimStart('\uFEFF'));
+
+            all.SetGroupName = true;
+            var delete = new RuleOperationRow_Delete();
+            rules.RowOperators.Add(delete);
+            delete.SelectorID = all.ID;
+            var deleted = Run(rules, CsvFile("in.csv", "N\na\n"), CsvTarget("d.csv", new CSVTargetInstanceDescriptor { SplitFile = true, SplitRowSelectorID = all.ID }));
+            Assert.True(deleted.IsSucessful());
+            Assert.Equal(1, deleted.RowCount);
+        }
+
+        [Fact]
+        public void JobLogFileIsWritten()
+        {
+            var target = CsvTarget("out.csv");
+            var logFile = PathOf(Path.Combine("logs", "job.log"));
+            target.Logger = new FileLoggerDescriptor(logFile) { Profile = new FileLoggerInstanceDescriptor { CreateDirectory = true } };
+
+            Run(TidyRules(), CsvFile("in.csv", "N\n a \n"), target);
+
+            var log = File.ReadAllText(logFile);
+            Assert.Contains("Processing '" + PathOf("out.csv") + "'", log);
+            Assert.Contains("1 rows processed", log);
+        }
+
+        [Fact]
+        public void ConflictCheckFlagsTwoJobsOnOneOutputFile()
+        {
+            var check = new DescriptorConflictCheck();
+            var pairs = new[]
+            {
+                new DescriptorPair(CsvFile("a.csv", "N\n"), CsvTarget("same.csv")),
+                new DescriptorPair(CsvFile("b.csv", "N\n"), CsvTarget("same.csv")),
+                new DescriptorPair(CsvFile("c.csv", "N\n"), CsvTarget("other.csv"))
+            };
+            var states = check.ProcessTasks(pairs, pair => pair.StateConflict).ToList();
+
+            Assert.Equal(1, check.TargetMultiSourceCount);
+            Assert.Equal(ConflictState.TargetMultiSource, pairs[0].StateConflict);
+            Assert.Equal(ConflictState.TargetMultiSource, pairs[1].StateConflict);
+            Assert.Equal(ConflictState.Normal, pairs[2].StateConflict);
+        }
+
+        [Fact]
+        public void MissingInputFileEndsInErrorResult()
+        {
+            var source = new CSVSourceDescriptor(new DirectorySourceContainer { Location = _dir }, new CSVSourceInstance { HasHeader = true }, string.Empty, "missing.csv");
+            var tracker = Run(TidyRules(), source, CsvTarget("out.csv"));
+
+            Assert.Equal(ActionState.Status.Error, tracker.Status);
+            Assert.False(tracker.IsSucessful());
+            Assert.Contains("missing.csv", tracker.Message);
+            Assert.Throws<DataApp.Shared.Engine.AsyncOperations.JobExecution.Error.DataCleanException>(() => tracker.Result);
+        }
+
+        [Fact]
+        public void FileCleanTaskReportsTheTrackerState()
+        {
+            var task = new FileCleanTask(CsvFile("in.csv", "N\na\n"), CsvTarget("out.csv"));
+            var manager = new JobExecuteManager(true);
+            manager.StartProcessing(new[] { TidyRules() });
+            task.QueueTask(manager);
+            while (manager.IsActive())
+                System.Threading.Thread.Sleep(20);
+            manager.StopProcessing();
+
+            Assert.Equal(ActionState.Status.Complete, task.Status);
+            Assert.StartsWith("Complete at ", task.Message);
+        }
+    }
+}
