@@ -1,0 +1,172 @@
+using System;
+using DataApp.Shared.Engine.DataClean.Macro;
+using DataApp.Shared.Engine.DataClean.Rules.Operation.Cell.Rules;
+using DataApp.Shared.Engine.DataClean.Rules.Operation.Cell.Shared;
+using DataApp.Shared.Engine.DataClean.Rules.Operation.Shared;
+using Xunit;
+using static DataAppSharedEngine.Tests.DataClean.RuleRunner;
+using AddAt = DataApp.Shared.Engine.DataClean.Rules.Operation.Shared.Rule_AddTextAction.Action;
+
+namespace DataAppSharedEngine.Tests.DataClean;
+
+/// <summary>One run per cell operation over a one-column table: input cell, expected cell.</summary>
+public class CellOperationTests
+{
+    private static string Clean(RuleOperationCell_Base rule, string cell)
+        => NewRules().AddCell(rule).Run("C", cell)[1];
+
+    [Theory]
+    [InlineData(RuleOperationCell_ChangeCase.CaseChange.Upper, "ann smith", "ANN SMITH")]
+    [InlineData(RuleOperationCell_ChangeCase.CaseChange.Title, "ann SMITH", "Ann Smith")]
+    public void ChangeCase(RuleOperationCell_ChangeCase.CaseChange change, string cell, string expected)
+        => Assert.Equal(expected, Clean(new RuleOperationCell_ChangeCase { NewCase = change }, cell));
+
+    [Fact]
+    public void DateTimeAdd_StepsPerRowAndPads()
+    {
+        var rule = new RuleOperationCell_DateTimeAdd
+        {
+            Source = RuleOperationCell_DateTimeAdd.DateSource.Manual, Start = new DateTime(2024, 1, 5),
+            Display = RuleOperationCell_DateTimeAdd.Format.Custom, DisplayManual = "yyyy-MM-dd", Position = { TextAction = AddAt.AddEnd },
+        };
+        Assert.Equal(new[] { "C", "Due - 2024-01-05", "2024-01-06" }, NewRules().AddCell(rule).Run("C", "Due", ""));
+    }
+
+    [Fact]
+    public void DateTimeReplace_AddsADay()
+    {
+        var rule = new RuleOperationCell_DateTimeReplace
+        {
+            MatchRegionName = "en-GB", Action = RuleOperationCell_DateTimeReplace.ReplaceOperation.Add, ActionTimeSpan = TimeSpan.FromDays(1),
+            OutputFormat = RuleOperationCell_DateTimeReplace.Format.Custom, FormatCustom = "yyyy-MM-dd",
+        };
+        Assert.Equal("Paid 2024-01-06, ok", Clean(rule, "Paid 05/01/2024, ok"));
+    }
+
+    [Theory]
+    [InlineData(RuleOperationCell_HTMLEncode.EncodingType.HTML, true, "a<b & c", "a&lt;b &amp; c")]
+    [InlineData(RuleOperationCell_HTMLEncode.EncodingType.URL, false, "a%20b%2Fc", "a b/c")]
+    public void HTMLEncode(RuleOperationCell_HTMLEncode.EncodingType type, bool encode, string cell, string expected)
+        => Assert.Equal(expected, Clean(new RuleOperationCell_HTMLEncode { Encoding = type, Encode = encode }, cell));
+
+    [Theory]
+    [InlineData(RuleOperationCell_HTMLExtract.TruncateAction.Leave, "Hello big World")]
+    [InlineData(RuleOperationCell_HTMLExtract.TruncateAction.TruncateWord, "Hello...")]
+    public void HTMLExtract(RuleOperationCell_HTMLExtract.TruncateAction action, string expected)
+    {
+        var rule = new RuleOperationCell_HTMLExtract { Action = action, MaxLength = 10 };
+        Assert.Equal(expected, Clean(rule, "<p>Hello <b>big</b> World<script>x()</script></p>"));
+    }
+
+    [Fact]
+    public void LookupFill_FromKeyColumn()
+    {
+        var rules = NewRules();
+        var rule = new RuleOperationCell_LookupFill { LookupItems = { new LookupItem("FR", "France") } };
+        rules.AddCell(rule, new[] { "Country" });
+        var keySelector = new RuleOperationCell_TextAdd();
+        rules.CheckColumnSelectorList(keySelector, new() { "Code" });
+        rule.ColumnKeyID = keySelector.ColumnSelectorID;
+        Assert.Equal(new[] { "Code|Country", "fr|France", "DE|?" }, rules.Run("Code|Country", "fr|?", "DE|?"));
+    }
+
+    [Fact]
+    public void LookupReplace_WholeWords()
+    {
+        var rule = new RuleOperationCell_LookupReplace { WholeWord = true, LookupItems = { new("St", "Street"), new("Rd", "Road") } };
+        Assert.Equal("1 Stone Street, 2 Road", Clean(rule, "1 Stone St, 2 Rd"));
+    }
+
+    [Fact]
+    public void NumbersAdd_CountsRows()
+    {
+        var rule = new RuleOperationCell_NumbersAdd { Start = 7, Step = 3, ZeroPadding = 2 };
+        Assert.Equal(new[] { "C", "007 - Ann", "010" }, NewRules().AddCell(rule).Run("C", "Ann", ""));
+    }
+
+    [Fact]
+    public void NumbersRemove_FrontAndEnd()
+        => Assert.Equal("Main 4 St", Clean(new RuleOperationCell_NumbersRemove(), "12 Main 4 St 3"));
+
+    [Fact]
+    public void NumbersReplace_AddsToEach()
+    {
+        var rule = new RuleOperationCell_NumbersReplace { Action = RuleOperationCell_NumbersReplace.ReplaceOperation.Add, NumberReplace = 10 };
+        Assert.Equal("15 apples, 30 pears", Clean(rule, "5 apples, 20 pears"));
+    }
+
+    [Fact]
+    public void SpaceAdd_BeforeCapitals()
+        => Assert.Equal("Hello Big World", Clean(new RuleOperationCell_SpaceAdd(), "HelloBigWorld"));
+
+    [Fact]
+    public void SpaceRemove_TrimsAndCollapses()
+        => Assert.Equal("a b", Clean(new RuleOperationCell_SpaceRemove(), " \ta  \t b \r\n"));
+
+    [Fact]
+    public void SplitName_Swaps()
+    {
+        var rule = new RuleOperationCell_SplitName { SplitOn = " ", Action = RuleOperationCell_SplitName.SplitAction.Swap, Position1 = 0, Position2 = 1 };
+        Assert.Equal("Smith John", Clean(rule, "John Smith"));
+    }
+
+    [Fact]
+    public void SplitURL_KeepsHostAndPath()
+    {
+        var rule = new RuleOperationCell_SplitURL { IncludeSchema = false, IncludePort = false, IncludePage = false, IncludeQuery = false, IncludeFragment = false };
+        Assert.Equal("www.site.com/dir/", Clean(rule, "https://www.site.com:8080/dir/page.html?q=1#top"));
+    }
+
+    [Theory]
+    [InlineData(AddAt.AddFront, 0, "Mr Ann")]
+    [InlineData(AddAt.AddEnd, 1, "AnMr n")]
+    public void TextAdd(AddAt at, int offset, string expected)
+        => Assert.Equal(expected, Clean(new RuleOperationCell_TextAdd { Text = "Mr ", Position = { TextAction = at, Offset = offset } }, "Ann"));
+
+    [Fact]
+    public void TextAddExpression_ReadsOtherColumns()
+    {
+        var rule = new RuleOperationCell_TextAddExpression { Expression = "[First] + ' ' + [#2]", Position = { TextAction = AddAt.Replace } };
+        Assert.Equal(new[] { "First|Last|Full", "Ann|Lee|Ann Lee" }, NewRules().AddCell(rule, new[] { "Full" }).Run("First|Last|Full", "Ann|Lee|"));
+    }
+
+    [Fact]
+    public void TextAddRandom_DigitsOfLength()
+    {
+        var rule = new RuleOperationCell_TextAddRandom
+        {
+            MinLength = 6, MaxLength = 6, IncludeCharactersUpper = false, IncludeCharactersLower = false, IncludePunctuation = false,
+            Position = { TextAction = AddAt.AddEnd },
+        };
+        Assert.Matches(@"^id - \d{6}$", Clean(rule, "id"));
+    }
+
+    [Theory]
+    [InlineData(RuleOperationCell_TextFormat.FormatType.Text, "  Crème \t brûlée\n\n\n end ", "Creme brulee\n\nend")]
+    [InlineData(RuleOperationCell_TextFormat.FormatType.JSON, "{\"a\":[1]}", "{\n  \"a\": [\n    1\n  ]\n}")]
+    public void TextFormat(RuleOperationCell_TextFormat.FormatType format, string cell, string expected)
+        => Assert.Equal(expected, Clean(new RuleOperationCell_TextFormat { Formatting = format, RemoveAccents = true }, cell).Replace("\r\n", "\n"));
+
+    [Fact]
+    public void TextPad_Front()
+        => Assert.Equal("0007", Clean(new RuleOperationCell_TextPad { PaddingChar = "0", MinLength = 4 }, "7"));
+
+    [Theory]
+    [InlineData(RuleOperationCell_TextRemove.TextAnchor.KeepTruncate, "abc")]
+    [InlineData(RuleOperationCell_TextRemove.TextAnchor.RemoveFromEnd, "abf")]
+    public void TextRemove(RuleOperationCell_TextRemove.TextAnchor anchor, string expected)
+        => Assert.Equal(expected, Clean(new RuleOperationCell_TextRemove { ApplyTo = anchor, Offset = 1, Length = 3 }, "abcdef"));
+
+    [Fact]
+    public void TextReplace_WholeWordIgnoringCase()
+    {
+        var rule = new RuleOperationCell_TextReplace { SearchFor = "cat", ReplaceWith = "dog$1", WholeWord = true };
+        Assert.Equal("dog$1 catalog dog$1", Clean(rule, "Cat catalog cat"));
+    }
+
+    [Theory]
+    [InlineData(RuleOperationCell_TextReverse.ReverseAction.All, "fedcba")]
+    [InlineData(RuleOperationCell_TextReverse.ReverseAction.End, "abcedf")]
+    public void TextReverse(RuleOperationCell_TextReverse.ReverseAction action, string expected)
+        => Assert.Equal(expected, Clean(new RuleOperationCell_TextReverse { Action = action, Offset = 1, Length = 2 }, "abcdef"));
+}
