@@ -1,5 +1,4 @@
 using System;
-using DataApp.Shared.Engine.DataClean.Macro;
 using DataApp.Shared.Engine.DataClean.Rules.Operation.Cell.Rules;
 using DataApp.Shared.Engine.DataClean.Rules.Operation.Cell.Shared;
 using DataApp.Shared.Engine.DataClean.Rules.Operation.Shared;
@@ -64,9 +63,7 @@ public class CellOperationTests
         var rules = NewRules();
         var rule = new RuleOperationCell_LookupFill { LookupItems = { new LookupItem("FR", "France") } };
         rules.AddCell(rule, new[] { "Country" });
-        var keySelector = new RuleOperationCell_TextAdd();
-        rules.CheckColumnSelectorList(keySelector, new() { "Code" });
-        rule.ColumnKeyID = keySelector.ColumnSelectorID;
+        rule.ColumnKeyID = rules.SelectColumns("Code");
         Assert.Equal(new[] { "Code|Country", "fr|France", "DE|?" }, rules.Run("Code|Country", "fr|?", "DE|?"));
     }
 

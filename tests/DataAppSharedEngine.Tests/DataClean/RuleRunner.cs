@@ -1,9 +1,12 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using DataApp.Shared.Engine.DataClean;
 using DataApp.Shared.Engine.DataClean.Helper;
 using DataApp.Shared.Engine.DataClean.Macro;
 using DataApp.Shared.Engine.DataClean.Rules.Operation.Cell.Shared;
+using DataApp.Shared.Engine.DataClean.Rules.Selection.Column.Selectors;
+using DataApp.Shared.Engine.DataClean.Rules.Selection.Shared;
 using DataApp.Shared.Engine.DataCleanContext;
 using DataApp.Shared.Engine.Exchange.Model;
 using DataApp.Shared.Engine.Exchange.Stage;
@@ -24,6 +27,16 @@ internal static class RuleRunner
         rules.CheckColumnSelectorAll(rule).CheckRowSelectorAll(rule);
         rules.CellOperators.Add(rule);
         return rules;
+    }
+
+    /// <summary>Adds a selector of the named columns (exact names) and gives its ID.</summary>
+    public static Guid SelectColumns(this DataCleanRules rules, params string[] names)
+    {
+        var selector = new RuleSelectionColumn_List();
+        foreach (var name in names)
+            selector.Columns.Add(new ColumnMarker { ColumnName = name });
+        rules.ColumnSelectors.Add(selector);
+        return selector.ID;
     }
 
     /// <summary>
