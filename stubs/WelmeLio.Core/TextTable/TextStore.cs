@@ -76,11 +76,11 @@ namespace WelmeLio.Core.TextTable.Storage.TextStore.Storage
                 _cells[column.ID] = row[column];
         }
 
-        /// <summary>Copies the cells of the given column IDs only.</summary>
-        public void CopyFrom(ITextRow row, HashSet<uint> columnIDs)
+        /// <summary>Copies every cell except those of the given column IDs.</summary>
+        public void CopyFrom(ITextRow row, HashSet<uint> excludedColumnIDs)
         {
             foreach (var column in _store.ColumnSet)
-                if (columnIDs.Contains(column.ID))
+                if (!excludedColumnIDs.Contains(column.ID))
                     _cells[column.ID] = row[column];
         }
 
