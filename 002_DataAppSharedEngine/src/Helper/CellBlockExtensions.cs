@@ -36,7 +36,7 @@ namespace DataApp.Shared.Engine.Helper
       DataApp.Shared.Engine.ExchangeEdit.Interface.IConfiguration configuration)
     {
       DataApp.Shared.Engine.ExchangeEdit.Container.BufferContainer container = new DataApp.Shared.Engine.ExchangeEdit.Container.BufferContainer();
-      DataApp.Shared.Engine.ExchangeEdit.Interface.ITarget target = DataApp.Shared.Engine.ExchangeEdit.Macro.AdapterMacros.CreateCSVAdaptor(configuration, (DataApp.Shared.Engine.ExchangeEdit.Interface.ISourceProfile) null, (DataApp.Shared.Engine.ExchangeEdit.Interface.IContainer) container).CreateTarget();
+      DataApp.Shared.Engine.ExchangeEdit.Interface.ITarget target = DataApp.Shared.Engine.ExchangeEdit.Macro.AdapterMacros.CreateCSVAdaptor(configuration, (DataApp.Shared.Engine.ExchangeEdit.Interface.IExchangeOptions) null, (DataApp.Shared.Engine.ExchangeEdit.Interface.IContainer) container).CreateTarget();
       int index = 0;
       target.Open(cellSave.Columns);
       for (; index < cellSave.Rows.Count; ++index)
@@ -61,7 +61,7 @@ namespace DataApp.Shared.Engine.Helper
       using (DataApp.Shared.Engine.ExchangeEdit.Interface.ISource source = 
         DataApp.Shared.Engine.ExchangeEdit.Macro.AdapterMacros.CreateCSVAdaptor(
                         configuration, 
-                        (DataApp.Shared.Engine.ExchangeEdit.Interface.ISourceProfile) autoDetectOptions, 
+                        (DataApp.Shared.Engine.ExchangeEdit.Interface.IExchangeOptions) autoDetectOptions, 
         (DataApp.Shared.Engine.ExchangeEdit.Interface.IContainer) new DataApp.Shared.Engine.ExchangeEdit.Container.BufferContainer(strSource)).CreateSource())
       {
         WelmeLio.Core.TextTable.Storage.TextStoreEditable.ColumnCollection columnCollection = source.OpenSchema();

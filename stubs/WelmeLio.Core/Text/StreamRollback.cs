@@ -11,6 +11,7 @@ namespace WelmeLio.Core.WEB.Shared
         private readonly MemoryStream _recorded = new MemoryStream();
         private bool _recording = true;
         private long _replayPosition = -1;
+        private long _position;
 
         public StreamRollback(Stream inner)
         {
@@ -21,10 +22,17 @@ namespace WelmeLio.Core.WEB.Shared
         /// Stops recording and goes back to the start of what was read, with the first
         /// <paramref name="keepConsumed"/> bytes (say a byte-order mark) left consumed.
         /// </summary>
-        public void Rollback(int keepConsumed)
+        public void Rollback(int keepConsumed) => Rollback(keepConsumed, false);
+
+        /// <summary>
+        /// As <see cref="Rollback(int)"/>; with <paramref name="keepRecording"/> what is read next is
+        /// still kept, so the stream can be rolled back again.
+        /// </summary>
+        public void Rollback(int keepConsumed, bool keepRecording)
         {
-            _recording = false;
+            _recording = keepRecording;
             _replayPosition = Math.Min(Math.Max(0, keepConsumed), _recorded.Length);
+            _position = _replayPosition;
         }
 
         public override int Read(byte[] buffer, int offset, int count)
@@ -34,11 +42,18 @@ namespace WelmeLio.Core.WEB.Shared
                 int available = (int)Math.Min(count, _recorded.Length - _replayPosition);
                 Array.Copy(_recorded.GetBuffer(), _replayPosition, buffer, offset, available);
                 _replayPosition += available;
+                _position += available;
                 return available;
             }
             int read = _inner.Read(buffer, offset, count);
             if (_recording && read > 0)
+            {
                 _recorded.Write(buffer, offset, read);
+                // After a rollback that keeps recording, the replay point follows what was added.
+                if (_replayPosition >= 0)
+                    _replayPosition += read;
+            }
+            _position += read;
             return read;
         }
 
@@ -46,7 +61,8 @@ namespace WelmeLio.Core.WEB.Shared
         public override bool CanSeek => false;
         public override bool CanWrite => false;
         public override long Length => _inner.Length;
-        public override long Position { get => throw new NotSupportedException(); set => throw new NotSupportedException(); }
+        /// <summary>Bytes read so far from the start (a rollback moves it back).</summary>
+        public override long Position { get => _position; set => throw new NotSupportedException(); }
         public override void Flush() { }
         public override long Seek(long offset, SeekOrigin origin) => throw new NotSupportedException();
         public override void SetLength(long value) => throw new NotSupportedException();

@@ -98,7 +98,8 @@ namespace WelmeLio.Core.Text.TextFile
         /// Reads the first bytes: a byte-order mark names the encoding (its length comes back in
         /// <paramref name="preambleLength"/>); otherwise valid UTF-8 with non-ASCII bytes is UTF-8,
         /// other non-ASCII bytes are the ANSI code page, and plain ASCII is <paramref name="fallback"/>
-        /// (UTF-8 when that is Unknown). Nothing read gives null.
+        /// (UTF-8 when that is Unknown). Nothing read gives null. <paramref name="encodingName"/> is an
+        /// encoding header written before the text; the stand-in reads none, so it is null.
         /// </summary>
         public static EncodingSupported? DetectFileEncoding(StreamRollback stream, EncodingSupported fallback, out int preambleLength, out string encodingName)
         {
@@ -126,7 +127,6 @@ namespace WelmeLio.Core.Text.TextFile
                 else
                     result = IsUtf8(buffer, length) ? EncodingSupported.Ecn_UTF8_noBOM : EncodingSupported.ENC_8_Bit_Ansi_LCP;
             }
-            encodingName = CreateEncoding(result, true).WebName;
             return result;
         }
 

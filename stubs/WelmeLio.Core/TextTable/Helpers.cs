@@ -96,7 +96,7 @@ namespace WelmeLio.Core.TextTable.Storage.Shared.Helper
             var text = Convert.ToString(value, CultureInfo.InvariantCulture);
             if (type != typeof(string) && string.IsNullOrWhiteSpace(text))
                 return ConversionResult.Success;
-            return TryParseValueF(datum.DataType, CultureInfo.InvariantCulture, text, out result) ? ConversionResult.Success : ConversionResult.None;
+            return TryParseValueF(datum.DataType, CultureInfo.InvariantCulture, text, out result) ? ConversionResult.Success : ConversionResult.Failed;
         }
     }
 }

@@ -31,11 +31,15 @@ namespace WelmeLio.Core.TextTable.Storage.Shared.Constants
         Custom
     }
 
-    /// <summary>Outcome of converting a text value to a column's type.</summary>
+    /// <summary>
+    /// Outcome of converting a text value to a column's type. None (no fault) and Success are one
+    /// value: callers test both "!= None" and "!= Success" for a failed conversion.
+    /// </summary>
     public enum ConversionResult
     {
+        None = 0,
+        Success = None,
         /// <summary>The value could not be converted.</summary>
-        None,
-        Success
+        Failed
     }
 }

@@ -67,7 +67,7 @@ namespace DataApp.Shared.Engine.Actions.AsyncExchange
                 }
                 // Passing monitor.Running means a run stopped part way closes the target as
                 // unsuccessful.
-                exportTarget.Close(rs.Columns, monitor.Running);
+                exportTarget.Close(monitor.Running);
             }
             catch
             {
@@ -75,7 +75,7 @@ namespace DataApp.Shared.Engine.Actions.AsyncExchange
                 {
                     // On any failure the target is closed as unsuccessful and the exception is
                     // rethrown unchanged.
-                    exportTarget.Close(rs.Columns, false);
+                    exportTarget.Close(false);
                 }
                 throw;
             }

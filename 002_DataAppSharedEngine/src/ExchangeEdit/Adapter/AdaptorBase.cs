@@ -1,5 +1,4 @@
 using DataApp.Shared.Engine.Helper;
-using WelmeLio.Core.Text.FormattedFile.XML.Shared;
 using WelmeLio.Core.Text;
 using WelmeLio.Core.WEB.Shared;
 using System.Runtime.Serialization.Formatters;

@@ -1,17 +1,9 @@
-using WelmeLio.Core.Collections.Generics;
-using WelmeLio.Core.Text.FormattedFile.JSON.Shared;
-using WelmeLio.Core.Text.Serialisation.Collections.Attribute;
-using WelmeLio.Core.Text.Serialisation.Collections.Attribute.Object.Memory;
-using WelmeLio.Core.Text.Serialisation.Shared;
 using WelmeLio.Core.Text;
-using WelmeLio.Core.IO.Extensions;
 using WelmeLio.Core.TextTable.Shared;
-using WelmeLio.Core.TextTable.Shared.Enum;
 using WelmeLio.Core.Text.TextFile;
 using WelmeLio.Core.Text.Extensions;
 using WelmeLio.Core.WEB.Shared;
 using System.Runtime.Serialization.Formatters;
-using WelmeLio.Core.Text.Token.Shared;
 
 namespace DataApp.Shared.Engine.ExchangeEdit.Adapter
 {

@@ -1,13 +1,9 @@
-using WelmeLio.Core.IO.Extensions;
 using WelmeLio.Core.Text;
 using WelmeLio.Core.WEB.Shared;
 using System.Runtime.Serialization.Formatters;
 using WelmeLio.Core.TextTable.Shared;
-using WelmeLio.Core.TextTable.Shared.Enum;
 using WelmeLio.Core.Text.TextFile;
 using WelmeLio.Core.Text.Extensions;
-using WelmeLio.Core.Collections.Generics;
-using WelmeLio.Core.Text.Token;
 
 namespace DataApp.Shared.Engine.ExchangeEdit.Adapter
 {

@@ -1,4 +1,3 @@
-using WelmeLio.Core.Text.FormattedFile.XML.Shared;
 using WelmeLio.Core.Text;
 using WelmeLio.Core.WEB.Shared;
 using System.Runtime.Serialization.Formatters;

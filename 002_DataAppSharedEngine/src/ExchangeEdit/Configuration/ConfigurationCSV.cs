@@ -1,11 +1,8 @@
-using WelmeLio.Core.IO.Extensions;
 using WelmeLio.Core.Text;
 using WelmeLio.Core.Text.Constant;
 using WelmeLio.Core.Text.Extensions;
 using WelmeLio.Core.Text.TextFile;
-using WelmeLio.Core.Text.Token.Shared;
 using WelmeLio.Core.TextTable.Shared;
-using WelmeLio.Core.TextTable.Shared.Enum;
 using WelmeLio.Core.WEB.Shared;
 using System;
 using System.Text;
@@ -299,6 +296,15 @@ namespace DataApp.Shared.Engine.ExchangeEdit.Configuration
                 this._lineSeperator = baseConfig._lineSeperator;
                 this._appendExtraLine = baseConfig._appendExtraLine;
             }
+        }
+
+        /// <summary>
+        /// The culture for reading typed cell text; no culture is configured, so it is the current
+        /// culture.
+        /// </summary>
+        public System.Globalization.CultureInfo ResolveCulture()
+        {
+            return System.Globalization.CultureInfo.CurrentCulture;
         }
 
         public virtual object Clone()

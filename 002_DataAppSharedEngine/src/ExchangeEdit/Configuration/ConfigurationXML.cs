@@ -1,10 +1,7 @@
-using WelmeLio.Core.IO.Extensions;
 using WelmeLio.Core.Text;
 using WelmeLio.Core.Text.Extensions;
 using WelmeLio.Core.Text.TextFile;
-using WelmeLio.Core.Text.Token.Shared;
 using WelmeLio.Core.TextTable.Shared;
-using WelmeLio.Core.TextTable.Shared.Enum;
 using WelmeLio.Core.WEB.Shared;
 using System;
 

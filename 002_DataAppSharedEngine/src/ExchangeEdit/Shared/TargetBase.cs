@@ -83,6 +83,12 @@ namespace DataApp.Shared.Engine.ExchangeEdit.Shared
         }
 
         /// <summary>
+        /// Culture used to read typed cell text (numbers, dates); targets set it on Open from the
+        /// configuration.
+        /// </summary>
+        protected System.Globalization.CultureInfo Culture { get; set; }
+
+        /// <summary>
         /// Gets the user supplied value bag to share values within the scope of an exchange
         /// </summary>
         protected NameValueBagObject ValueBag

@@ -2,7 +2,7 @@ using DataApp.Shared.Engine.ExchangeEdit.Adapter;
 using DataApp.Shared.Engine.ExchangeEdit.Interface;
 using DataApp.Shared.Engine.ExchangeEdit.Shared;
 using DataApp.Shared.Engine.Helper;
-using WelmeLio.Core.Text.Collections.ValueBag;
+using WelmeLio.Core.Text.Serialisation.Collections.ValueBag;
 using WelmeLio.Core.TextTable.Storage.TextStoreEditable;
 using WelmeLio.Core.TextTable.TableReader.MarkDownTableReader;
 using System.Collections.Generic;
@@ -36,7 +36,7 @@ namespace DataApp.Shared.Engine.ExchangeEdit.Source
             var text_inEncoding = _adaptor.Configuration.CreateEncoding(false);
 
             _textReader = _adaptor.Container.CreateReader(text_inEncoding
-                , _adaptor.Configuration.CreateFallbackEncodingFactory()
+                , _adaptor.Configuration.AutoDetectFallbackEncoding
                 , this.ValueBag);
 
             // The Markdown reader wraps the underlying text reader, so the text reader must be

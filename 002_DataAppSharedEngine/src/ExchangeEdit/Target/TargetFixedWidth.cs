@@ -9,7 +9,7 @@ using DataApp.Shared.Engine.ExchangeEdit.Shared;
 using DataApp.Shared.Engine.Helper;
 
 using WelmeLio.Core.Text.Extensions;
-using WelmeLio.Core.Text.Collections.ValueBag;
+using WelmeLio.Core.Text.Serialisation.Collections.ValueBag;
 using WelmeLio.Core.TextTable.Storage.TextStoreEditable;
 using WelmeLio.Core.TextTable.Storage.TextStoreEditable.Interfaces;
 
@@ -121,7 +121,7 @@ namespace DataApp.Shared.Engine.ExchangeEdit.Target
             _rowCount++;
         }
 
-        public override void Close(IColumnCollection sourceSchema, bool bSuccessful)
+        public override void Close(bool bSuccessful)
         {
             // Close before Open, or a second Close, does nothing.
             if (_textStorage == null) return;

@@ -3,7 +3,7 @@ using DataApp.Shared.Engine.ExchangeEdit.Configuration;
 using DataApp.Shared.Engine.ExchangeEdit.Interface;
 using DataApp.Shared.Engine.ExchangeEdit.Shared;
 using DataApp.Shared.Engine.Helper;
-using WelmeLio.Core.Text.Collections.ValueBag;
+using WelmeLio.Core.Text.Serialisation.Collections.ValueBag;
 using WelmeLio.Core.Text.Extensions;
 using WelmeLio.Core.TextTable.Storage.TextStoreEditable;
 using WelmeLio.Core.TextTable.Storage.TextStoreEditable.Extensions;
@@ -186,9 +186,8 @@ namespace DataApp.Shared.Engine.ExchangeEdit.Target
         /// <summary>
         /// Closes the text file
         /// </summary>
-        /// <param name="sourceSchema"></param>
         /// <param name="bSuccessful"></param>
-        public override void Close(IColumnCollection sourceSchema, Boolean bSuccessful)
+        public override void Close(Boolean bSuccessful)
         {
             // Exit immediately if already closed
             if (_textStorage == null)
@@ -432,9 +431,8 @@ namespace DataApp.Shared.Engine.ExchangeEdit.Target
         /// <summary>
         /// Closes the text file
         /// </summary>
-        /// <param name="sourceSchema"></param>
         /// <param name="bSuccessful"></param>
-        public override void Close(IColumnCollection sourceSchema, Boolean bSuccessful)
+        public override void Close(Boolean bSuccessful)
         {
             // Exit immediately if already closed
             if (_textStorage == null)

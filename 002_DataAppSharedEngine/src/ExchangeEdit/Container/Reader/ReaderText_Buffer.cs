@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using WelmeLio.Core.Text.Serialisation.Shared;
 using System.Text;
 using DataApp.Shared.Engine.ExchangeEdit.Interface;
 using WelmeLio.Core.Text.Serialisation.Collections.ValueBag;

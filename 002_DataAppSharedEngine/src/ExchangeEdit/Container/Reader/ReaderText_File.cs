@@ -277,7 +277,7 @@ namespace DataApp.Shared.Engine.ExchangeEdit.Container.Reader
 
                 //Get encoding from text buffer (and detect when none is found)
                 string strDetectEncdoingFileName = null;
-                TextFileEncoding.EncodingSupported encodingSupported
+                TextFileEncoding.EncodingSupported? encodingSupported
                     = TextFileEncoding.DetectFileEncoding(
                         _streamRollbackText,
                         this._encodingDetectFallback,
