@@ -22,8 +22,8 @@ namespace DataApp.Shared.Engine.ExchangeEdit.Macro
         {
             s_adaptorMap = new TypeToValueMappper<Func<IConfiguration, IExchangeOptions, IContainer, IAdapter>>();
 
-            // Only these five types are registered; for any other configuration type the lookup
-            // falls back to null and CreateAdaptor returns null.
+            // For a configuration type not registered here the lookup falls back to null and
+            // CreateAdaptor returns null.
             s_adaptorMap.Add<ConfigurationCSV>(new Func<IConfiguration, IExchangeOptions, IContainer, IAdapter>(CreateCSVAdaptor));
             s_adaptorMap.Add<ConfigurationJSON>(new Func<IConfiguration, IExchangeOptions, IContainer, IAdapter>(CreateJSONAdaptor));
             s_adaptorMap.Add<ConfigurationXML>(new Func<IConfiguration, IExchangeOptions, IContainer, IAdapter>(CreateXMLAdaptor));
@@ -31,6 +31,9 @@ namespace DataApp.Shared.Engine.ExchangeEdit.Macro
             // CreateHTMLTableAdaptor overload that takes exchange options.
             s_adaptorMap.Add<ConfigurationHTML>(new Func<IConfiguration, IExchangeOptions, IContainer, IAdapter>(CreateHTMLTableAdaptor));
             s_adaptorMap.Add<ConfigurationToken>(new Func<IConfiguration, IExchangeOptions, IContainer, IAdapter>(CreateTokenAdaptor));
+            s_adaptorMap.Add<ConfigurationMarkdown>((configuration, exchangeOptions, container) => new AdaptorMarkdown((ConfigurationMarkdown)configuration, exchangeOptions, container));
+            s_adaptorMap.Add<ConfigurationFixedWidth>((configuration, exchangeOptions, container) => new AdaptorFixedWidth((ConfigurationFixedWidth)configuration, exchangeOptions, container));
+            s_adaptorMap.Add<ConfigurationSQL>((configuration, exchangeOptions, container) => new AdaptorSQL((ConfigurationSQL)configuration, exchangeOptions, container));
         }
 
         /// <summary>

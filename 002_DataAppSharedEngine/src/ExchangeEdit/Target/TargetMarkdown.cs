@@ -546,12 +546,8 @@ namespace DataApp.Shared.Engine.ExchangeEdit.Target
                 bool bWriteChar;
                 switch (charValue)
                 {
-                    // A bracket is doubled so it cannot end the bracketed identifier. Example: a]b
-                    // is written as [a]]b].
-                    case '[':
-                        _outputBuffer.Append('[');
-                        bWriteChar = true;
-                        break;
+                    // A closing bracket is doubled so it cannot end the bracketed identifier.
+                    // Example: a]b is written as [a]]b].
                     case ']':
                         _outputBuffer.Append(']');
                         bWriteChar = true;

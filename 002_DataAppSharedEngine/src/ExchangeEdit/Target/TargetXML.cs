@@ -123,7 +123,7 @@ public class TargetXML : TargetBase
 
         if (_fieldsAsAttributes)
         {
-            _textStorage!.Output.Write(intColumn > 0 ? ", " : " ");
+            _textStorage!.Output.Write(" ");
             _textStorage?.Output.Write(_xmlElements!.GetAttribute(colSource.Name, strValue));
         }
         else
