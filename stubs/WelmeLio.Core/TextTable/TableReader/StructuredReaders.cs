@@ -177,6 +177,7 @@ namespace WelmeLio.Core.TextTable.TableReader.XMLTableReader
         private readonly RecordPath _path;
         private readonly RecordSchema _schema = new RecordSchema();
         private readonly List<string> _elements = new List<string>();
+        private bool _lastWasRecord;
 
         public XMLDataReader(TextReader reader, string containerPath, string elementName)
         {
@@ -219,8 +220,6 @@ namespace WelmeLio.Core.TextTable.TableReader.XMLTableReader
             }
             return false;
         }
-
-        private bool _lastWasRecord;
 
         public void Dispose() => _reader.Dispose();
 
