@@ -5,9 +5,7 @@ using DataApp.Shared.Engine.FormatList.Interface;
 using WelmeLio.Core.Common;
 using WelmeLio.Core.MVVM.Helper;
 using WelmeLio.Core.Text.Serialisation.JSON.Output;
-using XMLSerialisation = WelmeLio.Core.Text.Serialisation.XML.Serialization;
 using JSONSerialisation = WelmeLio.Core.Text.Serialisation.JSON.JSON;
-using JSONDataContract = WelmeLio.Core.Text.Serialisation.JSON.Data.DataContract;
 
 namespace DataApp.Shared.Engine.FormatList
 {

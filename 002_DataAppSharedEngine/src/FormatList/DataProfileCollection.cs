@@ -2,9 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
-using XMLSerialisation = WelmeLio.Core.Text.Serialisation.XML.Serialization;
 using JSONSerialisation = WelmeLio.Core.Text.Serialisation.JSON.JSON;
-using JSONDataContract = WelmeLio.Core.Text.Serialisation.JSON.Data.DataContract;
 using DataApp.Shared.Engine.FormatList.Helper;
 using WelmeLio.Core.Collections;
 using WelmeLio.Core.Collections.Events;
@@ -67,6 +65,31 @@ namespace DataApp.Shared.Engine.FormatList
     {
       var data = new DataProfile(_FindNextName(strName));
       base.Add(data);
+      return data;
+    }
+
+    public DataProfile AddNextName(string strName, DataProfile formatCopy)
+    {
+      var data = new DataProfile(_FindNextName(strName), formatCopy);
+      base.Add(data);
+      return data;
+    }
+
+    /// <summary>
+    /// Puts a copy of the profile in place of the first profile with the same name, or adds the
+    /// copy when no profile has that name.
+    /// </summary>
+    public DataProfile Replace(DataProfile formatCopy)
+    {
+      var data = new DataProfile(formatCopy);
+      int nIndex = _FindByName(formatCopy.Name);
+      if (nIndex == -1) {
+        base.Add(data);
+      }
+      else {
+        base.RemoveAt(nIndex);
+        base.Insert(nIndex, data);
+      }
       return data;
     }
 
@@ -136,12 +159,15 @@ namespace DataApp.Shared.Engine.FormatList
       }
     }
 
-    public static void ToFile(DataProfileCollection dataProfileCollection, string fileName)
+    public static void ToFile(DataProfileCollection dataProfileCollection, string fileName, bool formatted)
     {
       using (Stream file = new FileStream(fileName, FileMode.Create, FileAccess.Write, FileShare.None, BUFFER_SIZE, FileOptions.SequentialScan)) {
         using (var output = new StreamWriter(file, System.Text.Encoding.UTF8, BUFFER_SIZE, true)) {
           var options = new WelmeLio.Core.Text.Serialisation.JSON.Output.OutputOptions() { UseExtensions = false };
-          JSONSerialisation.EncodeTo(dataProfileCollection.ToList(), output, options);
+          if (formatted)
+            JSONSerialisation.EncodeToFormated(dataProfileCollection.ToList(), output, options);
+          else
+            JSONSerialisation.EncodeTo(dataProfileCollection.ToList(), output, options);
         }
       }
     }

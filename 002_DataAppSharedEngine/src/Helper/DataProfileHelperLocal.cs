@@ -3,7 +3,6 @@ using DataApp.Shared.Engine.FormatList.Helper;
 using DataApp.Shared.Engine.Exchange.Source;
 using DataApp.Shared.Engine.Exchange.Source.Interface;
 using DataApp.Shared.Engine.Exchange.Shaper.Interface;
-using DataApp.Shared.Engine.Exchange.Shaper.TargetGroup;
 using DataApp.Shared.Engine.Exchange.Target.Interface;
 using DataApp.Shared.Engine.Constant;
 using WelmeLio.ApplicationCore.Boot.Interfaces;

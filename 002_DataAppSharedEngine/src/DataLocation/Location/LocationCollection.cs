@@ -1,6 +1,6 @@
 using DataApp.Shared.Engine.DataLocation.Location.Interface;
-using WelmeLio.Core.Collections.Constant;
-using WelmeLio.Core.Collections.List.Indexed;
+using WelmeLio.Core.Collections.Events;
+using WelmeLio.Core.Collections;
 using System;
 using System.Linq;
 
@@ -39,6 +39,7 @@ namespace DataApp.Shared.Engine.DataLocation.Location
 			ILocationInt iLocInt;
 			switch ( changeAction )
 			{
+				case CollectionChangeAction.Add:
 				case CollectionChangeAction.Insert:
 					iLocInt = this[intIndex] as ILocationInt;
 					// The owner must be set before Index is read, because Index looks itself up in
@@ -87,10 +88,10 @@ namespace DataApp.Shared.Engine.DataLocation.Location
 		/// <param name="intOtherIndex">Other index</param>
 		protected override void OnCollectionChanged ( CollectionChangeAction changeAction, int intIndex, int intOtherIndex )
 		{
-			if ( changeAction == CollectionChangeAction.Exchange )
+			if ( changeAction == CollectionChangeAction.Move )
 			{
-				// Only items from the lower of the two positions onward can have moved; exchanging
-				// 5 and 2 resets from 2.
+				// Only items from the lower of the two positions onward can have moved; moving
+				// between 5 and 2 resets from 2.
 				ResetIndexes ( Math.Min ( intIndex, intOtherIndex ) );
 			}
 

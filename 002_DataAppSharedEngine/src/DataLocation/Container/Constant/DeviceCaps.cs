@@ -11,6 +11,11 @@ namespace DataApp.Shared.Engine.DataLocation.Container.Constant
         Update = 0x8,
         Delete = 0x10,
         Move = 0x20,
-        Copy = 0x40
+        Copy = 0x40,
+        Read = 0x80,
+        Write = 0x100,
+        Folderise = 0x200,
+        Hierarchies = 0x400,
+        Indexing = 0x800
     }
 }

@@ -52,9 +52,9 @@ namespace DataApp.Shared.Engine.DataLocation.Container.Implementation
             var arrFiles = dirInfo.GetFiles();
             foreach (var fileInfo in arrFiles)
             {
-                // The filter gets the absolute path, while the returned record holds the path
+                // The filter gets the bare name, while the returned record holds the path
                 // relative to the root.
-                if (fileFilter == null || fileFilter.TestFile(fileInfo.FullName))
+                if (fileFilter == null || fileFilter.TestFile(fileInfo.Name))
                     yield return ConvertFile(parentFolderPath, fileInfo);
             }
         }
@@ -65,7 +65,7 @@ namespace DataApp.Shared.Engine.DataLocation.Container.Implementation
             var arrDirs = dirInfo.GetDirectories();
             foreach (var dirInfo_ in arrDirs)
             {
-                if (fileFilter == null || fileFilter.TestFile(dirInfo_.FullName))
+                if (fileFilter == null || fileFilter.TestFile(dirInfo_.Name))
                     yield return ConvertDirectory(parentFolderPath, dirInfo_);
             }
         }
