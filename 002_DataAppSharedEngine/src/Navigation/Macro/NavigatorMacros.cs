@@ -46,9 +46,9 @@ namespace DataApp.Shared.Engine.Navigation.Macro
       for (; navigateNode != null && index < strArray.Length; ++index)
         navigateNode = ((DataApp.Shared.Engine.Navigation.Interface.INavigateNode) navigateNode)
                       .Peek(strArray[index]);
-      // One short counts as a match, so a path whose last segment cannot be reached still reports
-      // true, for example two of three segments.
-      return index >= strArray.Length - 1;
+      // The lookup that failed is counted too, so a path whose last segment cannot be reached
+      // still reports true, for example two of three segments.
+      return index >= strArray.Length;
     }
   }
 
