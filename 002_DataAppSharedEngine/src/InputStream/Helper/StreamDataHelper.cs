@@ -4,8 +4,8 @@ namespace DataApp.Shared.Engine.InputStream.Helper
   public static class StreamDataHelper
   {
     /// <summary>
-    /// Builds a new table from the schema and drains every ready packet into it, without recycling
-    /// them. Cells past the schema width go into added columns named from "X".
+    /// Builds a new table from the schema and drains every ready packet into it, recycling each
+    /// one. Cells past the schema width go into columns named from "X", added once for the widest row.
     /// </summary>
     public static WelmeLio.Core.TextTable.Storage.TextStoreEditable.Table ToTable(
       this DataApp.Shared.Engine.InputStream.CellPacketQueue blockQueue)
@@ -33,6 +33,10 @@ namespace DataApp.Shared.Engine.InputStream.Helper
               // extra columns have been added.
               column = schemaColumns[index];
             }
+            else if (index < table.Columns.Count)
+            {
+              column = table.Columns[index];
+            }
             else
             {
               try
@@ -50,6 +54,7 @@ namespace DataApp.Shared.Engine.InputStream.Helper
             ++sourceIndex;
           }
         }
+        blockQueue.RecyclePacket(cellPacket);
       }
       return table;
     }
