@@ -3,6 +3,9 @@ namespace DataApp.Shared.Engine.Helper
   /********************************************************************************************/
   public static class ConfigurationExtensions
   {
+    // Code pages other than the Unicode ones and ASCII are only known once this provider is registered.
+    static ConfigurationExtensions() => System.Text.Encoding.RegisterProvider(System.Text.CodePagesEncodingProvider.Instance);
+
     /// <summary>
     /// Tab-separated with the default header setting, for copying.
     /// </summary>

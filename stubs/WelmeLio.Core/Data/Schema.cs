@@ -114,9 +114,9 @@ namespace WelmeLio.Core.Data.FactorySql
         /// <summary>"a]b" gives "[a]]b]".</summary>
         public string ToName(string name) => "[" + (name ?? string.Empty).Replace("]", "]]") + "]";
 
-        /// <summary>The column definition, such as "[Name] NVARCHAR(50) NOT NULL".</summary>
+        /// <summary>The type part of a column definition, such as "NVARCHAR(50) NOT NULL".</summary>
         public string FieldDefinition(IField field)
-            => ToName(field.Name) + " " + TypeName(field) + (field.AllowNull && !field.Key ? " NULL" : " NOT NULL");
+            => TypeName(field) + (field.AllowNull && !field.Key ? " NULL" : " NOT NULL");
 
         public string TypeName(IField field)
         {

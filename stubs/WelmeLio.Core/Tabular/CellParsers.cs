@@ -352,7 +352,7 @@ namespace WelmeLio.Core.TextTable.TableReader.TabularParser.Helper
 
         public static ICellParser FromTokenSet(TokenSet tokens) => new CellParserToken(tokens ?? TokenSet.CreateCSV(), 0);
 
-        /// <summary>A cell size given in kilobytes, as characters (0 stays unlimited).</summary>
-        public static int ToMaxCellSizeChars(this int maxCellSizeKB) => maxCellSizeKB <= 0 ? 0 : maxCellSizeKB * 1024;
+        /// <summary>A configured cell size as the characters a parser keeps (0 or less: no limit).</summary>
+        public static int ToMaxCellSizeChars(this int maxCellSize) => Text.Constant.ParserConstants.ToMaxCellSizeChars(maxCellSize);
     }
 }

@@ -12,5 +12,8 @@ namespace WelmeLio.Core.Text.Constant
         /// <summary>Keeps a cell size between <see cref="MinCellSize"/> and <see cref="MaxCellSize"/>.</summary>
         public static int CleanMaxCellSize(int cellSize)
             => cellSize < MinCellSize ? MinCellSize : cellSize > MaxCellSize ? MaxCellSize : cellSize;
+
+        /// <summary>A configured cell size as the characters a parser keeps (0 or less: no limit).</summary>
+        public static int ToMaxCellSizeChars(int cellSize) => cellSize <= 0 ? 0 : CleanMaxCellSize(cellSize);
     }
 }

@@ -82,7 +82,7 @@ namespace DataApp.Shared.Engine.Actions.Preview
 
                     // monitor.Running is passed so the target knows whether the load finished or
                     // was stopped.
-                    bufferTarget.Close(buffer.Columns, monitor.Running);
+                    bufferTarget.Close(null, monitor.Running);
                 }
             }
 

@@ -3,7 +3,7 @@ using DataApp.Shared.Engine.Exchange.Source.Descriptor;
 using DataApp.Shared.Engine.Exchange.Source.Interface;
 using WelmeLio.Core.Architecture.AsyncWorker;
 using WelmeLio.Core.Architecture.Interface;
-using WelmeLio.Core.Text.Parsing.Constant;
+using WelmeLio.Core.Text.Constant;
 using WelmeLio.Core.TextTable.TableReader.TabularParser.Direct;
 using WelmeLio.Core.TextTable.Storage.Shared.Interface;
 using WelmeLio.Core.TextTable.Storage.Shared.Storage;
@@ -59,7 +59,6 @@ namespace DataApp.Shared.Engine.Actions.Preview
                 // cannot grow without bound.
                 CellParser parser = new CellParserLine(GetMaxCellSize(monitor.Parameter.Source));
 
-                source.Open(null);
                 foreach (string line in parser.ProcessCells(source.Reader))
                 {
                     // Null lines are skipped and do not count toward LineCount.

@@ -138,6 +138,9 @@ namespace DataApp.Shared.Engine.ExchangeEdit.Configuration
     /// </summary>
     public class TextEncodingFactory : ITextEncodingFactory, System.ICloneable
     {
+        // Code pages other than the Unicode ones and ASCII are only known once this provider is registered.
+        static TextEncodingFactory() => System.Text.Encoding.RegisterProvider(System.Text.CodePagesEncodingProvider.Instance);
+
         public TextEncodingFactory()
         {
             _fileEncoding = WelmeLio.Core.Text.TextFile.TextFileEncoding.EncodingSupported.UTF8;

@@ -154,13 +154,21 @@ namespace DataApp.Shared.Engine.Scripting.Template
             int position = 0;
             foreach (Match tag in Tag.Matches(template))
             {
-                if (tag.Index > position)
-                    current.Add(new Node(NodeKind.Text, template.Substring(position, tag.Index - position)));
-                position = tag.Index + tag.Length;
                 string text = tag.Groups["tag"].Value;
                 int colon = text.IndexOf(':');
                 string keyword = colon < 0 ? text.Trim() : text.Substring(0, colon).Trim();
                 string argument = colon < 0 ? string.Empty : text.Substring(colon + 1).Trim();
+                int textEnd = tag.Index;
+                int after = tag.Index + tag.Length;
+                // A block tag alone on its line takes its indent and line break with it.
+                if (IsBlockTag(keyword) && IsStandalone(template, tag.Index, after, out int lineStart, out int lineEnd))
+                {
+                    textEnd = Math.Max(position, lineStart);
+                    after = lineEnd;
+                }
+                if (textEnd > position)
+                    current.Add(new Node(NodeKind.Text, template.Substring(position, textEnd - position)));
+                position = after;
                 switch (keyword)
                 {
                     case "BeginLoop":
@@ -183,9 +191,6 @@ namespace DataApp.Shared.Engine.Scripting.Template
                         current.Add(new Node(NodeKind.Value, text));
                         break;
                 }
-                // A line break straight after a block tag belongs to the tag, not to the output.
-                if (keyword != text.Trim() || keyword.StartsWith("End", StringComparison.Ordinal) || keyword == "BeginLoop")
-                    position = SkipLineBreak(template, position);
             }
             if (stack.Count > 0)
                 throw new FormatException("Template: '{" + stack.Peek().end + "}' is missing.");
@@ -194,13 +199,24 @@ namespace DataApp.Shared.Engine.Scripting.Template
             return root;
         }
 
-        private static int SkipLineBreak(string template, int position)
+        private static bool IsBlockTag(string keyword)
+            => keyword == "BeginLoop" || keyword == "EndLoop" || keyword == "If" || keyword == "EndIf" || keyword == "Repeat" || keyword == "EndRepeat";
+
+        private static bool IsStandalone(string template, int start, int end, out int lineStart, out int lineEnd)
         {
-            if (position < template.Length && template[position] == '\r')
-                position++;
-            if (position < template.Length && template[position] == '\n')
-                position++;
-            return position;
+            lineStart = start;
+            while (lineStart > 0 && (template[lineStart - 1] == ' ' || template[lineStart - 1] == '\t'))
+                lineStart--;
+            lineEnd = end;
+            while (lineEnd < template.Length && (template[lineEnd] == ' ' || template[lineEnd] == '\t'))
+                lineEnd++;
+            bool atLineStart = lineStart == 0 || template[lineStart - 1] == '\n';
+            if (lineEnd < template.Length && template[lineEnd] == '\r')
+                lineEnd++;
+            if (lineEnd < template.Length && template[lineEnd] == '\n')
+                lineEnd++;
+            bool atLineEnd = lineEnd == template.Length || template[lineEnd - 1] == '\n';
+            return atLineStart && atLineEnd;
         }
 
         internal enum NodeKind { Text, Value, If, Loop, Repeat }

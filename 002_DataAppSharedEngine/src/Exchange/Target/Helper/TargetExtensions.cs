@@ -17,6 +17,9 @@ namespace DataApp.Shared.Engine.Exchange.Target.Helper
 {
     public static class TargetExtensions
     {
+        // Code pages other than the Unicode ones and ASCII are only known once this provider is registered.
+        static TargetExtensions() => Encoding.RegisterProvider(CodePagesEncodingProvider.Instance);
+
         /// <summary>
         /// Picks the output encoding: source encoding first, then the named encoding, then the
         /// chosen enum value, then UTF8.

@@ -248,7 +248,7 @@ namespace DataApp.Shared.Engine.Exchange.Target.TableConsumer
 						if (PreviewMode)
 					        _textStorage = new Sink.SinkText_Buffer(textEncoding);
 						else
-					        _textStorage = targetContainer.CreateSink(strFileName, textEncoding, _targetDescriptor.Profile.LineSeperator);
+					        _textStorage = targetContainer.CreateSink(targetContainer.RebaseTargetPath(strFileName), textEncoding, _targetDescriptor.Profile.LineSeperator);
 
 						break;
 					}

@@ -1,4 +1,3 @@
-using System.Text;
 using WelmeLio.Core.Text.Serialisation.Collections.ValueBag;
 using WelmeLio.Core.Architecture.Logging.Interface;
 using DataApp.Shared.Engine.Exchange.Target.Interface;
@@ -7,7 +6,6 @@ using WelmeLio.Core.TextTable.Storage.Shared.Storage;
 using DataApp.Shared.Engine.Exchange.Stage;
 using DataApp.Shared.Engine.Exchange.Target.Descriptor;
 using WelmeLio.Core.Architecture.Logging.Extentions;
-using DataApp.Shared.Engine.Exchange.Target.Helper;
 
 namespace DataApp.Shared.Engine.Exchange.Target.TableConsumer
 {
@@ -17,12 +15,9 @@ namespace DataApp.Shared.Engine.Exchange.Target.TableConsumer
     /// open and close tokens, cells split by the field separator (and a line break when asked).
     /// A token given on one side only is used on both.
     /// </summary>
-    public class TargetToken :
-        TargetBase,
-        ITargetInteruptable
+    public class TargetToken : TargetTextBase
     {
         private readonly TokenTargetDescriptor _targetDescriptor;
-        private ISinkText _textStorage = null;
         private int _rowCount = 0;
 
         private string _strRecordOpen = string.Empty;
@@ -34,12 +29,10 @@ namespace DataApp.Shared.Engine.Exchange.Target.TableConsumer
         private string _strFieldSeparate = string.Empty;
         private bool _fieldSeparateNewLine;
 
-        public TargetToken(string groupName, TokenTargetDescriptor targetDescriptor, NameValueBagObject valueBag, ILogTarget logTarget) : base(groupName, valueBag, logTarget)
+        public TargetToken(string groupName, TokenTargetDescriptor targetDescriptor, NameValueBagObject valueBag, ILogTarget logTarget) : base(groupName, targetDescriptor, valueBag, logTarget)
         {
             _targetDescriptor = targetDescriptor;
         }
-
-        public ISink Storage => _textStorage;
 
         public override void Open(ITaskMonitor monitor, DataColumnCollection<DataColumn> sourceSchema)
         {
@@ -63,16 +56,6 @@ namespace DataApp.Shared.Engine.Exchange.Target.TableConsumer
             Output_RecordEnd();
         }
 
-        public void Suspend()
-        {
-            Sink_Close(false, false);
-        }
-
-        public void Resume()
-        {
-            Sink_Open(true);
-        }
-
         public override void WriteRow(ITaskMonitor monitor, DataColumnCollection<DataColumn> sourceSchema, StageRow dataRow)
         {
             Output_RecordStart();
@@ -86,11 +69,8 @@ namespace DataApp.Shared.Engine.Exchange.Target.TableConsumer
 
         public override void Close(ITaskMonitor monitor, bool bSuccessful)
         {
-            if (_textStorage == null)
+            if (TextStorage == null)
                 return;
-
-            if (bSuccessful && _targetDescriptor.Profile.AppendExtraLine)
-                _textStorage.Output.WriteLine();
 
             Sink_Close(true, bSuccessful);
 
@@ -124,16 +104,16 @@ namespace DataApp.Shared.Engine.Exchange.Target.TableConsumer
             // Separators go between records only, never before the first.
             if (_rowCount > 0)
             {
-                _textStorage.Output.Write(_strRecordSeparate);
+                TextStorage.Output.Write(_strRecordSeparate);
                 if (_recordSeparateNewLine)
-                    _textStorage.Output.WriteLine();
+                    TextStorage.Output.WriteLine();
             }
-            _textStorage.Output.Write(_strRecordOpen);
+            TextStorage.Output.Write(_strRecordOpen);
         }
 
         private void Output_RecordEnd()
         {
-            _textStorage.Output.Write(_strRecordClose);
+            TextStorage.Output.Write(_strRecordClose);
             _rowCount++;
         }
 
@@ -141,50 +121,17 @@ namespace DataApp.Shared.Engine.Exchange.Target.TableConsumer
         {
             if (intColumn == 0)
                 return;
-            _textStorage.Output.Write(_strFieldSeparate);
+            TextStorage.Output.Write(_strFieldSeparate);
             if (_fieldSeparateNewLine)
-                _textStorage.Output.WriteLine();
+                TextStorage.Output.WriteLine();
         }
 
         private void Output_Cell(string strContent)
         {
-            _textStorage.Output.Write(_strFieldOpen);
+            TextStorage.Output.Write(_strFieldOpen);
             if (!string.IsNullOrEmpty(strContent))
-                _textStorage.Output.Write(strContent);
-            _textStorage.Output.Write(_strFieldClose);
-        }
-
-        private void Sink_Open(bool appendText)
-        {
-            if (_textStorage == null)
-            {
-                var encoding = ValueBag.GetValue("Text-Encoding", (Encoding)null);
-                var textEncoding = _targetDescriptor.Profile.CreateEncoding(encoding);
-                var strFileName = TargetNameHelper.FileNameWithGroup(_targetDescriptor.Location, GroupName);
-
-                if (_targetDescriptor.Container is ITargetContainerDescriptorStream targetContainer)
-                {
-                    if (PreviewMode)
-                        _textStorage = new Sink.SinkText_Buffer(textEncoding);
-                    else
-                        _textStorage = targetContainer.CreateSink(strFileName, textEncoding, _targetDescriptor.Profile.LineSeperator);
-                }
-            }
-
-            _textStorage.OutputOpen(appendText);
-        }
-
-        private void Sink_Close(bool finalClose, bool bSuccessful)
-        {
-            if (_textStorage == null)
-                return;
-
-            _textStorage.OutputClose(finalClose, bSuccessful);
-
-            if (finalClose && bSuccessful)
-                SetPreviewOutput(_textStorage);
-
-            _textStorage = null;
+                TextStorage.Output.Write(strContent);
+            TextStorage.Output.Write(_strFieldClose);
         }
     }
 }

@@ -45,11 +45,11 @@ namespace DataApp.Shared.Engine.Exchange.Target.Instance.Container
         #endregion
 
         /// <summary>
-        /// Creates every missing folder on the path of the given file.
+        /// Creates every missing folder on the path of the given file, under DirectoryPath.
         /// </summary>
         internal override void CheckDirectory(string location)
         {
-            string strDirectory = global::System.IO.Path.GetDirectoryName(location);
+            string strDirectory = global::System.IO.Path.GetDirectoryName(RebaseTargetPath(location));
             // A bare file name or root path has no directory part, so nothing is created.
             if (!string.IsNullOrEmpty(strDirectory))
                 Directory.CreateDirectory(strDirectory);
