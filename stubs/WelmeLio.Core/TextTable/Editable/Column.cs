@@ -86,11 +86,11 @@ namespace WelmeLio.Core.TextTable.Storage.TextStoreEditable
         public override string ToString() => Name;
     }
 
-    /// <summary>The columns of a table in order; hands out the column IDs.</summary>
+    /// <summary>The columns of a table in order; hands out the column IDs (0, 1, 2... in the order made).</summary>
     public class ColumnCollection : IColumnCollection
     {
         private readonly List<Column> _columns = new List<Column>();
-        private uint _lastID;
+        private uint _nextID;
         private int _editDepth;
 
         public int Count => _columns.Count;
@@ -104,7 +104,7 @@ namespace WelmeLio.Core.TextTable.Storage.TextStoreEditable
 
         public Column Insert(int index, string name)
         {
-            var column = new Column(this, ++_lastID, name);
+            var column = new Column(this, _nextID++, name);
             _columns.Insert(index, column);
             return column;
         }
@@ -122,8 +122,8 @@ namespace WelmeLio.Core.TextTable.Storage.TextStoreEditable
         public Column AddCopy(Column column)
         {
             var copy = new Column(this, column.ID, column.Name) { ColumnType = column.ColumnType };
-            if (copy.ID > _lastID)
-                _lastID = copy.ID;
+            if (copy.ID >= _nextID)
+                _nextID = copy.ID + 1;
             _columns.Add(copy);
             return copy;
         }

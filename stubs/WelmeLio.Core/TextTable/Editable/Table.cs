@@ -81,7 +81,7 @@ namespace WelmeLio.Core.TextTable.Storage.TextStoreEditable
     /// <summary>An editable table of text rows.</summary>
     public class Table : IReportSource
     {
-        private ulong _lastRowID;
+        private ulong _nextRowID;
 
         public Table()
         {
@@ -103,7 +103,7 @@ namespace WelmeLio.Core.TextTable.Storage.TextStoreEditable
         IColumnCollection ICellSource.Columns => Columns;
 
         /// <summary>A new empty row of this table; it is not added to <see cref="Rows"/>.</summary>
-        public Row CreateRow() => new Row(this, ++_lastRowID);
+        public Row CreateRow() => new Row(this, _nextRowID++);
 
         /// <summary>Removes every row and column.</summary>
         public void Clear()
