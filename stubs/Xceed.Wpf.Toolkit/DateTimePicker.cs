@@ -1,0 +1,71 @@
+// Stand-in for Extended.Wpf.Toolkit (not served here): a date-time picker with its display format.
+using System;
+using System.Windows;
+using System.Windows.Controls;
+
+namespace Xceed.Wpf.Toolkit
+{
+    public enum DateTimeFormat
+    {
+        FullDateTime,
+        LongDate,
+        LongTime,
+        MonthDay,
+        RFC1123,
+        ShortDate,
+        ShortTime,
+        SortableDateTime,
+        UniversalSortableDateTime,
+        YearMonth,
+        Custom
+    }
+
+    /// <summary>A plain picker: a TextBox that shows <see cref="Value"/> in <see cref="Format"/>.</summary>
+    public class DateTimePicker : TextBox
+    {
+        public static readonly DependencyProperty ValueProperty = DependencyProperty.Register(
+            nameof(Value), typeof(DateTime?), typeof(DateTimePicker),
+            new FrameworkPropertyMetadata(null, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault, (d, e) => ((DateTimePicker)d).ShowValue()));
+
+        public static readonly DependencyProperty FormatProperty = DependencyProperty.Register(
+            nameof(Format), typeof(DateTimeFormat), typeof(DateTimePicker),
+            new PropertyMetadata(DateTimeFormat.FullDateTime, (d, e) => ((DateTimePicker)d).ShowValue()));
+
+        public DateTime? Value
+        {
+            get => (DateTime?)GetValue(ValueProperty);
+            set => SetValue(ValueProperty, value);
+        }
+
+        public DateTimeFormat Format
+        {
+            get => (DateTimeFormat)GetValue(FormatProperty);
+            set => SetValue(FormatProperty, value);
+        }
+
+        public string FormatString { get; set; }
+
+        private void ShowValue()
+        {
+            Text = Value.HasValue ? Value.Value.ToString(Pattern()) : string.Empty;
+        }
+
+        private string Pattern()
+        {
+            switch (Format)
+            {
+                case DateTimeFormat.LongDate: return "D";
+                case DateTimeFormat.LongTime: return "T";
+                case DateTimeFormat.MonthDay: return "M";
+                case DateTimeFormat.RFC1123: return "R";
+                case DateTimeFormat.ShortDate: return "d";
+                case DateTimeFormat.ShortTime: return "t";
+                case DateTimeFormat.SortableDateTime: return "s";
+                case DateTimeFormat.UniversalSortableDateTime: return "u";
+                case DateTimeFormat.YearMonth: return "Y";
+                case DateTimeFormat.Custom: return string.IsNullOrEmpty(FormatString) ? "F" : FormatString;
+                default: return "F";
+            }
+        }
+    }
+}
