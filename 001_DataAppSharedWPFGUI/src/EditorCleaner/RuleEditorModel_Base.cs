@@ -3,7 +3,6 @@ using System.Globalization;
 using System.ComponentModel;
 
 using WelmeLio.Core.Common;
-using WelmeLio.Core.Expression.Error;
 using WelmeLio.Core.MVVM.EntityRelationship.Helper;
 using WelmeLio.ApplicationCore.WPF.ViewModel;
 

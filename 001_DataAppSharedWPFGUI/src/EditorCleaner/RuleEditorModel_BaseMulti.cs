@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 
 using WelmeLio.Core.Common;
-using WelmeLio.Core.Collections.Notify;
 using WelmeLio.Core.MVVM.EntityRelationship.Helper;
 using WelmeLio.ApplicationCore.WPF.ViewModel;
 
@@ -14,7 +13,6 @@ using DataApp.Shared.Engine.DataClean.Rules.Interface;
 using DataApp.Shared.WPFGUI.EditorCleaner.Interface;
 using System.Linq.Expressions;
 using WelmeLio.Core.Extensions;
-using WelmeLio.Core.Expression.Error;
 
 namespace DataApp.Shared.WPFGUI.EditorCleaner
 {

@@ -31,11 +31,6 @@ using WelmeLio.Core.MVVM.Extensions;
 using WelmeLio.Core.MVVM.Helper;
 using WelmeLio.Core.MVVM.ListSync;
 using WelmeLio.Core.MVVM.ViewModel.BoundTypes;
-using WelmeLio.Core.MVVM.ViewModel.Interfaces;
-using WelmeLio.Core.MVVM.ViewModelList;
-using WelmeLio.Core.MVVM.ViewModelList.Embellisher;
-using WelmeLio.Core.MVVM.ViewModelList.Events;
-using WelmeLio.Core.MVVM.ViewModelList.Interface;
 using WelmeLio.Core.Text.Helper;
 using System;
 using System.Collections.Generic;
@@ -981,15 +976,15 @@ namespace DataApp.Shared.WPFGUI.EditorCleanerGroup
             }
         }
 
-        public PanelHighLight HighlightColumnSelectors => HighLight_Calculate(RuleClass.SelectColumn);
+        public PanelHighLight HighlightColumnSelectors => HighLight_Calculate(RuleClass.SelectorColumn);
 
-        public PanelHighLight HighlightRowSelectors => HighLight_Calculate(RuleClass.SelectRow);
+        public PanelHighLight HighlightRowSelectors => HighLight_Calculate(RuleClass.SelectorRow);
 
-        public PanelHighLight HighlightColumnOperators => HighLight_Calculate(RuleClass.ProcessColumn);
+        public PanelHighLight HighlightColumnOperators => HighLight_Calculate(RuleClass.OperatorColumn);
 
-        public PanelHighLight HighlightRowOperators => HighLight_Calculate(RuleClass.ProcessRow);
+        public PanelHighLight HighlightRowOperators => HighLight_Calculate(RuleClass.OperatorRow);
 
-        public PanelHighLight HighlightCellOperators => HighLight_Calculate(RuleClass.ProcessCell);
+        public PanelHighLight HighlightCellOperators => HighLight_Calculate(RuleClass.OperatorCell);
 
         public IEnumerable<ListEntry<OperatorGroup>> GroupByList => Enum<OperatorGroup>.GetDisplayList();
 
@@ -1049,7 +1044,7 @@ namespace DataApp.Shared.WPFGUI.EditorCleanerGroup
             if (_operatorGroup != OperatorGroup.None)
             {
                 bool refreshView = false;
-                if (e.Action == CleanerChangeAction.PropertySet)
+                if (e.Action == CleanerChangeAction.Changed)
                 {
                     switch (e.PropertyName)
                     {
@@ -1060,7 +1055,7 @@ namespace DataApp.Shared.WPFGUI.EditorCleanerGroup
                             break;
                     }
                 }
-                else if ((e.Action == CleanerChangeAction.Add) || (e.Action == CleanerChangeAction.Remove))
+                else if ((e.Action == CleanerChangeAction.Added) || (e.Action == CleanerChangeAction.Removed))
                 {
                     if ((e.Container is RuleSelectionColumnCollection) || (e.Container is RuleSelectionRowCollection))
                         refreshView = true;
@@ -1127,7 +1122,7 @@ namespace DataApp.Shared.WPFGUI.EditorCleanerGroup
                 // duplicate and delete act on.
                 _viewCurrent = sender as IBoundItemCollectionSelect;
                 SetEditingPanel<RuleSelectionColumn_Base>(sender as IBoundItemCollectionSelect);
-                this.ClassCurrent = RuleClass.SelectColumn;
+                this.ClassCurrent = RuleClass.SelectorColumn;
             }
             finally
             {
@@ -1149,7 +1144,7 @@ namespace DataApp.Shared.WPFGUI.EditorCleanerGroup
 
                 _viewCurrent = sender as IBoundItemCollectionSelect;
                 SetEditingPanel<RuleSelectionRow_Base>(sender as IBoundItemCollectionSelect);
-                this.ClassCurrent = RuleClass.SelectRow;
+                this.ClassCurrent = RuleClass.SelectorRow;
             }
             finally
             {
@@ -1172,7 +1167,7 @@ namespace DataApp.Shared.WPFGUI.EditorCleanerGroup
                 _viewCurrent = sender as IBoundItemCollectionSelect;
 
                 SetEditingPanel<RuleOperationColumn_Base>(sender as IBoundItemCollectionSelect);
-                this.ClassCurrent = RuleClass.ProcessColumn;
+                this.ClassCurrent = RuleClass.OperatorColumn;
             }
             finally
             {
@@ -1194,7 +1189,7 @@ namespace DataApp.Shared.WPFGUI.EditorCleanerGroup
 
                 _viewCurrent = sender as IBoundItemCollectionSelect;
                 SetEditingPanel<RuleOperationRow_Base>(sender as IBoundItemCollectionSelect);
-                this.ClassCurrent = RuleClass.ProcessRow;
+                this.ClassCurrent = RuleClass.OperatorRow;
             }
             finally
             {
@@ -1218,7 +1213,7 @@ namespace DataApp.Shared.WPFGUI.EditorCleanerGroup
 
                 _viewCurrent = sender as IBoundItemCollectionSelect;
                 SetEditingPanel<RuleOperationCell_Base>(sender as IBoundItemCollectionSelect);
-                this.ClassCurrent = RuleClass.ProcessCell;
+                this.ClassCurrent = RuleClass.OperatorCell;
             }
             finally
             {
@@ -1387,15 +1382,15 @@ namespace DataApp.Shared.WPFGUI.EditorCleanerGroup
         {
             switch (rule?.RuleClass)
             {
-                case RuleClass.ProcessCell:
+                case RuleClass.OperatorCell:
                     return _viewOperationCellRules;
-                case RuleClass.ProcessRow:
+                case RuleClass.OperatorRow:
                     return _viewOperationRowRules;
-                case RuleClass.ProcessColumn:
+                case RuleClass.OperatorColumn:
                     return _viewOperationColumnRules;
-                case RuleClass.SelectRow:
+                case RuleClass.SelectorRow:
                     return _viewSelectionRowRules;
-                case RuleClass.SelectColumn:
+                case RuleClass.SelectorColumn:
                     return _viewSelectionColumnRules;
             }
             return null;
@@ -1450,19 +1445,19 @@ namespace DataApp.Shared.WPFGUI.EditorCleanerGroup
         {
             switch (ruleClass)
             {
-                case RuleClass.SelectColumn:
+                case RuleClass.SelectorColumn:
                     this.RaisePropertyChanged("HighlightColumnSelectors");
                     break;
-                case RuleClass.SelectRow:
+                case RuleClass.SelectorRow:
                     this.RaisePropertyChanged("HighlightRowSelectors");
                     break;
-                case RuleClass.ProcessColumn:
+                case RuleClass.OperatorColumn:
                     this.RaisePropertyChanged("HighlightColumnOperators");
                     break;
-                case RuleClass.ProcessRow:
+                case RuleClass.OperatorRow:
                     this.RaisePropertyChanged("HighlightRowOperators");
                     break;
-                case RuleClass.ProcessCell:
+                case RuleClass.OperatorCell:
                     this.RaisePropertyChanged("HighlightCellOperators");
                     break;
             }

@@ -2,7 +2,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Interop;
 
-using WelmeLio.Core.MVVM.Model;
 
 namespace DataApp.Shared.WPFGUI.EditorCleanerGroup
 {

@@ -6,7 +6,6 @@ using System.Windows.Data;
 using System.Windows.Input;
 using System.Windows.Interop;
 
-using WelmeLio.Core.MVVM.Model;
 using WelmeLio.Core.MVVM.Interface;
 
 namespace DataApp.Shared.WPFGUI.EditorCleanerGroup

@@ -11,11 +11,8 @@ using DataApp.Shared.WPFGUI.Model;
 using System;
 using System.Collections.Specialized;
 using WelmeLio.Core.Collections.Interfaces;
-using WelmeLio.Core.MVVM.EntityRelationship.Implimentation;
 using WelmeLio.Core.MVVM.ListSync;
 using WelmeLio.Core.MVVM.ViewModel.BoundTypes;
-using WelmeLio.Core.MVVM.ViewModelList;
-using WelmeLio.Core.MVVM.ViewModelList.Interface;
 using DataApp.Shared.Engine.DataClean.Events;
 
 namespace DataApp.Shared.WPFGUI.EditorCleanerGroup

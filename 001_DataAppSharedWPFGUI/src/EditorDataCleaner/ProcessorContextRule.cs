@@ -1,8 +1,6 @@
 using DataApp.Shared.Engine.Exchange.Stage;
 using DataApp.Shared.Engine.DataClean.Monitor;
 using DataApp.Shared.Engine.DataClean.Processors.Interface;
-using DataApp.Shared.Engine.DataClean.Processors.Schema.Interfaces;
-using DataApp.Shared.Engine.DataClean.Processors.Values.Interfaces;
 using DataApp.Shared.Engine.DataClean.Processors.Operation.Cell.Shared;
 using DataApp.Shared.Engine.DataClean.Shared;
 using DataApp.Shared.Engine.DataCleanContext.Interface;
@@ -51,7 +49,7 @@ public class ProcessorContextRule : IProcessorContext
         _viewSource = viewSource;
         // The token processor supplies the Column and Row presenters that rule expressions read,
         // so these must be fetched from the same processor.
-        _tokenProcessor = TokenMacro.CreateExecution(TokenAreaClean.Clean);
+        _tokenProcessor = TokenMacro.CreateExecution(TokenAreaClean.Cell);
 
         _columnModel = TokenMacro.GetTokenSource<ColumnPresenter>(_tokenProcessor, "Column");
         _rowModel = TokenMacro.GetTokenSource<RowPresenter>(_tokenProcessor, "Row");

@@ -5,7 +5,7 @@ using WelmeLio.Core.Architecture.Logging;
 using System.ComponentModel;
 using System.Text;
 using System.Windows;
-using JSON = WelmeLio.Core.Text.SerialObject.SerialJSON.JSON;
+using JSON = WelmeLio.Core.Text.Serialisation.JSON.JSON;
 
 
 namespace DataApp.Shared.WPFGUI.Macro

@@ -2,7 +2,7 @@ using System;
 using System.Text;
 using System.Windows;
 
-using JSON = WelmeLio.Core.Text.SerialObject.SerialJSON.JSON;
+using JSON = WelmeLio.Core.Text.Serialisation.JSON.JSON;
 
 namespace DataApp.Shared.WPFGUI.Macro
 {

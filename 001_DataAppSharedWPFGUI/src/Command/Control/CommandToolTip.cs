@@ -1,7 +1,7 @@
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using DataApp.Shared.WPFGUI.Command.Helper;
+using WelmeLio.Core.WPFGUI.Command.Helper;
 
 namespace DataApp.Shared.WPFGUI.Command.Control
 {

@@ -3,7 +3,7 @@ using System.Globalization;
 using System.Windows;
 using System.Windows.Data;
 using System.Windows.Input;
-using DataApp.Shared.WPFGUI.Command.Helper;
+using WelmeLio.Core.WPFGUI.Command.Helper;
 using DataApp.Shared.WPFGUI.Command.Model;
 
 namespace DataApp.Shared.WPFGUI.Command.Converter

@@ -5,7 +5,8 @@ using System.IO;
 using System.Linq;
 using System.Text;
 using System.Windows.Input;
-using DataApp.Shared.WPFGUI.Command.Helper;
+using WelmeLio.Core.WPFGUI.Command.Helper;
+using WelmeLio.Core.WPFGUI.Command.GestureStorage;
 using WelmeLio.Core.Text.Serialisation.JSON;
 using WelmeLio.Core.Text.Serialisation.JSON.Output;
 

@@ -1,4 +1,3 @@
-using WelmeLio.Core.WPFGUI.Controls;
 
 using System.Windows;
 

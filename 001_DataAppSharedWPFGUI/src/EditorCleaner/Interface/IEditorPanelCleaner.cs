@@ -1,6 +1,6 @@
 using DataApp.Shared.Engine.DataClean.Rules;
 using WelmeLio.Core.MVVM.EntityRelationship.Interface;
-using WelmeLio.Core.Text.Helper.TextSegment;
+using WelmeLio.ApplicationCore.WPF.ViewModel;
 using System;
 
 namespace DataApp.Shared.WPFGUI.EditorCleaner.Interface

@@ -1,12 +1,6 @@
-using WelmeLio.ApplicationCore.WPF.Application;
 using WelmeLio.ApplicationCore.WPF.ViewModel;
-using WelmeLio.Core.Architecture.Services;
-using WelmeLio.Core.Serialisation;
 using WelmeLio.Core.Text;
-using WelmeLio.Core.Text.Base;
-using DataApp.Core.EditorCleaner;
 using DataApp.Shared.WPFGUI.EditorCleaner.Interface;
-using DataApplication;
 using System.Windows;
 
 namespace DataApp.Shared.WPFGUI.EditorCleaner.Shared

@@ -1,14 +1,9 @@
 using DataApp.Shared.WPFGUI.EditorCleaner.Interface;
 
 using WelmeLio.ApplicationCore.WPF.ViewModel;
-using WelmeLio.Core.Expression.Expressions.Boolean;
-using WelmeLio.Core.Helper;
 using WelmeLio.Core.MVVM.Helper;
 using WelmeLio.Core.MVVM.ViewModel;
 using WelmeLio.Core.MVVM.ViewModel.BoundTypes;
-using WelmeLio.Core.MVVM.ViewModel.Helper;
-using WelmeLio.Core.MVVM.ViewModel.PropertyModel;
-using WelmeLio.ApplicationCore.WPF.Themes;
 
 using System.Windows;
 

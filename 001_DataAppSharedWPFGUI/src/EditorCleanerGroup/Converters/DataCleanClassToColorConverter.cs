@@ -26,11 +26,11 @@ namespace DataApp.Shared.WPFGUI.EditorCleanerGroup.Converters
             // name stays empty.
             switch (rBase?.RuleClass)
             {
-                case RuleClass.SelectionColumn: sBrushName = "DataStream.Cleaner.Brushes.ColumnSelector.Background"; break;
-                case RuleClass.SelectionRow: sBrushName = "DataStream.Cleaner.Brushes.RowSelector.Background"; break;
-                case RuleClass.OperationColumn: sBrushName = "DataStream.Cleaner.Brushes.ColumnOperator.Background"; break;
-                case RuleClass.OperationRow: sBrushName = "DataStream.Cleaner.Brushes.RowOperator.Background"; break;
-                case RuleClass.OperationCell: sBrushName = "DataStream.Cleaner.Brushes.CellOperator.Background"; break;
+                case RuleClass.SelectorColumn: sBrushName = "DataStream.Cleaner.Brushes.ColumnSelector.Background"; break;
+                case RuleClass.SelectorRow: sBrushName = "DataStream.Cleaner.Brushes.RowSelector.Background"; break;
+                case RuleClass.OperatorColumn: sBrushName = "DataStream.Cleaner.Brushes.ColumnOperator.Background"; break;
+                case RuleClass.OperatorRow: sBrushName = "DataStream.Cleaner.Brushes.RowOperator.Background"; break;
+                case RuleClass.OperatorCell: sBrushName = "DataStream.Cleaner.Brushes.CellOperator.Background"; break;
             }
 
             if (!string.IsNullOrEmpty(sBrushName))

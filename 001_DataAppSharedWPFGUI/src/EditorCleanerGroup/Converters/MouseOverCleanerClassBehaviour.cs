@@ -59,7 +59,7 @@ namespace DataApp.Shared.WPFGUI.EditorCleanerGroup.Converters
             {
                 // Resets to Invalid whichever class was highlighted before, not only the one this
                 // element set.
-                host.CleanerModel.ClassHighlight = RuleClass.Invalid;
+                host.CleanerModel.ClassHighlight = RuleClass.None;
             }
         }
 

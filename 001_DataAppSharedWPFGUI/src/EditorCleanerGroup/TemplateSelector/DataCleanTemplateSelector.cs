@@ -20,19 +20,19 @@ namespace DataApp.Shared.WPFGUI.EditorCleanerGroup.TemplateSelector
 			{
 				switch (rule.RuleClass)
 				{
-					case DataApp.Shared.Engine.DataClean.Constant.RuleClass.Column:
+					case DataApp.Shared.Engine.DataClean.Constant.RuleClass.SelectorColumn:
 						resourceString = "DataStream.Cleaner.Templates.ColumnSelector.View";
 						break;
-					case DataApp.Shared.Engine.DataClean.Constant.RuleClass.Row:
+					case DataApp.Shared.Engine.DataClean.Constant.RuleClass.SelectorRow:
 						resourceString = "DataStream.Cleaner.Templates.RowSelector.View";
 						break;
-					case DataApp.Shared.Engine.DataClean.Constant.RuleClass.ColumnOperation:
+					case DataApp.Shared.Engine.DataClean.Constant.RuleClass.OperatorColumn:
 						resourceString = "DataStream.Cleaner.Templates.ColumnOperator.View";
 						break;
-					case DataApp.Shared.Engine.DataClean.Constant.RuleClass.RowOperation:
+					case DataApp.Shared.Engine.DataClean.Constant.RuleClass.OperatorRow:
 						resourceString = "DataStream.Cleaner.Templates.RowOperator.View";
 						break;
-					case DataApp.Shared.Engine.DataClean.Constant.RuleClass.CellOperation:
+					case DataApp.Shared.Engine.DataClean.Constant.RuleClass.OperatorCell:
 						resourceString = "DataStream.Cleaner.Templates.CellOperator.View";
 						break;
 					default:

@@ -7,8 +7,8 @@ using System.Text;
 
 using WelmeLio.Core.Collections.Constant;
 using WelmeLio.Core.Collections.List.Indexed;
-using WelmeLio.Core.Text.SerialObject.SerialJSON;
-using WelmeLio.Core.Text.SerialObject.Shared.Output;
+using WelmeLio.Core.Text.Serialisation.JSON;
+using WelmeLio.Core.Text.Serialisation.JSON.Output;
 
 namespace DataApp.Shared.WPFGUI.EditorDataCleaner.CommandBind
 {

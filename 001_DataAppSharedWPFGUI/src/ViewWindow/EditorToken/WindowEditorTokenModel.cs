@@ -1,7 +1,6 @@
 using DataApp.Shared.WPFGUI.ViewWindow.EditorToken.Parameters;
 using ICSharpCode.AvalonEdit.Document;
 using WelmeLio.ApplicationCore.WPF.Helper;
-using WelmeLio.ApplicationCore.WPF.Tools.FilePanel.Parts;
 using WelmeLio.ApplicationCore.WPF.ViewModel;
 using WelmeLio.Core.MVVM.Helper;
 using WelmeLio.Core.MVVM.ViewModel;

@@ -1,8 +1,5 @@
 using DataApp.Shared.WPFGUI.ViewWindow.TableViewer.Commands;
-using WelmeLio.Core.Text.ExternalBuilds;
 using WelmeLio.Core.TextTable.Storage.TextStoreEditable.Extensions;
-using WelmeLio.Core.WPFGUI.TextEditor.Gestures;
-using WelmeLio.Core.WPFGUI.TextEditor.Gestures.Actions;
 using System;
 using System.ComponentModel;
 using System.Windows;

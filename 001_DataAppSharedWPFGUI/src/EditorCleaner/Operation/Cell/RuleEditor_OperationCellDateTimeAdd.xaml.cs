@@ -4,7 +4,6 @@ using System.Windows;
 using System.Windows.Controls;
 using DataApp.Shared.Engine.DataClean.Rules;
 using DataApp.Shared.Engine.DataClean.Rules.Operation.Cell.Rules;
-using DataApp.Shared.Engine.Data.SchemaLayout;
 using DataApp.Shared.WPFGUI.EditorCleaner.Interface;
 
 namespace DataApp.Shared.WPFGUI.EditorCleaner.Operation.Cell
@@ -72,9 +71,9 @@ namespace DataApp.Shared.WPFGUI.EditorCleaner.Operation.Cell
         #region Properties
         public bool DateStartIsEnabled
         {
-            // Only a cell source needs a start date, so the field is disabled for any other
+            // Only a manual source needs a start date, so the field is disabled for any other
             // source.
-            get { return Rule.Source == RuleOperationCell_DateTimeAdd.DateSource.Cell; }
+            get { return Rule.Source == RuleOperationCell_DateTimeAdd.DateSource.Manual; }
         }
         public IEnumerable<ListEntry<RuleOperationCell_DateTimeAdd.DateSource>> DateSources
         {

@@ -5,7 +5,6 @@ using System.Windows.Controls;
 using WelmeLio.Core.Text.Helper;
 using DataApp.Shared.Engine.DataClean.Rules;
 using DataApp.Shared.Engine.DataClean.Rules.Operation.Cell.Rules;
-using DataApp.Shared.Engine.Data.SchemaLayout;
 using DataApp.Shared.WPFGUI.EditorCleaner.Interface;
 
 namespace DataApp.Shared.WPFGUI.EditorCleaner.Operation.Cell
@@ -121,9 +120,9 @@ namespace DataApp.Shared.WPFGUI.EditorCleaner.Operation.Cell
 
         public bool EnableMatchDate { get { return Rule.Match == RuleOperationCell_DateTimeReplace.ReplaceMatch.DateTime; } }
         public bool EnableMatchOffset { get { return Rule.Match == RuleOperationCell_DateTimeReplace.ReplaceMatch.Offset; } }
-        public bool EnableMatchExpression { get { return Rule.MatchFormat == RuleOperationCell_DateTimeReplace.MatchMethod.Custom; } }
+        public bool EnableMatchExpression { get { return Rule.MatchFormat == RuleOperationCell_DateTimeReplace.MatchMethod.Manual; } }
 
-        public bool EnableReplaceDate { get { return Rule.Action == RuleOperationCell_DateTimeReplace.ReplaceOperation.ReplaceDate; } }
+        public bool EnableReplaceDate { get { return Rule.Action == RuleOperationCell_DateTimeReplace.ReplaceOperation.Replace; } }
         public bool EnableCustomFormat { get { return Rule.OutputFormat == RuleOperationCell_DateTimeReplace.Format.Custom; } }
         /// <summary>
         /// A null label lets the text be hidden when replacing the date does not apply.
@@ -131,9 +130,9 @@ namespace DataApp.Shared.WPFGUI.EditorCleaner.Operation.Cell
         public string ReplaceDateLabel { get { return EnableReplaceDate ? "with:" : null; } }
 
         /// <summary>
-        /// Time entry is enabled for both the time-only and date-and-time actions.
+        /// Time entry is enabled for both the add and subtract actions.
         /// </summary>
-        public bool EnableReplaceTime { get { return Rule.Action == RuleOperationCell_DateTimeReplace.ReplaceOperation.ReplaceTime || Rule.Action == RuleOperationCell_DateTimeReplace.ReplaceOperation.ReplaceDateTime; } }
+        public bool EnableReplaceTime { get { return Rule.Action == RuleOperationCell_DateTimeReplace.ReplaceOperation.Add || Rule.Action == RuleOperationCell_DateTimeReplace.ReplaceOperation.Subtract; } }
         public string ReplaceTimeLabel { get { return EnableReplaceTime ? "value:" : null; } }
         public IEnumerable<ListEntry<RuleOperationCell_DateTimeReplace.ReplaceOperation>> ReplaceOperations
         {

@@ -3,7 +3,6 @@ using System.Windows;
 using System.Windows.Controls;
 using DataApp.Shared.Engine.DataClean.Rules;
 using DataApp.Shared.Engine.DataClean.Rules.Operation.Cell.Rules;
-using DataApp.Shared.Engine.Data.SchemaLayout;
 using DataApp.Shared.WPFGUI.EditorCleaner.Interface;
 
 namespace DataApp.Shared.WPFGUI.EditorCleaner.Operation.Cell

@@ -3,7 +3,6 @@ using WelmeLio.ApplicationCore.WPF.Interfaces;
 using DataApp.Shared.Engine;
 using DataApp.Shared.Engine.DataClean.Rules;
 using DataApp.Shared.Engine.DataClean.Rules.Operation.Cell.Rules;
-using DataApp.Shared.Engine.Data.SchemaLayout;
 using DataApp.Shared.WPFGUI.EditorCleaner.Interface;
 using System.Windows;
 using System.Windows.Controls;

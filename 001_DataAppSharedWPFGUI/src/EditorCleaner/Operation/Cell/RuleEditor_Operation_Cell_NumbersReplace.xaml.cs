@@ -55,15 +55,15 @@ namespace DataApp.Shared.WPFGUI.EditorCleaner.Operation.Cell
         /// <summary>
         /// Only one of the match inputs is enabled at a time, chosen by Rule.Match.
         /// </summary>
-        public bool EnableMatchNumber => Rule.Match == RuleOperationCell_NumbersReplace.ReplaceMatch.MatchNumber;
-        public bool EnableMatchOffset => Rule.Match == RuleOperationCell_NumbersReplace.ReplaceMatch.MatchOffset;
+        public bool EnableMatchNumber => Rule.Match == RuleOperationCell_NumbersReplace.ReplaceMatch.Number;
+        public bool EnableMatchOffset => Rule.Match == RuleOperationCell_NumbersReplace.ReplaceMatch.Offset;
         /// <summary>
         /// The default (zero) value of ReplaceOperation means no operand is needed, so the number
         /// box stays disabled for it.
         /// </summary>
         public bool EnableReplaceNumber => Rule.Action != default(RuleOperationCell_NumbersReplace.ReplaceOperation);
         /// <summary>
-        /// Operands shown as "with:" for Swap, "value:" for Add and Sub, "by:" for Mult and Div;
+        /// Operands shown as "with:" for Replace, "value:" for Add and Subtract, "by:" for Multiply and Divide;
         /// any other action yields null and shows no label.
         /// </summary>
         public string ReplaceNumberLabel
@@ -72,13 +72,13 @@ namespace DataApp.Shared.WPFGUI.EditorCleaner.Operation.Cell
             {
                 switch (Rule.Action)
                 {
-                    case RuleOperationCell_NumbersReplace.ReplaceOperation.Swap:
+                    case RuleOperationCell_NumbersReplace.ReplaceOperation.Replace:
                         return "with:";
                     case RuleOperationCell_NumbersReplace.ReplaceOperation.Add:
-                    case RuleOperationCell_NumbersReplace.ReplaceOperation.Sub:
+                    case RuleOperationCell_NumbersReplace.ReplaceOperation.Subtract:
                         return "value:";
-                    case RuleOperationCell_NumbersReplace.ReplaceOperation.Mult:
-                    case RuleOperationCell_NumbersReplace.ReplaceOperation.Div:
+                    case RuleOperationCell_NumbersReplace.ReplaceOperation.Multiply:
+                    case RuleOperationCell_NumbersReplace.ReplaceOperation.Divide:
                         return "by:";
                     default:
                         return null;

@@ -59,7 +59,7 @@ namespace DataApp.Shared.WPFGUI.EditorCleaner.Operation.Cell
                         return "Move";
                     case RuleOperationCell_SplitName.SplitAction.Copy:
                         return "Copy";
-                    case RuleOperationCell_SplitName.SplitAction.At:
+                    case RuleOperationCell_SplitName.SplitAction.Delete:
                         return "At";
                     default:
                         return string.Empty;
@@ -67,7 +67,7 @@ namespace DataApp.Shared.WPFGUI.EditorCleaner.Operation.Cell
             }
         }
         /// <summary>
-        /// Word joining the two positions; At has no second position, so it falls to the empty
+        /// Word joining the two positions; Delete has no second position, so it falls to the empty
         /// default.
         /// </summary>
         public string Position2Name
@@ -87,9 +87,9 @@ namespace DataApp.Shared.WPFGUI.EditorCleaner.Operation.Cell
             }
         }
         /// <summary>
-        /// At works on a single position, so the second position is hidden only for At.
+        /// Delete works on a single position, so the second position is hidden only for Delete.
         /// </summary>
-        public bool ShowPosition2 => (Rule.Action == RuleOperationCell_SplitName.SplitAction.At) ? false : true;
+        public bool ShowPosition2 => (Rule.Action == RuleOperationCell_SplitName.SplitAction.Delete) ? false : true;
 
         #endregion
 

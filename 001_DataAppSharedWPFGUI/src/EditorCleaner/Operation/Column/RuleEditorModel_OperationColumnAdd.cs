@@ -6,12 +6,10 @@ using System.Windows.Input;
 
 using WelmeLio.Core.Collections.List.Indexed;
 using WelmeLio.Core.Collections.Interfaces;
-using WelmeLio.Core.MVVM.Collections;
 using WelmeLio.Core.MVVM.Helper;
 using WelmeLio.Core.MVVM.ListSync;
 using WelmeLio.Core.MVVM.ViewModel;
 using WelmeLio.Core.MVVM.ViewModel.BoundTypes;
-using WelmeLio.Core.MVVM.ViewModelList;
 using WelmeLio.Core.Text;
 using WelmeLio.Core.Text.Helper;
 using WelmeLio.Core.TextTable.Storage.Shared.Constants;

@@ -12,8 +12,6 @@ using DataApp.Shared.WPFGUI.ViewWindow.EditorToken;
 using DataApp.Shared.WPFGUI.ViewWindow.EditorToken.Parameters;
 using WelmeLio.Core.MVVM.Helper;
 using WelmeLio.Core.Text.Helper;
-using WelmeLio.Core.Text.Rule.Shared;
-using WelmeLio.Core.Text.Scripting.DataSource.Interface;
 
 namespace DataApp.Shared.WPFGUI.EditorCleaner.Operation.Column
 {
@@ -39,7 +37,7 @@ namespace DataApp.Shared.WPFGUI.EditorCleaner.Operation.Column
 		void ActionEditTemplate(object objParam)
 		{
 			// Create Dummy Token Processor
-			WelmeLio.Core.Text.Scripting.TokenProcessor tokenProcessor = TokenMacro.CreateDemo(TokenAreaClean.File);
+			WelmeLio.Core.Text.Scripting.TokenProcessor tokenProcessor = TokenMacro.CreateDemo(TokenAreaClean.Column);
 
 			// Token Source
 			EditorTokenParameters tokenParameters = new EditorTokenParameters(

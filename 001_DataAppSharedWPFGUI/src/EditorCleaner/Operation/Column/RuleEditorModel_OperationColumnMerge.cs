@@ -32,7 +32,7 @@ namespace DataApp.Shared.WPFGUI.EditorCleaner.Operation.Column
 		void ActionEditTemplate(object objParam)
 		{
 			// Create Dummy Token Processor
-			WelmeLio.Core.Text.Scripting.TokenProcessor tokenProcessor = TokenMacro.CreateDemo(TokenAreaClean.File);
+			WelmeLio.Core.Text.Scripting.TokenProcessor tokenProcessor = TokenMacro.CreateDemo(TokenAreaClean.Column);
 
 			// Token Source
 			EditorTokenParameters tokenParameters = new EditorTokenParameters(

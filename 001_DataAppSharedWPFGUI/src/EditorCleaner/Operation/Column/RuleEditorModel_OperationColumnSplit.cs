@@ -10,8 +10,6 @@ using WelmeLio.Core.Collections.Interfaces;
 using WelmeLio.Core.MVVM.Helper;
 using WelmeLio.Core.MVVM.ListSync;
 using WelmeLio.Core.MVVM.ViewModel.BoundTypes;
-using WelmeLio.Core.MVVM.ViewModelList;
-using WelmeLio.Core.MVVM.ViewModelList.Interface;
 using System;
 using System.Collections.Specialized;
 using System.Windows.Input;
@@ -95,7 +93,7 @@ namespace DataApp.Shared.WPFGUI.EditorCleaner.Operation.Column
             if (objParam is not WelmeLio.Core.MVVM.ViewModel.BoundTypes.ItemList<SplitColumn> boundColumns)
                 return;
 
-            var token = TokenMacro.CreateDemo(TokenAreaClean.Wrangling);
+            var token = TokenMacro.CreateDemo(TokenAreaClean.Column);
             // Missing tokens in the preview render as "#Missing#", and FilterField limits which
             // fields the token editor offers.
             var tokenParameters = new EditorTokenParameters(token.Resolver, FilterField, template => token.ResolveStringTokens(template, "#Missing#"), "New Column Name");

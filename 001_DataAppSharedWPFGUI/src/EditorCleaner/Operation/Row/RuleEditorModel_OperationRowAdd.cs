@@ -1,16 +1,13 @@
 using DataApp.Shared.Engine.DataClean.Helper;
 using DataApp.Shared.Engine.DataClean.Rules;
-using DataApp.Shared.Engine.DataClean.Rules.Input.Modal.Shared.Options;
 using DataApp.Shared.Engine.DataClean.Rules.Interface;
 using DataApp.Shared.Engine.DataClean.Rules.Operation.Row.Rules;
 using DataApp.Shared.Engine.DataClean.Rules.Operation.Row.Shared;
-using DataApp.Shared.Engine.DataClean.Rules.Operation.Row.Shared.Errors;
 using DataApp.Shared.Engine.DataClean.Rules.Selection.Row.Selectors;
 using DataApp.Shared.Engine.DataClean.Rules.Selection.Row.Shared;
 using DataApp.Shared.Engine.Scripting.Token;
 using DataApp.Shared.Engine.Scripting.Token.Constant;
 using DataApp.Shared.WPFGUI.EditorCleaner.Interface;
-using DataApp.Shared.WPFGUI.Shared.Modals;
 using DataApp.Shared.WPFGUI.ViewWindow.EditorToken;
 using DataApp.Shared.WPFGUI.ViewWindow.EditorToken.Parameters;
 using WelmeLio.Core.Collections.List.Indexed;
@@ -18,7 +15,6 @@ using WelmeLio.Core.MVVM.Helper;
 using WelmeLio.Core.MVVM.ListSync;
 using WelmeLio.Core.MVVM.ViewModel;
 using WelmeLio.Core.MVVM.ViewModel.BoundTypes;
-using WelmeLio.Core.MVVM.ViewModelList;
 using WelmeLio.Core.Text.Helper;
 using WelmeLio.Core.Text.Scripting;
 using System;
@@ -101,7 +97,7 @@ namespace DataApp.Shared.WPFGUI.EditorCleaner.Operation.Row
 				RuleOperationRow_Add rule = this.Rule;
 				// Lifts Fill to a nullable so a null Rule compares unequal and gives false instead
 				// of throwing.
-				return ((rule != null) ? new RuleOperationRow_Add.AddFill?(rule.Fill) : null) == RuleOperationRow_Add.AddFill.String;
+				return ((rule != null) ? new RuleOperationRow_Add.AddFill?(rule.Fill) : null) == RuleOperationRow_Add.AddFill.Values;
 			}
 		}
 

@@ -1,6 +1,4 @@
-using DataApp.Shared.Engine.DataClean.Rules.Input.Modal.Shared.Options;
 using DataApp.Shared.Engine.DataClean.Rules.Operation.Row.Rules;
-using DataApp.Shared.Engine.DataClean.Rules.Operation.Row.Shared.Errors;
 using DataApp.Shared.Engine.DataClean.Rules.Selection.Row.Selectors;
 using DataApp.Shared.Engine.DataClean.Rules.Selection.Row.Shared;
 using DataApp.Shared.WPFGUI.EditorCleaner.Interface;

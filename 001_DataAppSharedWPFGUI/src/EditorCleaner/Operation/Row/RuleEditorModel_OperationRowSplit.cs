@@ -1,12 +1,7 @@
-using DataApp.Shared.Engine.DataClean.Rules.Input.Modal.Shared.Options;
 using DataApp.Shared.Engine.DataClean.Rules.Operation.Row.Rules;
-using DataApp.Shared.Engine.DataClean.Rules.Operation.Row.Shared.Errors;
 using DataApp.Shared.Engine.DataClean.Rules.Selection.Row.Selectors;
 using DataApp.Shared.Engine.DataClean.Rules.Selection.Row.Shared;
 using DataApp.Shared.WPFGUI.EditorCleaner.Interface;
-using DataApp.Shared.WPFGUI.EditorCleaner.Modal.Shared;
-using DataApp.Shared.WPFGUI.EditorCleaner.Operation.Table;
-using DataApp.Shared.WPFGUI.Shared.Modals;
 using WelmeLio.Core.MVVM.Helper;
 using WelmeLio.Core.MVVM.ViewModel;
 using WelmeLio.Core.Text.Helper;

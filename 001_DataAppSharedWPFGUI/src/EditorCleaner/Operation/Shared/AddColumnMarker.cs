@@ -1,8 +1,6 @@
 using DataApp.Shared.Engine.DataClean.Rules.Operation.Shared;
-using DataApp.Shared.Engine.DataClean.Rules.Shared;
 using DataApp.Shared.WPFGUI.EditorCleaner.Interface;
 using WelmeLio.Core.MVVM.Helper;
-using WelmeLio.Core.MVVM.ViewModel.ObservableTypes;
 using System.Windows;
 using System.Windows.Controls;
 

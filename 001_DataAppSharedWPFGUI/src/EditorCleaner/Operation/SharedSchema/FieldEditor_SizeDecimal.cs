@@ -1,14 +1,11 @@
 using DataApp.Shared.Engine.DataClean;
 using DataApp.Shared.Engine.DataClean.Helper;
 using DataApp.Shared.Engine.DataClean.Rules.Operation.Shared;
-using DataApp.Shared.Engine.FileSchemas.Schemas;
-using DataApp.Shared.Engine.FileSchemas.Schemas.Fields.Shared;
 using DataApp.Shared.WPFGUI.EditorCleaner.Interface;
 using DataApp.Shared.WPFGUI.EditorCleaner.Operation.Column;
 using DataApp.Shared.WPFGUI.EditorCleaner.Operation.Row;
 using WelmeLio.Core.MVVM.Helper;
 using WelmeLio.Core.MVVM.ViewModel.BoundTypes;
-using WelmeLio.Core.MVVM.ViewModel.ObservableTypes;
 using System.Windows;
 using System.Windows.Controls;
 

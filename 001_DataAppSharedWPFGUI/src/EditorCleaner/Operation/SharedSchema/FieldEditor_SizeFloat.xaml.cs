@@ -1,4 +1,3 @@
-using DataApp.Shared.Engine.DataClean.Rules.Shared.Standard;
 using DataApp.Shared.WPFGUI.EditorCleaner.Interface;
 using DataApp.Shared.WPFGUI.EditorCleaner.Operation.Column;
 using WelmeLio.ApplicationCore.WPF;

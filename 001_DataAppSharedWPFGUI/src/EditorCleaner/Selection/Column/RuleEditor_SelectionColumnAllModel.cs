@@ -1,20 +1,12 @@
-using DataApp.Shared.Engine.BaseLib.Implements;
 using DataApp.Shared.Engine.DataClean;
 using DataApp.Shared.Engine.DataClean.Helper;
-using DataApp.Shared.Engine.DataClean.Rules.CommonImplements;
-using DataApp.Shared.Engine.DataClean.Rules.Group.Column;
-using DataApp.Shared.Engine.DataClean.Rules.Group.Row;
 using DataApp.Shared.Engine.DataClean.Rules.Interface;
 using DataApp.Shared.Engine.DataClean.Rules.Selection.Column.Selectors;
 using DataApp.Shared.WPFGUI.EditorCleaner.Interface;
-using WelmeLio.Core.Architecture.Shared;
 using WelmeLio.Core.IO.Primitives.Stream;
 using WelmeLio.Core.IO.Text.Extensions;
 using WelmeLio.Core.MVVM.Helper;
 using WelmeLio.Core.MVVM.ViewModel.BoundTypes;
-using WelmeLio.Core.MVVM.ViewModel.ObservableTypes;
-using WelmeLio.Core.MVVM.ViewModelList;
-using WelmeLio.Core.MVVM.ViewModelList.Interface;
 using WelmeLio.Core.Text.Helper;
 using System.Linq.Expressions;
 

@@ -1,17 +1,10 @@
-using DataApp.Shared.Engine.BaseLib.Implements;
 using DataApp.Shared.Engine.DataClean;
 using DataApp.Shared.Engine.DataClean.Helper;
-using DataApp.Shared.Engine.DataClean.Rules.CommonImplements;
-using DataApp.Shared.Engine.DataClean.Rules.Group.Column;
-using DataApp.Shared.Engine.DataClean.Rules.Group.Row;
 using DataApp.Shared.Engine.DataClean.Rules.Interface;
 using DataApp.Shared.Engine.DataClean.Rules.Selection.Column.Selectors;
 using DataApp.Shared.Engine.DataClean.Rules.Selection.Column.Shared;
-using DataApp.Shared.Engine.DataClean.Rules.Shared;
 using DataApp.Shared.WPFGUI.EditorCleaner.Interface;
-using DataApp.Shared.WPFGUI.EditorCleaner.UI.Column;
 using WelmeLio.Core.MVVM.Helper;
-using WelmeLio.Core.MVVM.ViewModelList;
 using System.Linq.Expressions;
 using System.Windows;
 using System.Windows.Controls;

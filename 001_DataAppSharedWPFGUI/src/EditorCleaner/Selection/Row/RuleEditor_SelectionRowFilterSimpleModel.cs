@@ -1,16 +1,13 @@
-using WelmeLio.Core.Helper;
 using DataApp.Shared.Engine.DataClean.Rules.Selection.Row.Selectors;
 using WelmeLio.ApplicationCore.WPF.ViewModel;
 using DataApp.Shared.WPFGUI.EditorCleaner.Interface;
 using DataApp.Shared.Engine.DataClean.Rules.Selection.Row;
-using WelmeLio.Core.MVVM.ViewModelList.Interface;
 using WelmeLio.Core.MVVM.ViewModel.BoundTypes;
 using DataApp.Shared.Engine.DataClean.Rules.Selection.Shared;
 using DataApp.Shared.Engine.DataClean.Rules.Interface;
 
 using System;
 using System.Collections.Generic;
-using WelmeLio.Core.MVVM.ViewModelList;
 using System.Collections.Specialized;
 using WelmeLio.Core.MVVM.ListSync;
 using WelmeLio.Core.Collections.List.Indexed;

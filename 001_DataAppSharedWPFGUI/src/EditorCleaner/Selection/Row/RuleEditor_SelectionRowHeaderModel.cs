@@ -1,9 +1,7 @@
-using WelmeLio.Core.Helper;
 using DataApp.Shared.Engine.DataClean.Rules.Selection.Row.Selectors;
 using WelmeLio.ApplicationCore.WPF.ViewModel;
 using DataApp.Shared.WPFGUI.EditorCleaner.Interface;
 using DataApp.Shared.Engine.DataClean.Rules.Selection.Row;
-using WelmeLio.Core.MVVM.ViewModelList.Interface;
 using WelmeLio.Core.MVVM.ViewModel.BoundTypes;
 
 

@@ -4,8 +4,6 @@ using WelmeLio.ApplicationCore.WPF.ViewModel;
 using WelmeLio.Core.MVVM.Helper;
 using WelmeLio.Core.MVVM.ViewModel;
 using WelmeLio.Core.MVVM.ViewModel.BoundTypes;
-using WelmeLio.Core.MVVM.ViewModel.Helper;
-using WelmeLio.Core.MVVM.ViewModel.PropertyModel;
 
 using System.Windows;
 

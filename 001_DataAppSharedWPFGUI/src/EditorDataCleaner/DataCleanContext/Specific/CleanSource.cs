@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 
-using WelmeLio.Core.Common.Notify;
 using WelmeLio.Core.TextTable.Storage.Shared.Interface;
 using WelmeLio.Core.TextTable.Storage.Shared.Storage;
 using WelmeLio.Core.TextTable.Storage.TextStoreEditable;

@@ -1,10 +1,8 @@
 #region Using directives
 
-using DataApp.Engine.Configuration;
 using DataApp.Shared.Engine.ExchangeEdit.Configuration;
 using DataApp.Shared.Engine.ExchangeEdit.Interface;
 using DataApp.Shared.WPFGUI.ViewControl.ConfigEditor.Interface;
-using DataApp.Shared.WPFGUI.ViewControl.ConfigEditor.ViewModel;
 
 using WelmeLio.Core.Common;
 using WelmeLio.Core.TextTable.Shared;
@@ -12,7 +10,6 @@ using WelmeLio.Core.TextTable.TextFile;
 using WelmeLio.Core.Text.Extensions.LineBreak;
 using WelmeLio.Core.Text.Helper;
 using WelmeLio.Core.Text.Helper.TextFile.TextFileEncoding;
-using WelmeLio.Core.WPFGUI.Helper;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;

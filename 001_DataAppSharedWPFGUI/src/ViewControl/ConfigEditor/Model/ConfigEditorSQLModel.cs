@@ -4,7 +4,6 @@ using DataApp.Shared.WPFGUI.ViewControl.ConfigEditor.Interface;
 using DataApp.Shared.Engine.ExchangeEdit.Constant;
 using DataApp.Shared.Engine.ExchangeEdit.Interface;
 using DataApp.Shared.WPFGUI.ViewWindow.ExportText.Model;
-using WelmeLio.ApplicationCore.WPF.MVVM;
 using WelmeLio.Core.Text.Helper;
 
 

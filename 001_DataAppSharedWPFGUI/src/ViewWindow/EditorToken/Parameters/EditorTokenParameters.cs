@@ -1,4 +1,3 @@
-using WelmeLio.ApplicationCore.WPF.Tools.FilePanel.Parts;
 using WelmeLio.Core.Text.Helper;
 using WelmeLio.Core.Text.Scripting.Interfaces;
 using System;

@@ -1,12 +1,9 @@
 using System;
 using DataApp.Shared.Engine.ExchangeEdit.Interface;
 using DataApp.Shared.WPFGUI.ViewWindow.TableEditor.Commands;
-using WelmeLio.Core.FileSystem.Serialize;
 using WelmeLio.Core.TextTable.Storage.TextStoreEditable;
 using WelmeLio.Core.TextTable.Storage.TextStoreEditable.Interfaces;
 using WelmeLio.Core.WPFGUI.TextEditor.TextGrid.Source;
-using WelmeLio.Core.WPFGUI.TextThemes.Shared.Element;
-using WelmeLio.Core.WPFGUI.TextThemes.Shared.Interface;
 
 namespace DataApp.Shared.WPFGUI.ViewWindow.TableEditor.Params
 {

@@ -1,6 +1,5 @@
 using WelmeLio.Core.IO.TextHelper;
 using WelmeLio.Core.WPFGUI.Command.GestureStorage;
-using WelmeLio.Core.WPFGUI.Command.GestureKey;
 using WelmeLio.Core.WPFGUI.Command.Helper;
 
 using System.Collections.Generic;

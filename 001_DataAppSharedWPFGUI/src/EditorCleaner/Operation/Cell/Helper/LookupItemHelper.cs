@@ -1,6 +1,5 @@
 using WelmeLio.Core.TextTable.Storage.TextStoreEditable.Interfaces;
 using WelmeLio.Core.TextTable.Storage.TextStoreEditable;
-using DataApp.Shared.Engine.DataClean.Rules.Enums;
 using DataApp.Shared.Engine.DataClean.Rules.Operation.Cell.Shared;
 
 namespace DataApp.Shared.WPFGUI.EditorCleaner.Operation.Cell.Helper;

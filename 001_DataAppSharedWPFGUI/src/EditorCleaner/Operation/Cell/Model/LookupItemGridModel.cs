@@ -1,6 +1,5 @@
 using DataApp.Shared.Engine.DataClean.Rules.Operation.Cell.Shared;
 
-using WelmeLio.Core.WPFGUI.TextEditor.Formats.Enums.Enums;
 using WelmeLio.Core.WPFGUI.TextEditor.TextGrid.Helper;
 using WelmeLio.Core.WPFGUI.TextEditor.TextGrid.Source.Specialised;
 using WelmeLio.Core.WPFGUI.TextEditor.TextGrid.Source.Specialised.Presenter;

@@ -2,7 +2,6 @@ using DataApp.Shared.WPFGUI.ViewWindow.TableEditor.Actions.Constant;
 using DataApp.Shared.WPFGUI.ViewWindow.TableEditor.Actions.Interface;
 
 using WelmeLio.Core.ActionUndoStructure.Interfaces;
-using WelmeLio.Core.ActionUndoStructure.Specialised;
 using WelmeLio.Core.TextTable.Storage.TextStoreEditable.CellOperation;
 using WelmeLio.Core.TextTable.Storage.TextStoreEditable.Views;
 

@@ -7,7 +7,6 @@ using WelmeLio.Core.TextTable.Storage.TextStoreEditable.Extensions;
 using WelmeLio.Core.TextTable.Storage.TextStoreEditable.ReportStore;
 using WelmeLio.Core.TextTable.Storage.TextStoreEditable.Views;
 
-using DataApp.Shared.WPFGUI.ModelInterface.Structures;
 using DataApp.Shared.WPFGUI.ViewWindow.TableEditor.Actions.Direct.Shared;
 using DataApp.Shared.WPFGUI.ViewWindow.TableEditor.Actions.Interface;
 using DataApp.Shared.WPFGUI.ViewWindow.TableEditor.Actions.Shared;

@@ -1,16 +1,13 @@
-using DataApp.Shared.Engine.Base;
 using DataApp.Shared.Engine.ExchangeEdit.Configuration;
 using DataApp.Shared.Engine.ExchangeEdit.Interface;
 using DataApp.Shared.Engine.Helper;
 using DataApp.Shared.WPFGUI.ViewWindow.TableViewer.Actions.Direct.Shared;
 using DataApp.Shared.WPFGUI.ViewWindow.TableViewer.Actions.Shared;
 using WelmeLio.ApplicationCore.WPF.Helper;
-using WelmeLio.ApplicationCore.WPF.Windows;
 using WelmeLio.Core.MVVM.Extensions;
 using WelmeLio.Core.TextTable.Storage.TextStoreEditable.CellOperation;
 using WelmeLio.Core.TextTable.Storage.TextStoreEditable.Extensions;
 using WelmeLio.Core.Text;
-using WelmeLio.Core.Architecture.Shared;
 using System.Windows;
 
 namespace DataApp.Shared.WPFGUI.ViewWindow.TableViewer.Actions.Direct.Edit
