@@ -4,6 +4,8 @@ using System.Linq;
 using System.Windows.Media;
 using DataApp.Shared.WPFGUI.AppearanceManagment.Model;
 using WelmeLio.Core.Common;
+using WelmeLio.Core.WPFGUI.ColorScheme.Helper;
+using WelmeLio.Core.WPFGUI.ColorScheme.Macro;
 
 namespace DataApp.Shared.WPFGUI.AppearanceManagment
 {

@@ -198,6 +198,12 @@ namespace DataApp.Shared.WPFGUI.EditorCleaner
             }
         }
 
+        protected void UpdateMultiField<TProperty>(string propertyName, IEnumerable<TProperty> values, TProperty multiValue)
+            => UpdateMultiField<object, TProperty>(this, propertyName, values, multiValue);
+
+        protected void UpdateMultiFieldSource<T, TProperty>(IEnumerable<T> containers, Expression<Func<T, TProperty>> property, TProperty value)
+            => UpdateMultiFieldSource(containers, ((MemberExpression)property.Body).Member.Name, value);
+
         protected void UpdateMultiFieldSource<T, TProperty>(IEnumerable<T> containers, string propertyName, TProperty value)
         {
             Action<T, TProperty> actionSetPropertyValue = LamdaExtensions.GetPropertySetter<T, TProperty>(propertyName);

@@ -25,8 +25,6 @@ using DataApp.Shared.WPFGUI.Helper;
 using DataApp.Shared.WPFGUI.Macro;
 using WelmeLio.ApplicationCore.WPF.ViewModel;
 using WelmeLio.Core.ActionUndoStructure.Interfaces;
-using WelmeLio.Core.Collections.Interfaces;
-using WelmeLio.Core.Collections.List.Indexed;
 using WelmeLio.Core.MVVM.Extensions;
 using WelmeLio.Core.MVVM.Helper;
 using WelmeLio.Core.MVVM.ListSync;

@@ -10,7 +10,6 @@ using DataApp.Shared.WPFGUI.EditorCleaner.Interface;
 using DataApp.Shared.WPFGUI.Model;
 using System;
 using System.Collections.Specialized;
-using WelmeLio.Core.Collections.Interfaces;
 using WelmeLio.Core.MVVM.ListSync;
 using WelmeLio.Core.MVVM.ViewModel.BoundTypes;
 using DataApp.Shared.Engine.DataClean.Events;

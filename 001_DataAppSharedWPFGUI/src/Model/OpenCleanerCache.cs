@@ -1,8 +1,8 @@
 using DataApp.Shared.Engine.DataClean;
 using DataApp.Shared.WPFGUI.Model.Interface;
-using DataStream.Engine.Job.CleanerManagement;
-using WelmeLio.Core.Collections.Constant;
-using WelmeLio.Core.Collections.List.Indexed;
+using DataApp.Shared.Engine.Job.CleanerManagement;
+using WelmeLio.Core.Collections.Events;
+using WelmeLio.Core.Collections;
 using System;
 using System.Linq;
 using System.Text;

@@ -24,7 +24,7 @@ namespace DataApp.Shared.WPFGUI.Print
                 pTitle.FontSize = 18;
                 doc.Blocks.Add(pTitle);
 
-                Table table = new Table();
+                System.Windows.Documents.Table table = new System.Windows.Documents.Table();
                 TableRowGroup rowGroup = new TableRowGroup();
                 TableRow row = new TableRow();
 

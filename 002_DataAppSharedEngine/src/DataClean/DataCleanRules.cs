@@ -63,6 +63,7 @@ namespace DataApp.Shared.Engine.DataClean
           {
             _strFileName = ruleSetCopy._strFileName;
             _intChangeCount = ruleSetCopy._intChangeCount;
+            ID = ruleSetCopy.ID;
 
             _selectorColumnCollection = new RuleSelectionColumnCollection(this, ruleSetCopy.ColumnSelectors);
             _selectorRowCollection = new RuleSelectionRowCollection(this, ruleSetCopy.RowSelectors);
@@ -137,6 +138,9 @@ namespace DataApp.Shared.Engine.DataClean
                 _undoEnabled = value;
               }
           }
+
+        /// <summary>Identity of the rule set, kept by its copies and its file.</summary>
+        public Guid ID { get; set; } = Guid.NewGuid();
 
                 [XmlIgnore]
         public int ChangeCount

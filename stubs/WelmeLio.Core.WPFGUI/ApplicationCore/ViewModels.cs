@@ -143,8 +143,12 @@ namespace WelmeLio.ApplicationCore.WPF.ViewModel
 
         public void ViewActivated() => OnViewActivated();
     }
+}
 
-    public class BaseViewModel : BaseWindowViewModel
+namespace WelmeLio.Core.MVVM.ViewModel.BoundTypes
+{
+    /// <summary>Plain view-model base: parent link, notification and disposal.</summary>
+    public class BaseViewModel : BaseComponentViewModelCore
     {
     }
 }

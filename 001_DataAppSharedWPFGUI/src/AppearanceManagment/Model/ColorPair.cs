@@ -1,5 +1,6 @@
 using System.Windows.Media;
 using WelmeLio.Core.Common;
+using WelmeLio.Core.WPFGUI.ColorScheme.Macro;
 
 namespace DataApp.Shared.WPFGUI.AppearanceManagment.Model
 {

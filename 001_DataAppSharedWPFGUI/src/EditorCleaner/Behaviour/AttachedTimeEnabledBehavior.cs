@@ -1,3 +1,4 @@
+using WelmeLio.Core.WPFGUI.Controls;
 
 using System.Windows;
 

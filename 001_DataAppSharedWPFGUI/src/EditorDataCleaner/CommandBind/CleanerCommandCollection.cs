@@ -5,8 +5,8 @@ using System.IO;
 using System.Linq;
 using System.Text;
 
-using WelmeLio.Core.Collections.Constant;
-using WelmeLio.Core.Collections.List.Indexed;
+using WelmeLio.Core.Collections.Events;
+using WelmeLio.Core.Collections;
 using WelmeLio.Core.Text.Serialisation.JSON;
 using WelmeLio.Core.Text.Serialisation.JSON.Output;
 

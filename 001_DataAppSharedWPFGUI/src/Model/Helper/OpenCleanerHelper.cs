@@ -2,8 +2,8 @@ using System;
 using System.Linq;
 using DataApp.Shared.Engine.DataClean;
 using DataApp.Shared.WPFGUI.Model.Interface;
-using DataStream.Engine.Job;
-using DataStream.Engine.Job.CleanerManagement;
+using DataApp.Shared.Engine.Job;
+using DataApp.Shared.Engine.Job.CleanerManagement;
 
 
 namespace DataApp.Shared.WPFGUI.Model.Helper

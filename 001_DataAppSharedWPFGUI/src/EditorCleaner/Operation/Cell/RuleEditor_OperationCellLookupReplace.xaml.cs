@@ -6,7 +6,6 @@ using DataApp.Shared.WPFGUI.Services;
 using DataApp.Shared.WPFGUI.ViewWindow.ImportCSV;
 using DataApp.Shared.WPFGUI.ViewWindow.ImportCSV.Params;
 using WelmeLio.Core.Architecture.EntityRelationship;
-using WelmeLio.Core.IO;
 using System.Windows;
 using System.Windows.Controls;
 

@@ -2,6 +2,7 @@ namespace DataApp.Shared.WPFGUI.EditorCleaner.Operation.Cell;
 
 using DataApp.Shared.Engine.DataClean.Rules;
 using DataApp.Shared.WPFGUI.EditorCleaner.Interface;
+using WelmeLio.Core.WPFGUI.Extensions.Interface;
 using System.Windows;
 
 /// <summary>

@@ -4,8 +4,6 @@ using System.ComponentModel;
 
 using System.Windows.Input;
 
-using WelmeLio.Core.Collections.List.Indexed;
-using WelmeLio.Core.Collections.Interfaces;
 using WelmeLio.Core.MVVM.Helper;
 using WelmeLio.Core.MVVM.ListSync;
 using WelmeLio.Core.MVVM.ViewModel;

@@ -6,7 +6,6 @@ using DataApp.Shared.Engine.Scripting.Token.Constant;
 using DataApp.Shared.WPFGUI.EditorCleaner.Interface;
 using DataApp.Shared.WPFGUI.ViewWindow.EditorToken;
 using DataApp.Shared.WPFGUI.ViewWindow.EditorToken.Parameters;
-using WelmeLio.Core.Collections.Interfaces;
 using WelmeLio.Core.MVVM.Helper;
 using WelmeLio.Core.MVVM.ListSync;
 using WelmeLio.Core.MVVM.ViewModel.BoundTypes;

@@ -1,7 +1,6 @@
 using DataApp.Shared.WPFGUI.EditorCleaner.Interface;
 using DataApp.Shared.WPFGUI.EditorCleaner.Operation.Column;
 using WelmeLio.ApplicationCore.WPF;
-using WelmeLio.Core.IO.Storage.Interfaces.Options;
 using WelmeLio.Core.MVVM.Helper;
 using System.Windows;
 using System.Windows.Controls;

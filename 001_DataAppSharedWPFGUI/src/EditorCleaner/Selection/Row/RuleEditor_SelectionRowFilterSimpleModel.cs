@@ -10,7 +10,6 @@ using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
 using WelmeLio.Core.MVVM.ListSync;
-using WelmeLio.Core.Collections.List.Indexed;
 using WelmeLio.Core.Text.Helper;
 using WelmeLio.Core.MVVM.Helper;
 using DataApp.Shared.Engine.DataClean.Helper;

@@ -5,8 +5,6 @@ using DataApp.Shared.Engine.DataClean.Rules.Selection.Column.Selectors;
 using DataApp.Shared.Engine.DataClean.Rules.Selection.Row.Selectors;
 using DataApp.Shared.Engine.DataClean.Rules.Selection.Row.Shared;
 using DataApp.Shared.WPFGUI.EditorCleaner.Interface;
-using WelmeLio.Core.IO.Primitives.Stream;
-using WelmeLio.Core.IO.Text.Extensions;
 using WelmeLio.Core.MVVM.Helper;
 using WelmeLio.Core.MVVM.ViewModel.BoundTypes;
 using WelmeLio.Core.Text.Helper;

@@ -1,4 +1,3 @@
-using WelmeLio.Core.IO.TextHelper;
 using WelmeLio.Core.WPFGUI.Command.GestureStorage;
 using WelmeLio.Core.WPFGUI.Command.Helper;
 

@@ -21,7 +21,7 @@ public static class LookupItemHelper
 
     if (lookupItems is not null)
     {
-      Row row;
+      WelmeLio.Core.TextTable.Storage.TextStoreEditable.Row row;
       foreach (LookupItem lookup in lookupItems)
       {
         row = retVal.CreateRow();
