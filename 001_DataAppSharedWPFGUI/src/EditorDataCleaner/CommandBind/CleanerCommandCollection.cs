@@ -5,7 +5,7 @@ using System.IO;
 using System.Linq;
 using System.Text;
 
-using WelmeLio.Core.Collections.Events;
+using CollectionChangeAction = WelmeLio.Core.Collections.Events.CollectionChangeAction;
 using WelmeLio.Core.Collections;
 using WelmeLio.Core.Text.Serialisation.JSON;
 using WelmeLio.Core.Text.Serialisation.JSON.Output;
