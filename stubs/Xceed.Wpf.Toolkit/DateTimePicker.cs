@@ -45,6 +45,9 @@ namespace Xceed.Wpf.Toolkit
 
         public string FormatString { get; set; }
 
+        /// <summary>Whether the time part can be picked (the text always shows the whole value).</summary>
+        public Visibility TimePickerVisibility { get; set; } = Visibility.Visible;
+
         private void ShowValue()
         {
             Text = Value.HasValue ? Value.Value.ToString(Pattern()) : string.Empty;

@@ -70,6 +70,13 @@ namespace DataApp.Shared.Engine.FormatList
       return data;
     }
 
+    public DataProfile AddNextName(string strName, DataProfile formatCopy)
+    {
+      var data = new DataProfile(_FindNextName(strName), formatCopy);
+      base.Add(data);
+      return data;
+    }
+
     public DataProfile InsertNextName(int index, string strName)
     {
       var data = new DataProfile(_FindNextName(strName));
@@ -136,12 +143,15 @@ namespace DataApp.Shared.Engine.FormatList
       }
     }
 
-    public static void ToFile(DataProfileCollection dataProfileCollection, string fileName)
+    public static void ToFile(DataProfileCollection dataProfileCollection, string fileName, bool formatted)
     {
       using (Stream file = new FileStream(fileName, FileMode.Create, FileAccess.Write, FileShare.None, BUFFER_SIZE, FileOptions.SequentialScan)) {
         using (var output = new StreamWriter(file, System.Text.Encoding.UTF8, BUFFER_SIZE, true)) {
           var options = new WelmeLio.Core.Text.Serialisation.JSON.Output.OutputOptions() { UseExtensions = false };
-          JSONSerialisation.EncodeTo(dataProfileCollection.ToList(), output, options);
+          if (formatted)
+            JSONSerialisation.EncodeToFormated(dataProfileCollection.ToList(), output, options);
+          else
+            JSONSerialisation.EncodeTo(dataProfileCollection.ToList(), output, options);
         }
       }
     }
