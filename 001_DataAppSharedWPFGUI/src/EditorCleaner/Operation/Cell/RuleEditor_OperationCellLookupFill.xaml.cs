@@ -36,11 +36,11 @@ namespace DataApp.Shared.WPFGUI.EditorCleaner.Operation.Cell
         /// <summary>
         /// Returns the view model of this view
         /// </summary>
-        public Column.RuleEditorModel_OperationColumnAdd ViewModel
+        public RuleEditor_OperationCellLookupFillModel ViewModel
         {
-            // This lookup-fill panel expects a column-add model as its DataContext, and the cast
+            // This lookup-fill panel expects a lookup-fill model as its DataContext, and the cast
             // throws for any other type.
-            get { return (Column.RuleEditorModel_OperationColumnAdd)DataContext; }
+            get { return (RuleEditor_OperationCellLookupFillModel)DataContext; }
         }
 
 

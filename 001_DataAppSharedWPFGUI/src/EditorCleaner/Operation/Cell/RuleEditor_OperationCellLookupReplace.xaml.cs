@@ -30,11 +30,11 @@ namespace DataApp.Shared.WPFGUI.EditorCleaner.Operation.Cell
             }
         }
 
-        public RuleEditorModel_OperationColumnAdd ViewModel
+        public RuleEditor_OperationCellLookupReplaceModel ViewModel
         {
             get
             {
-                return (RuleEditorModel_OperationColumnAdd)this.DataContext;
+                return (RuleEditor_OperationCellLookupReplaceModel)this.DataContext;
             }
         }
 
