@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 
 using WelmeLio.Core.Common;
-using WelmeLio.Core.Collections.Notify;
 using WelmeLio.Core.MVVM.EntityRelationship.Helper;
 using WelmeLio.ApplicationCore.WPF.ViewModel;
 
@@ -14,7 +13,6 @@ using DataApp.Shared.Engine.DataClean.Rules.Interface;
 using DataApp.Shared.WPFGUI.EditorCleaner.Interface;
 using System.Linq.Expressions;
 using WelmeLio.Core.Extensions;
-using WelmeLio.Core.Expression.Error;
 
 namespace DataApp.Shared.WPFGUI.EditorCleaner
 {
@@ -199,6 +197,12 @@ namespace DataApp.Shared.WPFGUI.EditorCleaner
                 actionSetPropertyValue(container, multiValue);
             }
         }
+
+        protected void UpdateMultiField<TProperty>(string propertyName, IEnumerable<TProperty> values, TProperty multiValue)
+            => UpdateMultiField<object, TProperty>(this, propertyName, values, multiValue);
+
+        protected void UpdateMultiFieldSource<T, TProperty>(IEnumerable<T> containers, Expression<Func<T, TProperty>> property, TProperty value)
+            => UpdateMultiFieldSource(containers, ((MemberExpression)property.Body).Member.Name, value);
 
         protected void UpdateMultiFieldSource<T, TProperty>(IEnumerable<T> containers, string propertyName, TProperty value)
         {

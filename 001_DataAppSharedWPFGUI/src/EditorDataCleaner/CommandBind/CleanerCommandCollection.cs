@@ -5,10 +5,10 @@ using System.IO;
 using System.Linq;
 using System.Text;
 
-using WelmeLio.Core.Collections.Constant;
-using WelmeLio.Core.Collections.List.Indexed;
-using WelmeLio.Core.Text.SerialObject.SerialJSON;
-using WelmeLio.Core.Text.SerialObject.Shared.Output;
+using CollectionChangeAction = WelmeLio.Core.Collections.Events.CollectionChangeAction;
+using WelmeLio.Core.Collections;
+using WelmeLio.Core.Text.Serialisation.JSON;
+using WelmeLio.Core.Text.Serialisation.JSON.Output;
 
 namespace DataApp.Shared.WPFGUI.EditorDataCleaner.CommandBind
 {

@@ -6,7 +6,6 @@ using DataApp.Shared.WPFGUI.Services;
 using DataApp.Shared.WPFGUI.ViewWindow.ImportCSV;
 using DataApp.Shared.WPFGUI.ViewWindow.ImportCSV.Params;
 using WelmeLio.Core.Architecture.EntityRelationship;
-using WelmeLio.Core.IO;
 using System.Windows;
 using System.Windows.Controls;
 
@@ -31,11 +30,11 @@ namespace DataApp.Shared.WPFGUI.EditorCleaner.Operation.Cell
             }
         }
 
-        public RuleEditorModel_OperationColumnAdd ViewModel
+        public RuleEditor_OperationCellLookupReplaceModel ViewModel
         {
             get
             {
-                return (RuleEditorModel_OperationColumnAdd)this.DataContext;
+                return (RuleEditor_OperationCellLookupReplaceModel)this.DataContext;
             }
         }
 

@@ -1,6 +1,5 @@
 using WelmeLio.Core.TextTable.Storage.TextStoreEditable.Interfaces;
 using WelmeLio.Core.TextTable.Storage.TextStoreEditable;
-using DataApp.Shared.Engine.DataClean.Rules.Enums;
 using DataApp.Shared.Engine.DataClean.Rules.Operation.Cell.Shared;
 
 namespace DataApp.Shared.WPFGUI.EditorCleaner.Operation.Cell.Helper;
@@ -22,7 +21,7 @@ public static class LookupItemHelper
 
     if (lookupItems is not null)
     {
-      Row row;
+      WelmeLio.Core.TextTable.Storage.TextStoreEditable.Row row;
       foreach (LookupItem lookup in lookupItems)
       {
         row = retVal.CreateRow();
