@@ -37,7 +37,7 @@ namespace DataApp.Shared.Engine.Exchange.Target.TableConsumer
         {
             string fileName = _targetDescriptor.Container.RebaseTargetPath(_targetDescriptor.Profile.FileName);
             string tableName = TargetNameHelper.TableNameWithGroup(_targetDescriptor.Name, GroupName);
-            LogTarget.WriteInformation("Processing '" + fileName + "' table '" + tableName + "'", GetType().Name, _targetDescriptor.Name);
+            LogTarget.WriteInformation("Processing '" + _targetDescriptor.Container.MakeFullLocation(_targetDescriptor) + "' in '" + fileName + "'", GetType().Name, _targetDescriptor.Name);
 
             var columns = sourceSchema.CleanForDatabase(DataColumnCollectionHelper.DefaultNameClean);
             _connection = new SqliteConnection(new SqliteConnectionStringBuilder { DataSource = fileName }.ToString());
