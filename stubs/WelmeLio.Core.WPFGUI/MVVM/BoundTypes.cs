@@ -82,6 +82,16 @@ namespace WelmeLio.Core.MVVM.ViewModel.BoundTypes
         /// <summary>The model of the item at the index.</summary>
         public TModel ModelAt(int index) => this[index].Model;
 
+        /// <summary>The item that holds the model, or null.</summary>
+        public TItem this[TModel model]
+        {
+            get
+            {
+                int index = IndexOfModel(model);
+                return index >= 0 ? this[index] : null;
+            }
+        }
+
         public int IndexOfModel(TModel model)
         {
             for (int i = 0; i < Count; i++)

@@ -1,16 +1,58 @@
 // Stand-in for the vendor framework WelmeLio.Core (not available): an indexed list that counts its
-// changes and reports each one through OnCollectionChanged.
+// changes and reports each one through OnCollectionChanged, to listeners of CollectionChanged and
+// to WPF lists (INotifyCollectionChanged).
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Collections.Specialized;
+using PropertyChangedEventArgs = System.ComponentModel.PropertyChangedEventArgs;
 using WelmeLio.Core.Collections.Events;
+using WelmeLio.Core.Collections.Interfaces;
+
+namespace WelmeLio.Core.Collections.Events
+{
+    /// <summary>A change of an indexed list: what happened and at which index.</summary>
+    public class CollectionChangeEventIndexedEventArgs<T> : EventArgs
+    {
+        public CollectionChangeEventIndexedEventArgs(CollectionChangeAction changeAction, int index)
+        {
+            ChangeAction = changeAction;
+            Index = index;
+        }
+
+        public CollectionChangeAction ChangeAction { get; }
+
+        public int Index { get; }
+    }
+
+    public delegate void CollectionChangeEventIndexedHandler<T>(IObservableCollectionIndexed<T> sender, CollectionChangeEventIndexedEventArgs<T> args);
+}
+
+namespace WelmeLio.Core.Collections.Interfaces
+{
+    /// <summary>An indexed list that tells of its changes.</summary>
+    public interface IObservableCollectionIndexed<T> : IReadOnlyList<T>
+    {
+        event CollectionChangeEventIndexedHandler<T> CollectionChanged;
+    }
+}
 
 namespace WelmeLio.Core.Collections
 {
-    public class SyncableIndexedNotify<T> : IList<T>, IList, IReadOnlyList<T>
+    public class SyncableIndexedNotify<T> : IList<T>, IList, IObservableCollectionIndexed<T>, INotifyCollectionChanged
     {
         private readonly List<T> _items = new List<T>();
         private int _changeCount;
+        private NotifyCollectionChangedEventHandler _notifyCollectionChanged;
+
+        /// <summary>Raised after each change, with the index it happened at.</summary>
+        public event CollectionChangeEventIndexedHandler<T> CollectionChanged;
+
+        event NotifyCollectionChangedEventHandler INotifyCollectionChanged.CollectionChanged
+        {
+            add => _notifyCollectionChanged += value;
+            remove => _notifyCollectionChanged -= value;
+        }
 
         public SyncableIndexedNotify() { }
 
@@ -32,9 +74,11 @@ namespace WelmeLio.Core.Collections
             get => _items[index];
             set
             {
+                var oldItem = _items[index];
                 _items[index] = value;
                 _changeCount++;
                 OnCollectionChanged(CollectionChangeAction.Replace, index);
+                Raise(CollectionChangeAction.Replace, index, new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Replace, value, oldItem, index));
             }
         }
 
@@ -53,6 +97,23 @@ namespace WelmeLio.Core.Collections
 
         protected virtual void OnCollectionChanged(CollectionChangeAction changeAction, int intIndex, int intOtherIndex) { }
 
+        /// <summary>Reports a property change of an item as a change of that item in the list.</summary>
+        protected void Item_PropertyChanged(object sender, PropertyChangedEventArgs e)
+        {
+            int index = sender is T item ? _items.IndexOf(item) : -1;
+            if (index < 0)
+                return;
+            _changeCount++;
+            Raise(CollectionChangeAction.ChangeItem, index, null);
+        }
+
+        private void Raise(CollectionChangeAction changeAction, int index, NotifyCollectionChangedEventArgs args)
+        {
+            CollectionChanged?.Invoke(this, new CollectionChangeEventIndexedEventArgs<T>(changeAction, index));
+            if (args != null)
+                _notifyCollectionChanged?.Invoke(this, args);
+        }
+
         public void Add(T item) => Insert(_items.Count, item);
 
         public void Insert(int index, T item)
@@ -62,6 +123,7 @@ namespace WelmeLio.Core.Collections
             _items.Insert(index, item);
             _changeCount++;
             OnCollectionChanged(CollectionChangeAction.Add, index);
+            Raise(CollectionChangeAction.Add, index, new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Add, item, index));
         }
 
         public void Load(IEnumerable<T> items)
@@ -99,8 +161,10 @@ namespace WelmeLio.Core.Collections
         public void RemoveAt(int index)
         {
             OnCollectionChanged(CollectionChangeAction.Remove, index);
+            var item = _items[index];
             _items.RemoveAt(index);
             _changeCount++;
+            Raise(CollectionChangeAction.Remove, index, new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Remove, item, index));
         }
 
         public void Clear()
@@ -109,6 +173,7 @@ namespace WelmeLio.Core.Collections
             _items.Clear();
             _changeCount++;
             OnCollectionChanged(CollectionChangeAction.Reset, 0);
+            Raise(CollectionChangeAction.Reset, 0, new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Reset));
         }
 
         /// <summary>Moves the item at <paramref name="index"/> by <paramref name="offset"/> places.</summary>
@@ -122,6 +187,7 @@ namespace WelmeLio.Core.Collections
             _items.Insert(target, item);
             _changeCount++;
             OnCollectionChanged(CollectionChangeAction.Move, index, target);
+            Raise(CollectionChangeAction.Move, target, new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Move, item, target, index));
         }
 
         public int IndexOf(T item) => _items.IndexOf(item);

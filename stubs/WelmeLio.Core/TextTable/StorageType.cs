@@ -28,7 +28,12 @@ namespace WelmeLio.Core.TextTable.Storage.Shared.Constants
         Xml,
         Array,
         Record,
-        Custom
+        Custom,
+
+        /// <summary>Names the size editors use: the sized integer type and the type floating-point
+        /// fields are read as (sized by precision).</summary>
+        Integer = NumberInteger,
+        Float = IntegerAuto
     }
 
     /// <summary>

@@ -146,6 +146,25 @@ namespace DataAppSharedEngine.Tests.ExchangeEdit
             Assert.Equal("UPDATE [Table] SET [Na]]me[x]='O''Neil' WHERE ([Id]=7)", text);
         }
 
+        [Fact]
+        public void SqlParameterizedPassesValuesAsParametersReadInTheConfiguredCulture()
+        {
+            var table = new Table();
+            table.Columns.Add("Id").ColumnType = TextType.Integer;
+            table.Columns.Add("Day").ColumnType = TextType.Date;
+            table.Columns.Add("Name");
+            var row = table.CreateRow();
+            table.Rows.Add(row);
+            row[table.Columns[0]] = "7";
+            row[table.Columns[1]] = "31.12.2024";
+            row[table.Columns[2]] = "O'Neil";
+
+            string text = Write(new ConfigurationSQL { OutputFormat = SQLOutputFormat.Parameterized, UseColumnTypes = true, CultureCode = "de-DE" }, table);
+
+            Assert.Equal("EXEC sp_executesql N'INSERT INTO [Table] ([Id], [Day], [Name]) VALUES (@p1, @p2, @p3)', " +
+                "N'@p1 bigint, @p2 date, @p3 nvarchar(max)', @p1 = 7, @p2 = '2024-12-31', @p3 = 'O''Neil'", text);
+        }
+
         [Theory]
         [InlineData("Name;Qty\r\n\"a;b\";1\r\nc;2\r\n", ';')]
         [InlineData("Name\tQty\r\n\"a\tb\"\t1\r\nc\t2\r\n", '\t')]

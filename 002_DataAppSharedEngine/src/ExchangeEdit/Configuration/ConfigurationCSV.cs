@@ -160,6 +160,7 @@ namespace DataApp.Shared.Engine.ExchangeEdit.Configuration
             this._bHasHeader = configCopy._bHasHeader;
             this._lineSeperator = configCopy._lineSeperator;
             this._appendExtraLine = configCopy._appendExtraLine;
+            this._cultureCode = configCopy._cultureCode;
         }
 
         //
@@ -173,6 +174,7 @@ namespace DataApp.Shared.Engine.ExchangeEdit.Configuration
         private bool _bHasHeader;
         private LineBreak.Format _lineSeperator;
         private bool _appendExtraLine;
+        private string _cultureCode;
 
         //
         // Properties
@@ -281,6 +283,22 @@ namespace DataApp.Shared.Engine.ExchangeEdit.Configuration
             }
         }
 
+        /// <summary>
+        /// Name of the culture typed cell text is read and written in (e.g. "en-GB"); null or
+        /// empty is the current culture.
+        /// </summary>
+        public string CultureCode
+        {
+            get
+            {
+                return _cultureCode;
+            }
+            set
+            {
+                _cultureCode = value;
+            }
+        }
+
         public virtual void SetFrom(Interface.IConfiguration configuration)
         {
             // A null or non-base argument leaves every field unchanged.
@@ -295,16 +313,19 @@ namespace DataApp.Shared.Engine.ExchangeEdit.Configuration
                 this._bHasHeader = baseConfig._bHasHeader;
                 this._lineSeperator = baseConfig._lineSeperator;
                 this._appendExtraLine = baseConfig._appendExtraLine;
+                this._cultureCode = baseConfig._cultureCode;
             }
         }
 
         /// <summary>
-        /// The culture for reading typed cell text; no culture is configured, so it is the current
+        /// The culture for reading typed cell text: the one CultureCode names, else the current
         /// culture.
         /// </summary>
         public System.Globalization.CultureInfo ResolveCulture()
         {
-            return System.Globalization.CultureInfo.CurrentCulture;
+            if (string.IsNullOrEmpty(_cultureCode))
+                return System.Globalization.CultureInfo.CurrentCulture;
+            return System.Globalization.CultureInfo.GetCultureInfo(_cultureCode);
         }
 
         public virtual object Clone()

@@ -6,6 +6,8 @@ namespace DataApp.Shared.Engine.ExchangeEdit.Constant
         /// <summary>A constant representing the insert option</summary>
         INSERT,
         /// <summary>A constant representing the update option</summary>
-        UPDATE
+        UPDATE,
+        /// <summary>An insert whose values are passed as parameters (sp_executesql)</summary>
+        Parameterized
     }
 }

@@ -10,5 +10,7 @@ namespace DataApp.Shared.Engine.ExchangeEdit.Interface
         Boolean HasHeader { get; set; }
 
         Boolean ReadOnly { get; set; }
+
+        String CultureCode { get; set; }
     }
 }

@@ -423,6 +423,11 @@ namespace DataApp.Shared.Engine.ExchangeEdit.Target
                     this.RowWrite_UPDATE(sourceSchema, dataRow);
 
                     break;
+                case Constant.SQLOutputFormat.Parameterized:
+
+                    this.RowWrite_Parameterized(sourceSchema, dataRow);
+
+                    break;
             }
 
             _rowCount++;
@@ -532,11 +537,78 @@ namespace DataApp.Shared.Engine.ExchangeEdit.Target
             _textStorage.Output.Write(")");
         }
 
+        /// <summary>
+        /// Writes the row as an INSERT whose values are parameters @p1..@pn of sp_executesql:
+        /// EXEC sp_executesql N'INSERT INTO [T] ([a], [b]) VALUES (@p1, @p2)', N'@p1 nvarchar(max), @p2 nvarchar(max)', @p1 = 'x', @p2 = NULL
+        /// </summary>
+        private void RowWrite_Parameterized(IColumnCollection sourceSchema, Row dataRow)
+        {
+            StringBuilder statement = new StringBuilder("INSERT INTO ");
+            StringBuilder parameters = new StringBuilder();
+
+            statement.Append(this.Entity_Text(_adaptor.Configuration.TableName));
+            statement.Append(" (");
+            for (int iIndex = 0; iIndex < sourceSchema.Count; iIndex++)
+            {
+                Column colSource = (Column)sourceSchema[iIndex];
+                if (iIndex > 0)
+                {
+                    statement.Append(", ");
+                    parameters.Append(", ");
+                }
+                statement.Append(this.Entity_Text(colSource.Name));
+                parameters.Append("@p").Append(iIndex + 1).Append(' ').Append(this.Parameter_Type(colSource));
+            }
+            statement.Append(") VALUES (");
+            for (int iIndex = 0; iIndex < sourceSchema.Count; iIndex++)
+            {
+                statement.Append(iIndex > 0 ? ", @p" : "@p").Append(iIndex + 1);
+            }
+            statement.Append(")");
+
+            _textStorage.Output.Write("EXEC sp_executesql N");
+            this.Field_WriteText(statement.ToString());
+            _textStorage.Output.Write(", N");
+            this.Field_WriteText(parameters.ToString());
+            for (int iIndex = 0; iIndex < sourceSchema.Count; iIndex++)
+            {
+                Column colSource = (Column)sourceSchema[iIndex];
+                _textStorage.Output.Write(", @p");
+                _textStorage.Output.Write(iIndex + 1);
+                _textStorage.Output.Write(" = ");
+                this.Field_Output(colSource, dataRow[colSource]);
+            }
+        }
+
+        /// <summary>The SQL type of a value parameter: text unless column types are used.</summary>
+        private String Parameter_Type(Column colSource)
+        {
+            if (!_adaptor.Configuration.UseColumnTypes)
+            {
+                return "nvarchar(max)";
+            }
+            switch (colSource.ColumnType)
+            {
+                case TextType.Time: return "time";
+                case TextType.Date: return "date";
+                case TextType.DateTime: return "datetime";
+                case TextType.Integer: return "bigint";
+                case TextType.Double: return "float";
+                case TextType.Boolean: return "bit";
+                default: return "nvarchar(max)";
+            }
+        }
+
         private void OutputClose_MERGE(IColumnCollection sourceSchema)
         {
         }
 
         private void Entity_Output(String entityName)
+        {
+            _textStorage.Output.Write(this.Entity_Text(entityName));
+        }
+
+        private String Entity_Text(String entityName)
         {
             int iColumnIndex;
 
@@ -572,10 +644,9 @@ namespace DataApp.Shared.Engine.ExchangeEdit.Target
                 }
             }
 
-            _textStorage.Output.Write('[');
-            _textStorage.Output.Write(_outputBuffer.ToString());
-            _textStorage.Output.Write(']');
+            String entityText = "[" + _outputBuffer.ToString() + "]";
             _outputBuffer.Length = 0;
+            return entityText;
         }
 
         private void Field_Output(Column colSource, String objValue)

@@ -27,7 +27,7 @@ namespace WelmeLio.Core.Text.Serialisation.JSON.Output
         public bool DateTimeMilliseconds { get; set; }
 
         /// <summary>Indent the output.</summary>
-        public bool Formatted { get; set; }
+        public bool FormatOutput { get; set; }
     }
 }
 
@@ -107,7 +107,7 @@ namespace WelmeLio.Core.Text.Serialisation.JSON
                 ObjectCreationHandling = ObjectCreationHandling.Auto,
                 ContractResolver = new XmlIgnoreContractResolver(),
                 DateFormatString = options.DateTimeMilliseconds ? "yyyy'-'MM'-'dd'T'HH':'mm':'ss.fffK" : "yyyy'-'MM'-'dd'T'HH':'mm':'ssK",
-                Formatting = options.Formatted ? Formatting.Indented : Formatting.None
+                Formatting = options.FormatOutput ? Formatting.Indented : Formatting.None
             };
             return JsonSerializer.Create(settings);
         }

@@ -1,5 +1,5 @@
 using DataApp.Shared.Engine.ExchangeEdit.Interface;
-using WelmeLio.Core.Text.Helper.TextFile.TextFileEncoding;
+using static WelmeLio.Core.Text.TextFile.TextFileEncoding;
 using System.ComponentModel;
 
 namespace DataApp.Shared.WPFGUI.ViewControl.ConfigEditor.Interface

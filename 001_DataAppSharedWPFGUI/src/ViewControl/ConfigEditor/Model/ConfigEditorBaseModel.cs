@@ -6,10 +6,9 @@ using DataApp.Shared.WPFGUI.ViewControl.ConfigEditor.Interface;
 
 using WelmeLio.Core.Common;
 using WelmeLio.Core.TextTable.Shared;
-using WelmeLio.Core.TextTable.TextFile;
-using WelmeLio.Core.Text.Extensions.LineBreak;
+using static WelmeLio.Core.Text.Extensions.LineBreak;
 using WelmeLio.Core.Text.Helper;
-using WelmeLio.Core.Text.Helper.TextFile.TextFileEncoding;
+using static WelmeLio.Core.Text.TextFile.TextFileEncoding;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;

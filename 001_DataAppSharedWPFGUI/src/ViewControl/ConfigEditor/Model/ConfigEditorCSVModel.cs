@@ -95,7 +95,7 @@ namespace DataApp.Shared.WPFGUI.ViewControl.ConfigEditor.Model
                 LinesToSkip = csvConfig.LinesToSkip;
                 KeepSkippedLines = csvConfig.KeepSkippedLines;
 
-                AlwaysSurround = csvConfig.AlwaysSurround;
+                AlwaysSurround = csvConfig.AlwaysSurround ? CSVQuoteMode.Always : CSVQuoteMode.AllowBestCase;
             }
         }
 
@@ -151,7 +151,7 @@ namespace DataApp.Shared.WPFGUI.ViewControl.ConfigEditor.Model
             FieldClose = delimeterDescriptor.FieldClose;
             FieldSeparate = delimeterDescriptor.FieldSeparate;
             EscapeCharacter = delimeterDescriptor.EscapeCharacter;
-            AlwaysSurround = delimeterDescriptor.AlwaysSurround;
+            AlwaysSurround = delimeterDescriptor.AlwaysSurround ? CSVQuoteMode.Always : CSVQuoteMode.AllowBestCase;
             FirstRowHeader = delimeterDescriptor.FirstRowHeader;
         }
 
@@ -182,7 +182,7 @@ namespace DataApp.Shared.WPFGUI.ViewControl.ConfigEditor.Model
                 csvConfig.LinesToSkip = LinesToSkip;
                 csvConfig.KeepSkippedLines = KeepSkippedLines;
 
-                csvConfig.AlwaysSurround = AlwaysSurround;
+                csvConfig.AlwaysSurround = AlwaysSurround == CSVQuoteMode.Always;
             }
 
             return configuration;
@@ -235,7 +235,7 @@ namespace DataApp.Shared.WPFGUI.ViewControl.ConfigEditor.Model
                     loadChange = true;
 
                 // The quote mode only shapes the output, so changing it never needs a reload.
-                if (AlwaysSurround != csvConfig.AlwaysSurround)
+                if ((AlwaysSurround == CSVQuoteMode.Always) != csvConfig.AlwaysSurround)
                     saveChange = true;
             }
         }
@@ -316,6 +316,16 @@ namespace DataApp.Shared.WPFGUI.ViewControl.ConfigEditor.Model
             set { SetAndNotify(ref _alwaysSurround, value); }
         }
 
+        /// <summary>
+        /// The engine's CSV settings keep only whether every cell is surrounded; the other quote
+        /// modes write cells surrounded as needed.
+        /// </summary>
+        bool IDelimeterDescriptor.AlwaysSurround
+        {
+            get { return _alwaysSurround == CSVQuoteMode.Always; }
+            set { AlwaysSurround = value ? CSVQuoteMode.Always : CSVQuoteMode.AllowBestCase; }
+        }
+
         public ListEntryCollection<CSVQuoteMode> QuoteModes
         {
             get { return _listQuoteModes; }
@@ -347,7 +357,7 @@ namespace DataApp.Shared.WPFGUI.ViewControl.ConfigEditor.Model
             // header is cleared even when UseEncodingHeader is true.
             if (_useEncodingHeader && TextEncoding != null)
             {
-                EncodingHeader = WelmeLio.Core.Text.Helper.TextFile.TextFileEncoding.GetEncodingHeader(TextEncoding.Value);
+                EncodingHeader = WelmeLio.Core.Text.TextFile.TextFileEncoding.GetEncodingHeader(TextEncoding.Value);
             }
             else
                 EncodingHeader = null;
