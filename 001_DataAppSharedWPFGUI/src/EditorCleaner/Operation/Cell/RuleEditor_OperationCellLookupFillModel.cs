@@ -12,7 +12,6 @@ using DataApp.Shared.WPFGUI.ViewWindow.ImportCSV;
 using DataApp.Shared.WPFGUI.ViewWindow.ImportCSV.Params;
 using DataApp.Shared.WPFGUI.ViewWindow.TableEditor;
 using DataApp.Shared.WPFGUI.ViewWindow.TableEditor.Params;
-using WelmeLio.Core.Collections.List.Indexed;
 using WelmeLio.Core.MVVM.Helper;
 using WelmeLio.Core.Text.Helper;
 using WelmeLio.Core.TextTable.Storage.TextStoreEditable;

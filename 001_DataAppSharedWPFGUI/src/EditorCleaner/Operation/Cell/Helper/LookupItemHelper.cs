@@ -15,8 +15,8 @@ public static class LookupItemHelper
     Table retVal = new();
 
     retVal.Columns.BeginEdit();
-    retVal.Columns.Add(keyName, Constant.TextType.Variable);
-    retVal.Columns.Add(valueName, Constant.TextType.Variable);
+    retVal.Columns.Add(keyName, WelmeLio.Core.TextTable.Storage.TextStoreEditable.Constant.TextType.Variable);
+    retVal.Columns.Add(valueName, WelmeLio.Core.TextTable.Storage.TextStoreEditable.Constant.TextType.Variable);
     retVal.Columns.EndEdit();
 
     if (lookupItems is not null)
