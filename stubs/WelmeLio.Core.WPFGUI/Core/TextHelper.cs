@@ -54,17 +54,11 @@ namespace WelmeLio.Core.Text.Helper
 
     public static class Enum<T>
     {
-        /// <summary>An entry per value of the enum, named by its identifier with spaces between the words
-        /// (a value with a second name is listed once, under its first name).</summary>
+        /// <summary>An entry per value of the enum, named by its identifier with spaces between the words.</summary>
         public static IEnumerable<ListEntry<T>> GetDisplayList()
         {
-            var seen = new HashSet<T>();
-            foreach (var field in typeof(T).GetFields(BindingFlags.Public | BindingFlags.Static))
-            {
-                var value = (T)field.GetValue(null);
-                if (seen.Add(value))
-                    yield return new ListEntry<T>(SplitWords(field.Name), value);
-            }
+            foreach (T value in Enum.GetValues(typeof(T)))
+                yield return new ListEntry<T>(SplitWords(value.ToString()), value);
         }
 
         internal static string SplitWords(string name)

@@ -29,11 +29,8 @@ namespace WelmeLio.Core.TextTable.Storage.Shared.Constants
         Array,
         Record,
         Custom,
-
-        /// <summary>Names the size editors use: the sized integer type and the type floating-point
-        /// fields are read as (sized by precision).</summary>
-        Integer = NumberInteger,
-        Float = IntegerAuto
+        Integer,
+        Float
     }
 
     /// <summary>
