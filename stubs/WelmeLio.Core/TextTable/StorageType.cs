@@ -28,7 +28,9 @@ namespace WelmeLio.Core.TextTable.Storage.Shared.Constants
         Xml,
         Array,
         Record,
-        Custom
+        Custom,
+        Integer,
+        Float
     }
 
     /// <summary>
