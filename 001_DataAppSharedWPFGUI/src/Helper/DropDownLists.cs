@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using WelmeLio.Core.Text.Extensions;
 using WelmeLio.Core.Text.Helper;
-using WelmeLio.Core.Text.Helper.TextFile;
+using WelmeLio.Core.Text.TextFile;
 using WelmeLio.Core.TextTable.Shared;
 
 namespace DataApp.Shared.WPFGUI.Helper;

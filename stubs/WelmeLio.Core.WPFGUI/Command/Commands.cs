@@ -205,6 +205,9 @@ namespace WelmeLio.Core.WPFGUI.Command.GestureStorage
                 return new GestureItemSet(JSON.DecodeFrom<Dictionary<string, List<GestureItem>>>(reader));
         }
 
+        /// <summary>Gives this set's gestures to the commands, as <see cref="ToCommands(GestureItemSet, IEnumerable{RoutedCommand})"/>.</summary>
+        public int ToCommands(IEnumerable<RoutedCommand> commands) => ToCommands(this, commands);
+
         /// <summary>Gives each command whose name is in the set the stored gestures in place of its own. Returns how many gestures were set.</summary>
         public static int ToCommands(GestureItemSet gestureItemSet, IEnumerable<RoutedCommand> commands)
         {

@@ -9,7 +9,11 @@ namespace WelmeLio.Core.TextTable.Shared
     public enum CSVQuoteMode
     {
         AllowBestCase,
-        Always
+        Always,
+        Never,
+        AlwaysNotEmpty,
+        /// <summary>Surrounded where the content needs it (the best case).</summary>
+        AsNeeded = AllowBestCase
     }
 
     /// <summary>Single-character delimiters of delimited text; a null character is not used.</summary>

@@ -94,6 +94,27 @@ namespace WelmeLio.Core.Text.Extensions
             }
         }
 
+        /// <summary>Spaces out a joined-up name: "SelectSource" gives "Select Source", "HTMLFile" gives "HTML File".</summary>
+        public static string AddSpace(this string text)
+        {
+            if (string.IsNullOrEmpty(text))
+                return text;
+            var result = new StringBuilder(text.Length + 8);
+            for (int index = 0; index < text.Length; index++)
+            {
+                char current = text[index];
+                if (index > 0 && char.IsUpper(current) && text[index - 1] != ' ')
+                {
+                    char previous = text[index - 1];
+                    bool nextLower = index + 1 < text.Length && char.IsLower(text[index + 1]);
+                    if (char.IsLower(previous) || char.IsDigit(previous) || (char.IsUpper(previous) && nextLower))
+                        result.Append(' ');
+                }
+                result.Append(current);
+            }
+            return result.ToString();
+        }
+
         /// <summary>Each word starts upper case, the rest lower case: "the CAT sat" gives "The Cat Sat".</summary>
         public static string CaseTitle(this string text)
         {

@@ -238,6 +238,8 @@ namespace WelmeLio.Core.TextTable.Storage.Shared.Storage
 
         public TColumn FindID(uint columnID) => _columns.Find(column => column.ID == columnID);
 
+        public bool ContainsID(uint columnID) => FindIDIndex(columnID) >= 0;
+
         /// <summary>Moves a column to <paramref name="index"/>, counted as it stands before the move.</summary>
         public void MoveTo(TColumn column, int index)
         {

@@ -24,7 +24,7 @@ using System.Text;
 using System.ComponentModel;
 using System.Windows;
 using System.Windows.Input;
-using WelmeLio.Core.Text.Helper.TextFile;
+using WelmeLio.Core.Text.TextFile;
 
 namespace DataApp.Shared.WPFGUI.ViewWindow.ExportText
 {

@@ -20,7 +20,6 @@ using WelmeLio.Core.MVVM.Helper;
 using WelmeLio.Core.MVVM.ViewModel.Events;
 using WelmeLio.Core.Text.Extensions;
 using WelmeLio.Core.TextTable.Shared;
-using WelmeLio.Core.TextTable.Shared.Codec;
 using WelmeLio.Core.TextTable.Storage.TextStoreEditable;
 using WelmeLio.Core.WPFGUI.Messages;
 using WelmeLio.Core.WPFGUI.TextEditor.TextGrid.Interface;

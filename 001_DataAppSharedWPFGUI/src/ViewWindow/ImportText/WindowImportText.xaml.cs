@@ -55,7 +55,7 @@ namespace DataApp.Shared.WPFGUI.ViewWindow.ImportText
       base.OnSourceInitialized(e);
     }
 
-    public WindowImportTextModel ViewModel { get => (WindowImportTextModel)DataContext; }
+    public ImportCSV.WindowImportCSVModel ViewModel { get => (ImportCSV.WindowImportCSVModel)DataContext; }
 
     public CommandBindingCollection RoutedCommandBindings
     {

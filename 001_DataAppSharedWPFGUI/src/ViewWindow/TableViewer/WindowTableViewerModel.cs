@@ -8,7 +8,6 @@ using WelmeLio.Core.MVVM;
 using WelmeLio.Core.TextTable.Storage.TextStoreEditable.CellOperation;
 using WelmeLio.Core.TextTable.Storage.TextStoreEditable.Extensions;
 using WelmeLio.Core.TextTable.Storage.TextStoreEditable.Interfaces;
-using WelmeLio.Core.WPFGUI.TextEditor.TextGrid.GridConfiguration.CellActions.Selections;
 
 namespace DataApp.Shared.WPFGUI.ViewWindow.TableViewer
 {

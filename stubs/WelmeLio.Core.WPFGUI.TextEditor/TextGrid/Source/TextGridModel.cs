@@ -4,6 +4,8 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Media;
+using WelmeLio.Core.TextTable.Storage.TextStoreEditable.CellOperation;
+using WelmeLio.Core.WPFGUI.TextEditor.TextGrid.Constant;
 using WelmeLio.Core.WPFGUI.TextEditor.TextGrid.Interface;
 using WelmeLio.Core.WPFGUI.TextEditor.TextGrid.Source.Specialised.Presenter;
 using WelmeLio.Core.WPFGUI.TextEditor.TextGrid.Support.Presenter;
@@ -18,6 +20,23 @@ namespace WelmeLio.Core.WPFGUI.TextEditor.TextGrid.Support.Presenter
         Measurement = 1,
         Selected = 2,
         Current = 4
+    }
+}
+
+namespace WelmeLio.Core.WPFGUI.TextEditor.TextGrid.Constant
+{
+    /// <summary>
+    /// What the user did on the grid, with the modifier keys held. A click on a header toggles its
+    /// selection (the same value as Click); the first modifier key is Control.
+    /// </summary>
+    [Flags]
+    public enum CommandAction
+    {
+        None = 0,
+        Click = 1,
+        Control = 2,
+        ToggleSelection = Click,
+        KeyModOne = Control
     }
 }
 
@@ -58,6 +77,9 @@ namespace WelmeLio.Core.WPFGUI.TextEditor.TextGrid.Interface
         double GetColumnWidth(int column);
 
         bool SetColumnWidth(int column, int width);
+
+        /// <summary>Sets the widths of columns by column ID; false when no column took one.</summary>
+        bool SetColumnsWidth(Dictionary<uint, double> widths);
     }
 }
 
@@ -107,7 +129,7 @@ namespace WelmeLio.Core.WPFGUI.TextEditor.TextGrid.Source.Specialised.Presenter
     {
         public CellPresenterRowHeader(int row, CellStatus status = CellStatus.None) : base(row, -1, status) { }
 
-        public uint RowID { get; set; }
+        public ulong RowID { get; set; }
 
         /// <summary>The row number shown in the header (one-based).</summary>
         public string Text { get; set; }
@@ -119,7 +141,7 @@ namespace WelmeLio.Core.WPFGUI.TextEditor.TextGrid.Source.Specialised.Presenter
 
         public uint ColumnID { get; set; }
 
-        public uint RowID { get; set; }
+        public ulong RowID { get; set; }
 
         public string CellText { get; set; }
 
@@ -198,6 +220,12 @@ namespace WelmeLio.Core.WPFGUI.TextEditor.TextGrid.Source.Specialised
 
         public virtual void EditingValueChanged(ITextGridView view) { }
 
+        /// <summary>A click or key on <paramref name="address"/>; set <paramref name="handled"/> to keep the grid from acting on it.</summary>
+        public virtual void HandleCommand(ITextGridView view, CommandAction commandAction, Cell address, object commandParameter, ref bool handled) { }
+
+        /// <summary>Asks the grid to show <paramref name="cell"/>; the stand-in grid draws no cells and so has nothing to scroll.</summary>
+        public void ScrollModelIntoView(Cell cell) { }
+
         /// <summary>Presents a column header through the model and then its effects.</summary>
         public CellPresenterColumnHeader GetColumnHeader(int column)
         {
@@ -244,6 +272,22 @@ namespace WelmeLio.Core.WPFGUI.TextEditor.TextGrid.Source.Specialised
             return true;
         }
 
+        public bool SetColumnsWidth(Dictionary<uint, double> widths)
+        {
+            bool changed = false;
+            for (int column = 0; column < ColumnCount; column++)
+            {
+                if (widths.TryGetValue(GetColumnHeader(column).ColumnID, out double width) && width > 0)
+                {
+                    _columnWidths[column] = width;
+                    changed = true;
+                }
+            }
+            if (changed)
+                NotifyRefresh();
+            return changed;
+        }
+
         public double GetFontSize() => _fontSize;
 
         public void SetFontSize(double fontSize)
@@ -257,10 +301,15 @@ namespace WelmeLio.Core.WPFGUI.TextEditor.TextGrid.Source.Specialised
 
         public void HoldNotify() => _hold++;
 
-        public void ReleaseNotify()
+        /// <summary>Ends a HoldNotify; true when it let through a change held back, false when there was none to give (or no hold).</summary>
+        public bool ReleaseNotify()
         {
             if (_hold > 0 && --_hold == 0 && _pending)
+            {
                 RaiseChanged();
+                return true;
+            }
+            return false;
         }
 
         public void NotifyRefresh() => RaiseChanged();

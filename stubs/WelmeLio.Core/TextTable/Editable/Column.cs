@@ -6,7 +6,9 @@ using System.Collections.Generic;
 using System.Globalization;
 using WelmeLio.Core.TextTable.Storage.Shared.Constants;
 using WelmeLio.Core.TextTable.Storage.Shared.Interface;
+using WelmeLio.Core.TextTable.Storage.TextStoreEditable.Capture;
 using WelmeLio.Core.TextTable.Storage.TextStoreEditable.Constant;
+using WelmeLio.Core.TextTable.Storage.TextStoreEditable.Events;
 using WelmeLio.Core.TextTable.Storage.TextStoreEditable.Extensions;
 using WelmeLio.Core.TextTable.Storage.TextStoreEditable.Interfaces;
 
@@ -16,6 +18,7 @@ namespace WelmeLio.Core.TextTable.Storage.TextStoreEditable.Constant
     public enum TextType
     {
         String,
+        Normal = String,
         Text,
         Character,
         Enum,
@@ -26,7 +29,8 @@ namespace WelmeLio.Core.TextTable.Storage.TextStoreEditable.Constant
         Double,
         Date,
         Time,
-        DateTime
+        DateTime,
+        Variable
     }
 
     public enum HAlignment
@@ -56,6 +60,9 @@ namespace WelmeLio.Core.TextTable.Storage.TextStoreEditable
 
         public TextType ColumnType { get; set; }
 
+        /// <summary>The storage type the column's cells are meant as (the cleaning engine's type).</summary>
+        public StorageType DataType { get; set; } = StorageType.String;
+
         /// <summary>Position in its collection, -1 when it is in none.</summary>
         public int Ordinal => Owner?.IndexOf(this) ?? -1;
 
@@ -63,6 +70,9 @@ namespace WelmeLio.Core.TextTable.Storage.TextStoreEditable
         public Type SystemType => ColumnExtensions.ToSystemType(ColumnType);
 
         internal ColumnCollection Owner { get; set; }
+
+        /// <summary>Moves the column to <paramref name="index"/> in its collection.</summary>
+        public void MoveItemTo(int index) => Owner?.Move(this, index);
 
         /// <summary>Converts a cell value to <see cref="SystemType"/> (text read in the invariant culture); null stays null.</summary>
         public ConversionResult TryConvertType(object value, out object result)
@@ -93,6 +103,9 @@ namespace WelmeLio.Core.TextTable.Storage.TextStoreEditable
         private uint _nextID;
         private int _editDepth;
 
+        /// <summary>Raised when columns are added, removed or moved.</summary>
+        public event ColumnChangeEventHandler ColumnChange;
+
         public int Count => _columns.Count;
 
         public Column this[int index] => _columns[index];
@@ -102,11 +115,25 @@ namespace WelmeLio.Core.TextTable.Storage.TextStoreEditable
 
         public Column Add(string name) => Insert(_columns.Count, name);
 
-        public Column Insert(int index, string name)
+        /// <summary>Adds a column of the given text type.</summary>
+        public Column Add(string name, TextType columnType)
         {
-            var column = new Column(this, _nextID++, name);
-            _columns.Insert(index, column);
+            var column = Add(name);
+            column.ColumnType = columnType;
             return column;
+        }
+
+        public Column Insert(int index, string name) => InsertExisting(index, new Column(this, _nextID++, name));
+
+        /// <summary>Inserts at <paramref name="index"/> a column with the ID, name and (for a typed column) storage type of <paramref name="column"/>.</summary>
+        public Column InsertCopy(int index, IColumnEx column)
+        {
+            var copy = new Column(this, column.ID, column.Name);
+            if (column is IDatum datum)
+                copy.DataType = datum.DataType;
+            if (copy.ID >= _nextID)
+                _nextID = copy.ID + 1;
+            return InsertExisting(index, copy);
         }
 
         /// <summary>Adds a column named <paramref name="prefix"/> and the first number not yet used ("X1", "X2"...).</summary>
@@ -121,11 +148,10 @@ namespace WelmeLio.Core.TextTable.Storage.TextStoreEditable
         /// <summary>Adds a copy of <paramref name="column"/> that keeps its ID, so rows filled through it read back through either.</summary>
         public Column AddCopy(Column column)
         {
-            var copy = new Column(this, column.ID, column.Name) { ColumnType = column.ColumnType };
+            var copy = new Column(this, column.ID, column.Name) { ColumnType = column.ColumnType, DataType = column.DataType };
             if (copy.ID >= _nextID)
                 _nextID = copy.ID + 1;
-            _columns.Add(copy);
-            return copy;
+            return InsertExisting(_columns.Count, copy);
         }
 
         /// <summary>Adds copies (same IDs) of every column of <paramref name="columns"/>.</summary>
@@ -163,17 +189,51 @@ namespace WelmeLio.Core.TextTable.Storage.TextStoreEditable
 
         public bool Remove(Column column)
         {
-            if (!_columns.Remove(column))
+            int index = _columns.IndexOf(column);
+            if (index < 0)
                 return false;
+            _columns.RemoveAt(index);
             column.Owner = null;
+            Owner?.Record(new ColumnRemoved(this, index, column));
+            ColumnChange?.Invoke(this, new ColumnChangeEventArgs(ColumnChangeType.Delete));
             return true;
         }
 
         public void Clear()
         {
-            foreach (var column in _columns)
+            for (int index = _columns.Count - 1; index >= 0; index--)
+            {
+                var column = _columns[index];
+                _columns.RemoveAt(index);
                 column.Owner = null;
-            _columns.Clear();
+                Owner?.Record(new ColumnRemoved(this, index, column));
+            }
+            ColumnChange?.Invoke(this, new ColumnChangeEventArgs(ColumnChangeType.Clear));
+        }
+
+        /// <summary>The table these columns belong to (null for a free column set); its edit capture records the changes.</summary>
+        internal Table Owner { get; set; }
+
+        /// <summary>Puts <paramref name="column"/> (new, or one removed before) in at <paramref name="index"/>.</summary>
+        internal Column InsertExisting(int index, Column column)
+        {
+            _columns.Insert(index, column);
+            column.Owner = this;
+            Owner?.Record(new ColumnInserted(this, column));
+            ColumnChange?.Invoke(this, new ColumnChangeEventArgs(ColumnChangeType.Insert));
+            return column;
+        }
+
+        internal void Move(Column column, int index)
+        {
+            int oldIndex = _columns.IndexOf(column);
+            index = Math.Max(0, Math.Min(index, _columns.Count - 1));
+            if (oldIndex < 0 || oldIndex == index)
+                return;
+            _columns.RemoveAt(oldIndex);
+            _columns.Insert(index, column);
+            Owner?.Record(new ColumnMoved(column, oldIndex));
+            ColumnChange?.Invoke(this, new ColumnChangeEventArgs(ColumnChangeType.MOVE));
         }
 
         public void BeginEdit() => _editDepth++;

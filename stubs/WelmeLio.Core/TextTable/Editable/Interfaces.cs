@@ -44,4 +44,9 @@ namespace WelmeLio.Core.TextTable.Storage.TextStoreEditable.Interfaces
     {
         Column Column { get; }
     }
+
+    /// <summary>The grid side of a view's column widths (set on the view's ViewColumns).</summary>
+    public interface IColumnWidthContainer
+    {
+    }
 }

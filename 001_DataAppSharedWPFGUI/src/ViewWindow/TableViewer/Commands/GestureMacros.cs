@@ -4,7 +4,6 @@ using WelmeLio.Core.WPFGUI.Command.Helper;
 using System.Collections.Generic;
 using System.Windows.Input;
 using DataApp.Shared.WPFGUI.Helper;
-using DataApp.Shared.WPFGUI.ViewWindow.TableEditor.Commands;
 
 namespace DataApp.Shared.WPFGUI.ViewWindow.TableViewer.Commands
 {
@@ -46,14 +45,14 @@ namespace DataApp.Shared.WPFGUI.ViewWindow.TableViewer.Commands
 
         /// <summary>
         /// Returns the commands that can be rebound: the application commands followed by the table
-        /// editor's edit commands.
+        /// viewer's commands.
         /// </summary>
         public static IList<RoutedCommand> ListCommands()
         {
 
             List<RoutedCommand> commandLists = new List<RoutedCommand>();
             commandLists.AddRange(LocalCommandHelper.ListAppCommands());
-            commandLists.AddRange(CommandHelper.GetCommands(typeof(WindowEditCommands)));
+            commandLists.AddRange(CommandHelper.GetCommands(typeof(WindowViewCommands)));
 
             return commandLists;
         }

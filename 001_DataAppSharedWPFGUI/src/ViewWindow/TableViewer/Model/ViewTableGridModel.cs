@@ -6,7 +6,6 @@ using WelmeLio.Core.TextTable.Storage.TextStoreEditable.Events;
 using WelmeLio.Core.WPFGUI.TextEditor.TextGrid.Constant;
 using WelmeLio.Core.WPFGUI.TextEditor.TextGrid.Source.Specialised;
 using WelmeLio.Core.WPFGUI.TextEditor.TextGrid.Source.Specialised.Presenter;
-using WelmeLio.Core.WPFGUI.TextEditor.TextGrid.Support.Enum;
 using WelmeLio.Core.WPFGUI.TextEditor.TextGrid.Support.Presenter;
 
 

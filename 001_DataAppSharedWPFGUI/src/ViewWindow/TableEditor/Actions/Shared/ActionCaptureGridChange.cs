@@ -1,4 +1,3 @@
-using WelmeLio.Core.TextTable.Extensions;
 using WelmeLio.Core.TextTable.Storage.TextStoreEditable.CellOperation;
 using WelmeLio.Core.TextTable.Storage.TextStoreEditable.Capture.Interface;
 using WelmeLio.Core.TextTable.Storage.TextStoreEditable.Views;

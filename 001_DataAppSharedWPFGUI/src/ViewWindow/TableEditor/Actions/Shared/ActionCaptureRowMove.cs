@@ -1,4 +1,3 @@
-using WelmeLio.Core.TextTable.Extensions;
 using WelmeLio.Core.TextTable.Storage.TextStoreEditable.Shared;
 using WelmeLio.Core.TextTable.Storage.TextStoreEditable.Views;
 using WelmeLio.Core.Text.Extensions;

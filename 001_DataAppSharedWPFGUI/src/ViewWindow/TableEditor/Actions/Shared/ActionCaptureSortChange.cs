@@ -1,4 +1,3 @@
-using WelmeLio.Core.TextTable.Extensions;
 using WelmeLio.Core.Collections.IDCollection;
 using WelmeLio.Core.TextTable.Storage.TextStoreEditable;
 using WelmeLio.Core.TextTable.Storage.TextStoreEditable.RowManipulation;

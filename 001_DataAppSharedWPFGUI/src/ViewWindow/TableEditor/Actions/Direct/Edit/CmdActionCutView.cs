@@ -7,7 +7,6 @@ using WelmeLio.Core.TextTable.Storage.TextStoreEditable.Capture.Interface;
 using WelmeLio.Core.TextTable.Storage.TextStoreEditable.CellOperation;
 using WelmeLio.Core.TextTable.Storage.TextStoreEditable.Shared;
 using WelmeLio.ApplicationCore.WPF.Helper;
-using WelmeLio.Core.TextTable.Extensions;
 using DataApp.Shared.Engine.ExchangeEdit.Interface;
 using DataApp.Shared.WPFGUI.ViewWindow.TableEditor.Actions.Constant;
 using DataApp.Shared.WPFGUI.ViewWindow.TableEditor.Actions.Interface;

@@ -8,7 +8,6 @@ using WelmeLio.Core.TextTable.Storage.TextStoreEditable.CellOperation;
 using WelmeLio.Core.TextTable.Storage.TextStoreEditable.Extensions;
 using WelmeLio.Core.TextTable.Storage.TextStoreEditable.Shared;
 using WelmeLio.ApplicationCore.WPF.Helper;
-using WelmeLio.Core.TextTable.Extensions;
 using DataApp.Shared.Engine.ExchangeEdit.Interface;
 using DataApp.Shared.WPFGUI.ViewWindow.TableEditor.Actions.Constant;
 using DataApp.Shared.WPFGUI.ViewWindow.TableEditor.Actions.Interface;

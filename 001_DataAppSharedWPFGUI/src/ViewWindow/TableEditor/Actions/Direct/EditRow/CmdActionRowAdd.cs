@@ -1,7 +1,6 @@
 using System;
 
 using WelmeLio.Core.MVVM.Extensions;
-using WelmeLio.Core.TextTable.Structures;
 using WelmeLio.Core.TextTable.Storage.TextStoreEditable.CellOperation;
 using WelmeLio.Core.TextTable.Storage.TextStoreEditable.Extensions;
 using WelmeLio.Core.TextTable.Storage.TextStoreEditable.ReportStore;

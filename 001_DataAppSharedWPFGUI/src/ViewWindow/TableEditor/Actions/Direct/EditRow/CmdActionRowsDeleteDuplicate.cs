@@ -3,6 +3,7 @@ using System.Linq;
 
 using WelmeLio.Core.TextTable.Storage.TextStoreEditable.CellOperation;
 using WelmeLio.Core.TextTable.Storage.TextStoreEditable.Extensions;
+using WelmeLio.Core.TextTable.Storage.TextStoreEditable;
 using WelmeLio.Core.TextTable.Storage.TextStoreEditable.RowManipulation;
 
 using DataApp.Shared.WPFGUI.ViewWindow.TableEditor.Actions.Direct.Shared;

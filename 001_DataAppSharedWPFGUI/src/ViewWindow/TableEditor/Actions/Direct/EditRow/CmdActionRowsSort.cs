@@ -1,6 +1,7 @@
 using WelmeLio.Core.Collections.IDCollection;
 using WelmeLio.Core.MVVM.Extensions;
 using WelmeLio.Core.TextTable.Storage.TextStoreEditable.CellOperation;
+using WelmeLio.Core.TextTable.Storage.TextStoreEditable;
 using WelmeLio.Core.TextTable.Storage.TextStoreEditable.RowManipulation;
 
 using DataApp.Shared.WPFGUI.ViewWindow.TableEditor.Actions.Direct.Shared;
