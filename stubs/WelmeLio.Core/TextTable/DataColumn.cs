@@ -209,13 +209,17 @@ namespace WelmeLio.Core.TextTable.Storage.Shared.Storage
             return column;
         }
 
-        /// <summary>Adds a copy that keeps the column's ID, so rows of the source can be read through it.</summary>
+        /// <summary>
+        /// Adds a copy that keeps the column's ID, so rows of the source can be read through it. ID 0
+        /// (the first column of an editable table) is kept too unless a column here has it already.
+        /// </summary>
         public TColumn AddShadowCopy(IColumnEx column, string name = null)
         {
             var copy = (TColumn)_factory.CreateColumn(this, column);
             if (name != null)
                 copy.Name = name;
-            Register(copy);
+            if (copy.ID != 0 || FindIDIndex(0) >= 0)
+                Register(copy);
             _columns.Add(copy);
             return copy;
         }
