@@ -122,6 +122,9 @@ namespace WelmeLio.ApplicationCore.WPF.ViewModel
     public class BaseComponentViewModel : BaseComponentViewModelCore
     {
         public ViewManager ViewManager => ViewManager.Current;
+
+        /// <summary>The application's environment (user data folder), as the host registered it.</summary>
+        public IAppEnvironmentService AppEnvironment => ApplicationInstance.Current.Services.Locate<IAppEnvironmentService>();
     }
 
     /// <summary>Base of the view models of windows: view settings, the messenger and the app's facilities.</summary>

@@ -70,5 +70,8 @@ namespace WelmeLio.Core.Architecture.Logging.Extentions
 
         public static void WriteError(this ILogTarget target, string message, string source, Exception exception)
             => target?.Write(new LogEntry(MessageType.Error, message, source, exception?.GetType().Name, exception));
+
+        public static void WriteError(this ILogTarget target, string message, Exception exception)
+            => WriteError(target, message, null, exception);
     }
 }
