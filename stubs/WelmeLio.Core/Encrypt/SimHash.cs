@@ -2,6 +2,7 @@
 // over their character n-grams.
 using System;
 using System.Collections.Generic;
+using System.Text;
 using WelmeLio.Core.Encrypt.Hash.SimHash.Interfaces;
 
 namespace WelmeLio.Core.Encrypt.Hash.SimHash.Interfaces
@@ -16,8 +17,8 @@ namespace WelmeLio.Core.Encrypt.Hash.SimHash.Interfaces
 namespace WelmeLio.Core.Encrypt.Hash.SimHash
 {
     /// <summary>
-    /// Compares texts by 64-bit SimHash: each text (lower case, trimmed, padded by a space each side)
-    /// is cut into overlapping 3-character grams, each gram hashed (FNV-1a, 64 bits), and each bit of
+    /// Compares texts by 64-bit SimHash: each text (its letters and digits only, lower case, padded by
+    /// a space each side) is cut into overlapping 3-character grams, each gram hashed (FNV-1a, 64 bits), and each bit of
     /// the result is the sign of the sum over the grams (+1 where the gram's bit is set, -1 where not).
     /// The likeness is the share of the 64 bits on which two texts' hashes agree.
     /// </summary>
@@ -38,7 +39,14 @@ namespace WelmeLio.Core.Encrypt.Hash.SimHash
             return 1f - (float)distance / HashBits;
         }
 
-        private static string Normalise(string text) => (text ?? string.Empty).Trim().ToLowerInvariant();
+        private static string Normalise(string text)
+        {
+            var kept = new StringBuilder();
+            foreach (char character in text ?? string.Empty)
+                if (char.IsLetterOrDigit(character))
+                    kept.Append(char.ToLowerInvariant(character));
+            return kept.ToString();
+        }
 
         private static ulong ComputeHash(string text)
         {

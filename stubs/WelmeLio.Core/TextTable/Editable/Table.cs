@@ -250,7 +250,6 @@ namespace WelmeLio.Core.TextTable.Storage.TextStoreEditable
     public class Table : IReportSource, IDisposable
     {
         private ulong _nextRowID;
-        private bool _dirty;
 
         public Table()
         {
@@ -298,8 +297,11 @@ namespace WelmeLio.Core.TextTable.Storage.TextStoreEditable
             return capture;
         }
 
+        /// <summary>True when the table changed since it was made or last saved.</summary>
+        internal bool IsDirty { get; private set; }
+
         /// <summary>Marks the table as saved: no changes since.</summary>
-        public void ResetDirty() => _dirty = false;
+        public void ResetDirty() => IsDirty = false;
 
         public void Dispose()
         {
@@ -309,11 +311,11 @@ namespace WelmeLio.Core.TextTable.Storage.TextStoreEditable
 
         internal void Record(EditChange change)
         {
-            _dirty = true;
+            IsDirty = true;
             ActiveCapture?.Add(change);
         }
 
-        internal void MarkDirty() => _dirty = true;
+        internal void MarkDirty() => IsDirty = true;
     }
 }
 
