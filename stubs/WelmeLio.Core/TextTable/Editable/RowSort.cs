@@ -49,7 +49,7 @@ namespace WelmeLio.Core.TextTable.Storage.TextStoreEditable.RowManipulation
             Direction = direction;
         }
 
-        public Column Column { get; }
+        internal Column Column { get; }
 
         public SortDirection Direction { get; }
     }
