@@ -209,13 +209,17 @@ namespace WelmeLio.Core.TextTable.Storage.Shared.Storage
             return column;
         }
 
-        /// <summary>Adds a copy that keeps the column's ID, so rows of the source can be read through it.</summary>
+        /// <summary>
+        /// Adds a copy that keeps the column's ID, so rows of the source can be read through it. ID 0
+        /// (the first column of an editable table) is kept too unless a column here has it already.
+        /// </summary>
         public TColumn AddShadowCopy(IColumnEx column, string name = null)
         {
             var copy = (TColumn)_factory.CreateColumn(this, column);
             if (name != null)
                 copy.Name = name;
-            Register(copy);
+            if (copy.ID != 0 || FindIDIndex(0) >= 0)
+                Register(copy);
             _columns.Add(copy);
             return copy;
         }
@@ -237,6 +241,8 @@ namespace WelmeLio.Core.TextTable.Storage.Shared.Storage
         public int FindIDIndex(uint columnID) => _columns.FindIndex(column => column.ID == columnID);
 
         public TColumn FindID(uint columnID) => _columns.Find(column => column.ID == columnID);
+
+        public bool ContainsID(uint columnID) => FindIDIndex(columnID) >= 0;
 
         /// <summary>Moves a column to <paramref name="index"/>, counted as it stands before the move.</summary>
         public void MoveTo(TColumn column, int index)
