@@ -9,6 +9,8 @@ namespace WelmeLio.Core.ActionUndoStructure.Interfaces
     {
         private readonly List<IActionUndo> _actions = new List<IActionUndo>();
 
+        public int Count => _actions.Count;
+
         public void Push(IActionUndo undoAction) => _actions.Add(undoAction);
 
         public void Undo()

@@ -8,7 +8,6 @@ using DataApp.Shared.Engine.AsyncOperations.JobExecution.Interface;
 using WelmeLio.Core.TextTable.Storage.Shared.Interface;
 using WelmeLio.Core.TextTable.Storage.Shared.Storage;
 using DataApp.Shared.Engine.Exchange.Helper;
-using DataApp.Shared.Engine.Exchange.Stage;
 using DataApp.Shared.Engine.Exchange.Target.Constant;
 using DataApp.Shared.Engine.Exchange.Target.Descriptor;
 using DataApp.Shared.Engine.Exchange.Target.Helper;
@@ -21,14 +20,11 @@ namespace DataApp.Shared.Engine.Exchange.Target.TableConsumer
     /// created or the job writes nothing; an existing one is recreated, emptied, appended to, or
     /// left alone, as the profile says. Rows go in one transaction, every value as a parameter.
     /// </summary>
-    public class TargetSQLTable : TargetBase
+    public class TargetSQLTable : TargetDatabaseTableBase
     {
         private readonly SQLTableTargetDescriptor _targetDescriptor;
-        private SqlConnection _connection;
-        private SqlTransaction _transaction;
-        private SqlCommand _insert;
 
-        public TargetSQLTable(string groupName, SQLTableTargetDescriptor targetDescriptor, NameValueBagObject valueBag, ILogTarget logTarget) : base(groupName, valueBag, logTarget)
+        public TargetSQLTable(string groupName, SQLTableTargetDescriptor targetDescriptor, NameValueBagObject valueBag, ILogTarget logTarget) : base(groupName, targetDescriptor.Name, valueBag, logTarget)
         {
             _targetDescriptor = targetDescriptor;
         }
@@ -40,12 +36,10 @@ namespace DataApp.Shared.Engine.Exchange.Target.TableConsumer
             LogTarget.WriteInformation("Processing '" + container.MakeFullLocation(_targetDescriptor) + "'", GetType().Name, _targetDescriptor.Name);
 
             var columns = sourceSchema.CleanForDatabase(DataColumnCollectionHelper.DefaultNameClean);
-            _connection = new SqlConnection(SqlServerHelper.ConnectionString(container.ServerName, container.DataBaseName, container.UseIntegratedSecurity, container.UserName, container.UserPassword));
-            _connection.Open();
-            _transaction = _connection.BeginTransaction();
+            BeginTransaction(new SqlConnection(SqlServerHelper.ConnectionString(container.ServerName, container.DataBaseName, container.UseIntegratedSecurity, container.UserName, container.UserPassword)));
 
             bool exists;
-            using (var test = NewCommand(TableExistsSql))
+            using (var test = (SqlCommand)NewCommand(TableExistsSql))
             {
                 test.Parameters.AddWithValue("@table", tableName);
                 exists = Convert.ToInt32(test.ExecuteScalar()) > 0;
@@ -61,36 +55,7 @@ namespace DataApp.Shared.Engine.Exchange.Target.TableConsumer
                 using (var command = NewCommand(statement))
                     command.ExecuteNonQuery();
 
-            _insert = NewCommand(InsertSql(tableName, columns));
-            for (int index = 0; index < columns.Count; index++)
-                _insert.Parameters.Add(new SqlParameter("@p" + index, DBNull.Value));
-        }
-
-        public override void WriteRow(ITaskMonitor monitor, DataColumnCollection<DataColumn> sourceSchema, StageRow dataRow)
-        {
-            if (_insert == null)
-                return;
-            for (int index = 0; index < sourceSchema.Count; index++)
-                _insert.Parameters[index].Value = (object)dataRow[sourceSchema[index]] ?? DBNull.Value;
-            _insert.ExecuteNonQuery();
-        }
-
-        public override void Close(ITaskMonitor monitor, bool bSuccessful)
-        {
-            if (_connection == null)
-                return;
-
-            if (bSuccessful)
-                _transaction.Commit();
-            else
-                _transaction.Rollback();
-
-            _insert?.Dispose();
-            _transaction.Dispose();
-            _connection.Dispose();
-            _connection = null;
-
-            LogTarget.WriteInformation($"{monitor.RowCount} rows processed", GetType().Name, _targetDescriptor.Name);
+            PrepareInsert(InsertSql(tableName, columns), columns.Count, "@p");
         }
 
         internal const string TableExistsSql = "SELECT COUNT(*) FROM INFORMATION_SCHEMA.TABLES WHERE TABLE_NAME = @table";
@@ -119,7 +84,5 @@ namespace DataApp.Shared.Engine.Exchange.Target.TableConsumer
         internal static string InsertSql(string tableName, IEnumerable<IDataColumn> columns)
             => "INSERT INTO " + SqlServerHelper.Name(tableName) + " (" + string.Join(", ", columns.Select(c => SqlServerHelper.Name(c.Name)))
                + ") VALUES (" + string.Join(", ", columns.Select((c, index) => "@p" + index)) + ")";
-
-        private SqlCommand NewCommand(string sql) => new SqlCommand(sql, _connection, _transaction);
     }
 }

@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using System.Linq;
 using Microsoft.Data.Sqlite;
@@ -9,7 +8,6 @@ using WelmeLio.Core.TextTable.Storage.Shared.Constants;
 using WelmeLio.Core.TextTable.Storage.Shared.Interface;
 using WelmeLio.Core.TextTable.Storage.Shared.Storage;
 using DataApp.Shared.Engine.Exchange.Helper;
-using DataApp.Shared.Engine.Exchange.Stage;
 using DataApp.Shared.Engine.Exchange.Target.Descriptor;
 using DataApp.Shared.Engine.Exchange.Target.Helper;
 using WelmeLio.Core.Architecture.Logging.Extentions;
@@ -21,14 +19,11 @@ namespace DataApp.Shared.Engine.Exchange.Target.TableConsumer
     /// the table is created when missing, with the column names cleaned for a database, and every
     /// row is inserted with its values as parameters, in one transaction.
     /// </summary>
-    public class TargetSQLiteTable : TargetBase
+    public class TargetSQLiteTable : TargetDatabaseTableBase
     {
         private readonly SQLiteTableTargetDescriptor _targetDescriptor;
-        private SqliteConnection _connection;
-        private SqliteTransaction _transaction;
-        private SqliteCommand _insert;
 
-        public TargetSQLiteTable(string groupName, SQLiteTableTargetDescriptor targetDescriptor, NameValueBagObject valueBag, ILogTarget logTarget) : base(groupName, valueBag, logTarget)
+        public TargetSQLiteTable(string groupName, SQLiteTableTargetDescriptor targetDescriptor, NameValueBagObject valueBag, ILogTarget logTarget) : base(groupName, targetDescriptor.Name, valueBag, logTarget)
         {
             _targetDescriptor = targetDescriptor;
         }
@@ -40,47 +35,11 @@ namespace DataApp.Shared.Engine.Exchange.Target.TableConsumer
             LogTarget.WriteInformation("Processing '" + _targetDescriptor.Container.MakeFullLocation(_targetDescriptor) + "' in '" + fileName + "'", GetType().Name, _targetDescriptor.Name);
 
             var columns = sourceSchema.CleanForDatabase(DataColumnCollectionHelper.DefaultNameClean);
-            _connection = new SqliteConnection(new SqliteConnectionStringBuilder { DataSource = fileName }.ToString());
-            _connection.Open();
-            _transaction = _connection.BeginTransaction();
-
-            using (var create = _connection.CreateCommand())
-            {
-                create.Transaction = _transaction;
-                create.CommandText = CreateTableSql(tableName, columns);
+            BeginTransaction(new SqliteConnection(new SqliteConnectionStringBuilder { DataSource = fileName }.ToString()));
+            using (var create = NewCommand(CreateTableSql(tableName, columns)))
                 create.ExecuteNonQuery();
-            }
 
-            _insert = _connection.CreateCommand();
-            _insert.Transaction = _transaction;
-            _insert.CommandText = InsertSql(tableName, columns);
-            for (int index = 0; index < columns.Count; index++)
-                _insert.Parameters.Add(new SqliteParameter("$p" + index, null));
-        }
-
-        public override void WriteRow(ITaskMonitor monitor, DataColumnCollection<DataColumn> sourceSchema, StageRow dataRow)
-        {
-            for (int index = 0; index < sourceSchema.Count; index++)
-                _insert.Parameters[index].Value = (object)dataRow[sourceSchema[index]] ?? DBNull.Value;
-            _insert.ExecuteNonQuery();
-        }
-
-        public override void Close(ITaskMonitor monitor, bool bSuccessful)
-        {
-            if (_connection == null)
-                return;
-
-            if (bSuccessful)
-                _transaction.Commit();
-            else
-                _transaction.Rollback();
-
-            _insert.Dispose();
-            _transaction.Dispose();
-            _connection.Dispose();
-            _connection = null;
-
-            LogTarget.WriteInformation($"{monitor.RowCount} rows processed", GetType().Name, _targetDescriptor.Name);
+            PrepareInsert(InsertSql(tableName, columns), columns.Count, "$p");
         }
 
         internal static string CreateTableSql(string tableName, IEnumerable<IDataColumn> columns)
