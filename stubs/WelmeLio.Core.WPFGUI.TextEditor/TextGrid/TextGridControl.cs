@@ -1,15 +1,20 @@
 // Stand-in for the vendor framework WelmeLio.Core.WPFGUI.TextEditor (not available): the text grid
 // control, a plain Control with the properties the code sets and the keys the grid keeps for itself.
+// It holds the grid model the views bind to and draws nothing (a renderer is not rebuilt).
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media;
+using WelmeLio.Core.WPFGUI.TextEditor.TextGrid.Interface;
 using WelmeLio.Core.WPFGUI.TextEditor.TextGrid.Support.ColorScheme;
 
 namespace WelmeLio.Core.WPFGUI.TextEditor.TextGrid
 {
     public class TextGridControl : Control
     {
+        public static readonly DependencyProperty ModelProperty = DependencyProperty.Register(
+            nameof(Model), typeof(IFastGridModel), typeof(TextGridControl), new PropertyMetadata(null));
+
         public static readonly DependencyProperty ColorSchemeProperty = DependencyProperty.Register(
             nameof(ColorScheme), typeof(GridScheme), typeof(TextGridControl), new PropertyMetadata(null));
 
@@ -24,6 +29,12 @@ namespace WelmeLio.Core.WPFGUI.TextEditor.TextGrid
 
         public static readonly DependencyProperty CellFontWeightProperty = DependencyProperty.Register(
             nameof(CellFontWeight), typeof(FontWeight), typeof(TextGridControl), new PropertyMetadata(FontWeights.Normal));
+
+        public IFastGridModel Model
+        {
+            get => (IFastGridModel)GetValue(ModelProperty);
+            set => SetValue(ModelProperty, value);
+        }
 
         public GridScheme ColorScheme
         {
