@@ -54,8 +54,8 @@ namespace DataApp.Shared.Engine.DataClean
 
         /// <summary>
         /// Copies file name, change count and all five collections into new collections owned by
-        /// this copy. The undo history is not copied, and Loading stays true because the field
-        /// initializer is the only value it gets here.
+        /// this copy; the copied rules keep their IDs. The undo history is not copied; Clone sets
+        /// whether undo is on and switches Loading off.
         /// </summary>
         private DataCleanRules(
             DataCleanRules ruleSetCopy
@@ -393,7 +393,10 @@ namespace DataApp.Shared.Engine.DataClean
 
         public DataCleanRules Clone()
           {
-            return new DataCleanRules(this);
+            var ruleSet = new DataCleanRules(this);
+            ruleSet.UndoEnabled = UndoEnabled;
+            ruleSet.Loading = false;
+            return ruleSet;
           }
 
         /// <summary>

@@ -166,9 +166,9 @@ namespace DataApp.Shared.Engine.FormatList
     {
       get { return _clipboardDefault; }
       set {
-        // Setting this to either true or false clears the flag on every other profile in the
-        // owning collection, so at most one default is kept.
-        if (SetAndNotify(ref _clipboardDefault, value))
+        // Setting this to true clears the flag on every other profile in the owning collection,
+        // so at most one default is kept.
+        if (SetAndNotify(ref _clipboardDefault, value) && value)
           _CheckDefault();
       }
     }

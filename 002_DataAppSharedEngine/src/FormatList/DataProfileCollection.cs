@@ -202,8 +202,11 @@ namespace DataApp.Shared.Engine.FormatList
         _UpdateOrdinals(intIndex);
         break;
       case CollectionChangeAction.Remove:
-        // Remaining items after the removed index keep their old ordinals here.
+        // The removed item is still at its index here, so the items after it get the ordinals
+        // they have once it is gone.
         this[intIndex].SetOwner(null);
+        for (int nIndex = intIndex + 1; nIndex < base.Count; nIndex++)
+          base[nIndex].Ordinal = nIndex - 1;
         break;
       case CollectionChangeAction.Insert:
         // Only ordinals are rebuilt for an insert; ownership is set on the add path.

@@ -20,7 +20,7 @@ namespace WelmeLio.Core.TextTable.Storage.Shared.Storage
             _owner = owner;
             ID = (owner as IColumnIDSource)?.NextColumnID() ?? 0;
             Name = string.Empty;
-            DataType = StorageType.String;
+            DataType = StorageType.Unknown;
             AllowEmpty = true;
         }
 

@@ -2,6 +2,7 @@ using System;
 using DataApp.Shared.Engine.DataClean.Rules.Operation.Cell.Rules;
 using DataApp.Shared.Engine.DataClean.Rules.Operation.Cell.Shared;
 using DataApp.Shared.Engine.DataClean.Rules.Operation.Shared;
+using WelmeLio.Core.TextTable.Storage.Shared.Constants;
 using Xunit;
 using static DataAppSharedEngine.Tests.DataClean.RuleRunner;
 using AddAt = DataApp.Shared.Engine.DataClean.Rules.Operation.Shared.Rule_AddTextAction.Action;
@@ -75,6 +76,17 @@ public class CellOperationTests
     }
 
     [Fact]
+    public void LookupReplace_ItemsAssignedAfterTheRuleRan()
+    {
+        var rules = NewRules();
+        var rule = new RuleOperationCell_LookupReplace();
+        rules.AddCell(rule);
+        Assert.Equal("Main St", rules.Run("Road", "Main St")[1]);
+        rule.LookupItems = new LookupItemCollection { new("St", "Street") };
+        Assert.Equal("Main Street", rules.Run("Road", "Main St")[1]);
+    }
+
+    [Fact]
     public void NumbersAdd_CountsRows()
     {
         var rule = new RuleOperationCell_NumbersAdd { Start = 7, Step = 3, ZeroPadding = 2 };
@@ -125,6 +137,13 @@ public class CellOperationTests
     {
         var rule = new RuleOperationCell_TextAddExpression { Expression = "[First] + ' ' + [#2]", Position = { TextAction = AddAt.Replace } };
         Assert.Equal(new[] { "First|Last|Full", "Ann|Lee|Ann Lee" }, NewRules().AddCell(rule, new[] { "Full" }).Run("First|Last|Full", "Ann|Lee|"));
+    }
+
+    [Fact]
+    public void TextAddExpression_FallbackTypeForUntypedColumns()
+    {
+        var rule = new RuleOperationCell_TextAddExpression { Expression = "[A] > [B]", TypeFallback = StorageType.NumberInteger, Position = { TextAction = AddAt.Replace } };
+        Assert.Equal("True", NewRules().AddCell(rule, new[] { "Sum" }).Run("A|B|Sum", "10|9|")[1].Split('|')[2]);
     }
 
     [Fact]

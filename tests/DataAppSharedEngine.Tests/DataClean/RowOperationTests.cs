@@ -32,6 +32,20 @@ public class RowOperationTests
     }
 
     [Fact]
+    public void Add_TemplateAddedAfterTheRuleIsUndoable()
+    {
+        var rules = NewRules();
+        var rule = new RuleOperationRow_Add { Fill = RuleOperationRow_Add.AddFill.Values, SelectorID = rules.RowSelectors.OfType<RuleSelectionRow_All>().Single().ID };
+        rules.RowOperators.Add(rule);
+        rule.RowColumns.Add(new RowColumn());
+        var template = rule.RowColumns[0].ValueTemplate;
+        rule.RowColumns[0].ValueTemplate = "new";
+        Assert.Equal(new[] { "Id", "1", "new" }, rules.Run("Id", "1"));
+        Assert.True(rules.UndoBroker.UndoStack.Undo());
+        Assert.Equal(template, rule.RowColumns[0].ValueTemplate);
+    }
+
+    [Fact]
     public void Delete_SelectedRow()
         => Assert.Equal(new[] { "Id|Tags", "1|a", "3|e" }, Run(new RuleOperationRow_Delete()));
 

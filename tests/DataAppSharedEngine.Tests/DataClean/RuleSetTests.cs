@@ -75,6 +75,19 @@ public class RuleSetTests
     }
 
     [Fact]
+    public void Clone_RunsLikeItsOriginalAndItsEditsAreUndoable()
+    {
+        var (rules, _) = TwoPrefixes();
+        var copy = rules.Clone();
+        Assert.Equal("BAx", copy.Run("c", "x")[1]);
+        ((RuleOperationCell_TextAdd)copy.CellOperators[0]).Text = "C";
+        Assert.Equal(("BCx", "BAx"), (copy.Run("c", "x")[1], rules.Run("c", "x")[1]));
+        Assert.True(copy.HasChanged());
+        Assert.True(copy.UndoBroker.UndoStack.Undo());
+        Assert.Equal("BAx", copy.Run("c", "x")[1]);
+    }
+
+    [Fact]
     public void UndoRedo_Move()
     {
         var (rules, first) = TwoPrefixes();

@@ -71,6 +71,15 @@ public class SelectorTests
         => Assert.Equal(new[] { "name|tag", "ann|yes", "BOB|", "cy|no" }, RunRows(rules => new RuleSelectionRow_Empty { ColumnSelectorID = rules.SelectColumns("tag") }));
 
     [Fact]
+    public void RowEmpty_DuplicateKeepsItsColumnAndGroupName()
+    {
+        RuleSelectionRow_Empty duplicate = null;
+        var result = RunRows(rules => duplicate = (RuleSelectionRow_Empty)new RuleSelectionRow_Empty { ColumnSelectorID = rules.SelectColumns("tag"), SetGroupName = true }.Clone());
+        Assert.Equal(new[] { "name|tag", "ann|yes", "BOB|", "cy|no" }, result);
+        Assert.True(duplicate.SetGroupName);
+    }
+
+    [Fact]
     public void RowFilterSimple_TagStartsWith()
     {
         var filter = (DataCleanRules rules) => new RuleSelectionRow_FilterSimple

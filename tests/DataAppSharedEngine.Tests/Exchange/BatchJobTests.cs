@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using DataApp.Shared.Engine.AsyncOperations.JobExecution;
+using DataApp.Shared.Engine.AsyncOperations.JobExecution.Result.Process;
 using DataApp.Shared.Engine.AsyncOperations.JobExecution.Shared;
 using DataApp.Shared.Engine.DataClean;
 using DataApp.Shared.Engine.DataClean.Macro;
@@ -162,15 +163,53 @@ namespace DataAppSharedEngine.Tests.Exchange
         [Fact]
         public void JobLogFileIsWritten()
         {
-            var target = CsvTarget("out.csv");
-            var logFile = PathOf(Path.Combine("logs", "job.log"));
-            target.Logger = new FileLoggerDescriptor(logFile) { Profile = new FileLoggerInstanceDescriptor { CreateDirectory = true } };
+            // Two jobs at once, whose logs have one file name in two folders, each write their own.
+            var manager = new JobExecuteManager(true);
+            manager.StartProcessing(new[] { TidyRules() });
+            var input = "N\n" + string.Concat(Enumerable.Repeat(" a \n", 5000));
+            var trackers = new[] { "logA", "logB" }.Select(folder =>
+            {
+                var target = CsvTarget(folder + ".csv");
+                target.Logger = new FileLoggerDescriptor(PathOf(Path.Combine(folder, "job.log"))) { Profile = new FileLoggerInstanceDescriptor { CreateDirectory = true } };
+                return manager.QueueCleanTask(CsvFile(folder + ".in.csv", input), target);
+            }).ToList();
+            trackers.ForEach(tracker => tracker.WaitComplete(20000));
+            for (int wait = 0; manager.IsActive() && wait < 200; wait++)
+                System.Threading.Thread.Sleep(10);
+            manager.StopProcessing();
 
-            Run(TidyRules(), CsvFile("in.csv", "N\n a \n"), target);
+            foreach (var folder in new[] { "logA", "logB" })
+            {
+                var log = File.ReadAllText(PathOf(Path.Combine(folder, "job.log")));
+                Assert.Contains("Processing '" + PathOf(folder + ".csv") + "'", log);
+                Assert.Contains("5000 rows processed", log);
+            }
+        }
 
-            var log = File.ReadAllText(logFile);
-            Assert.Contains("Processing '" + PathOf("out.csv") + "'", log);
-            Assert.Contains("1 rows processed", log);
+        [Fact]
+        public void EmptyInputFileCompletesWithNoRows()
+        {
+            var tracker = Run(TidyRules(), CsvFile("empty.csv", ""), CsvTarget("out.csv"));
+
+            Assert.True(tracker.IsSucessful(), tracker.Message);
+            Assert.Equal(0, tracker.RowCount);
+        }
+
+        [Fact]
+        public void StopRightAfterWaitKeepsTheFinishedResult()
+        {
+            // As the example calls them; the task may still be finishing when the stop comes.
+            for (int run = 0; run < 20; run++)
+            {
+                var manager = new JobExecuteManager(true);
+                manager.StartProcessing(new[] { TidyRules() });
+                var tracker = manager.QueueCleanTask(CsvFile("in.csv", "N\na\n"), CsvTarget("out.csv"));
+                tracker.WaitComplete(20000);
+                manager.StopProcessing();
+
+                Assert.Equal(ActionState.Status.Complete, tracker.Status);
+                Assert.IsType<ResultDataClean>(tracker.Result);
+            }
         }
 
         [Fact]

@@ -122,6 +122,16 @@ namespace DataAppSharedEngine.Tests.Exchange
         }
 
         [Fact]
+        public void SqliteTargetThatCannotOpenEndsInErrorWithItsCause()
+        {
+            var profile = new SQLiteDbTargetInstanceDescriptor { FileName = Path.Combine("missing", "data.db") };
+            var tracker = BatchJobTests.Run(BatchJobTests.TidyRules(), Csv("N\na\n"), new SQLiteTableTargetDescriptor(Output, profile, "People"));
+
+            Assert.Equal(ActionState.Status.Error, tracker.Status);
+            Assert.Contains("unable to open database file", tracker.Message);
+        }
+
+        [Fact]
         public void SqlServerSourceAndTargetBuildParameterisedSql()
         {
             var table = new StageTable();

@@ -40,6 +40,18 @@ public class DataProfileTests
     }
 
     [Fact]
+    public void ClipboardDefault_OnAProfileAfterARemovedOne()
+    {
+        var profiles = Defaults();
+        profiles.RemoveAt(0);
+
+        profiles[5].ClipboardDefault = true;
+
+        Assert.Equal(Enumerable.Range(0, 7), profiles.Select(p => p.Ordinal));
+        Assert.Same(profiles[5], profiles.FindClipboardDefault());
+    }
+
+    [Fact]
     public void ToFileFromFile_KeepsEveryProfile()
     {
         using var temp = new TempFolder();

@@ -121,6 +121,16 @@ namespace DataApp.Shared.Engine.DataClean.Rules
 		#region Protected Methods
 		public abstract bool CanExecute();
 		public abstract object Clone();
+		/// <summary>
+		/// A copy that keeps this rule's ID, for a copy of the whole rule set, whose operators
+		/// still name their selectors by ID.
+		/// </summary>
+		internal CleanRule_Base CloneKeepID()
+		{
+		    var copy = (CleanRule_Base)Clone();
+		    copy._guidID = _guidID;
+		    return copy;
+		}
         protected void RefreshExecutable()
                 {
                     // The change event is raised only if a value was cached, so no one is told

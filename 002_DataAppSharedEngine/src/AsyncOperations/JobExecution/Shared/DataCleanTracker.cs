@@ -141,15 +141,18 @@ namespace DataApp.Shared.Engine.AsyncOperations.JobExecution.Shared
     #endregion
 
     /// <summary>
-    /// Clearing the result means a cancelled task does not report a previous outcome.
+    /// Clearing the result means a cancelled task does not report a previous outcome; a task that
+    /// has already finished keeps its state and result.
     /// </summary>
     public void Cancel()
     {
       lock (_objLock)
       {
+        if (IsCompleted())
+          return;
         _tResult = null;
+        _stStatus.SetStateElevate(ActionState.Status.Abandoned);
       }
-      _stStatus.SetStateElevate(ActionState.Status.Abandoned);
     }
 
     public void WaitComplete(int intTimeOut)
@@ -226,12 +229,12 @@ namespace DataApp.Shared.Engine.AsyncOperations.JobExecution.Shared
         // The run is timed from Initialise (or from creation when it never started) to here.
         tResult.Started = _dtStarted ?? _dtCreated;
         tResult.Complete = _dtLastChange;
+        // A ResultError marks the task as Error and any other result marks it Complete. Whether
+        // these states can override Abandoned depends on SetStateElevate.
+        _stStatus.SetStateElevate(tResult is ResultError
+            ? ActionState.Status.Error
+            : ActionState.Status.Complete);
       }
-      // A ResultError marks the task as Error and any other result marks it Complete. Whether
-      // these states can override Abandoned depends on SetStateElevate.
-      _stStatus.SetStateElevate(tResult is ResultError
-          ? ActionState.Status.Error
-          : ActionState.Status.Complete);
     }
 
     #endregion

@@ -133,22 +133,18 @@ namespace DataApp.Shared.Engine.AsyncOperations.JobExecution.Tasks
       if (logger == null)
         return null;
 
-      // LogManager shares one instance per logger name, so CreateLogger runs only when no job
-      // already holds that name open.
-      return logManager.OpenLog(logger.Name, () => logger.CreateLogger());
+      // LogManager shares one instance per logger location, so CreateLogger runs only when no job
+      // already holds that location open.
+      return logManager.OpenLog(logger.Location, () => logger.CreateLogger());
     }
 
     //-----------------------------------------------------------------------------------------------------------------
 
     private void CloseSource()
     {
-      // Close may be reached from both Abandon and Execute, and the null check stops a second
-      // close.
-      if (_source == null)
-        return;
-
-      _source.Close();
-      _source = null;
+      // Close may be reached from both Abandon and Execute, at the same time: the source is taken
+      // and cleared in one step, so only one of them closes it.
+      System.Threading.Interlocked.Exchange(ref _source, null)?.Close();
     }
 
     //-----------------------------------------------------------------------------------------------------------------

@@ -129,7 +129,7 @@ namespace DataApp.Shared.Engine.Exchange.Source.SourceReader
                 encoding = TextFileEncoding.DetectFileEncoding(_streamRollback, EncodingSupported.Unknown, out nBOP);
             }
 
-            _encodingDocument = TextFileEncoding.CreateEncoding(encoding.Value, true);
+            _encodingDocument = TextFileEncoding.CreateEncoding(encoding, true);
             // Rewinds over the probed bytes while keeping nBOP bytes consumed, so a mark found by
             // detection is not read as text.
             _streamRollback.Rollback(nBOP);

@@ -116,7 +116,7 @@ namespace DataApp.Shared.Engine.Exchange.Source.SourceReader
                 eEncoding = TextFileEncoding.DetectFileEncoding(_streamRollback, EncodingSupported.Unknown, out nBOP);
             }
 
-            _encodingDocument = TextFileEncoding.CreateEncoding(eEncoding.Value, true);
+            _encodingDocument = TextFileEncoding.CreateEncoding(eEncoding, true);
             // Rewinds over the probed bytes while keeping nBOP bytes consumed; with a required
             // encoding nBOP is 0 and nothing stays consumed.
             _streamRollback.Rollback(nBOP);

@@ -136,7 +136,7 @@ namespace DataApp.Shared.Engine.Exchange.Source.SourceReader {
                     // when the encoding was detected, not when it was required.
                     encodingHint = TextFileEncoding.DetectFileEncoding(_streamRollback, TextFileEncoding.EncodingSupported.UTF8, out intPreambleCount);
                 }
-                _encodingDocument = TextFileEncoding.CreateEncoding(encodingHint.Value, true);
+                _encodingDocument = TextFileEncoding.CreateEncoding(encodingHint, true);
             }
             // We have now examined the stream, so restore it back to the start of the document.
             _streamRollback.Rollback(intPreambleCount, false);

@@ -68,13 +68,14 @@ namespace DataApp.Shared.Engine.Exchange.Target.TableConsumer
             if (_connection == null)
                 return;
 
+            // The transaction is null when the connection failed to open.
             if (bSuccessful)
-                _transaction.Commit();
+                _transaction?.Commit();
             else
-                _transaction.Rollback();
+                _transaction?.Rollback();
 
             _insert?.Dispose();
-            _transaction.Dispose();
+            _transaction?.Dispose();
             _connection.Dispose();
             _connection = null;
 

@@ -85,9 +85,9 @@ namespace DataApp.Shared.Engine.DataClean.Rules.Operation.Cell.Rules
             }
             set
             {
-                // Assigning a list does not refresh the executable state, so CanExecute reflects
-                // the new items only when it is next called.
-                this.SetAndNotifyChanging(ref _lookupItemCollection, value, "LookupItems", NotifyChanging);
+                // Whether the rule can run depends on its items, so a new list refreshes it.
+                if (this.SetAndNotifyChanging(ref _lookupItemCollection, value, "LookupItems", NotifyChanging))
+                    RefreshExecutable();
             }
         }
 

@@ -86,9 +86,9 @@ namespace DataApp.Shared.Engine.DataClean.Rules.Operation.Cell.Rules
             }
             set
             {
-                // Setting the list does not call RefreshExecutable, so the executable state
-                // updates only when CanExecute is next evaluated.
-                this.SetAndNotifyChanging(ref _lookupItemCollection, value, "LookupItems", NotifyChanging);
+                // Whether the rule can run depends on its items, so a new list refreshes it.
+                if (this.SetAndNotifyChanging(ref _lookupItemCollection, value, "LookupItems", NotifyChanging))
+                    RefreshExecutable();
             }
         }
 

@@ -15,7 +15,7 @@ namespace DataApp.Shared.Engine.DataClean.Rules.Operation.Column.Shared
 		internal RuleOperationColumnCollection(DataCleanRules rsOwner, RuleOperationColumnCollection rulesCopy) : base(rsOwner)
 		{
 			foreach (RuleOperationColumn_Base cur in rulesCopy)
-				Add((RuleOperationColumn_Base)cur.Clone());
+				Add((RuleOperationColumn_Base)cur.CloneKeepID());
 
 			// Clears the change count raised by the Adds above.
 			ChangeCountReset();

@@ -49,6 +49,7 @@ namespace DataApp.Shared.Engine.DataClean.Rules.Operation.Row.Shared {
         /// </summary>
         protected override void OnCollectionChanged(CollectionChangeAction changeAction, int intIndex) {
             switch (changeAction) {
+                case CollectionChangeAction.Add:
                 case CollectionChangeAction.Insert:
                     this[intIndex].SetOwner(this);
                     break;

@@ -8,7 +8,7 @@ namespace DataApp.Shared.Engine.DataClean.Rules.Operation.Row.Shared {
         /// </summary>
         internal RuleOperationRowCollection(DataCleanRules rsOwner, RuleOperationRowCollection rulesCopy) : base(rsOwner) {
             foreach (var ruleBase in rulesCopy) {
-                Add((RuleOperationRow_Base)ruleBase.Clone());
+                Add((RuleOperationRow_Base)ruleBase.CloneKeepID());
             }
             // Resets the change count so building the copy is not counted as user edits.
             ChangeCountReset();

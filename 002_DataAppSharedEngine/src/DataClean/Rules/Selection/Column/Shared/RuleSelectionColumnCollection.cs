@@ -27,7 +27,7 @@ namespace DataApp.Shared.Engine.DataClean.Rules.Selection.Column.Shared
 
             foreach (RuleSelectionColumn_Base ruleSel in rulesCopy)
             {
-                Add((RuleSelectionColumn_Base)ruleSel.Clone());
+                Add((RuleSelectionColumn_Base)ruleSel.CloneKeepID());
             }
 
             // Setup comparison-based change detection

@@ -34,15 +34,12 @@ namespace DataApp.Shared.Engine.DataClean.Rules.Selection.Row.Selectors
         {
         }
 
-        /// <summary>
-        /// Only the group names are copied here, so a clone starts with Guid.Empty and cannot run
-        /// until a column is set.
-        /// </summary>
         private RuleSelectionRow_Empty(RuleSelectionRow_Empty ruleCopy)
             : base(ruleCopy)
         {
 
             // Selection
+            _selectorIDColumn = ruleCopy._selectorIDColumn;
             _groupEmptyName = ruleCopy._groupEmptyName;
             _groupFilledName = ruleCopy._groupFilledName;
         }

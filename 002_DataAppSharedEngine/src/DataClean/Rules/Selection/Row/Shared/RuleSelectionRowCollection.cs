@@ -30,7 +30,7 @@ namespace DataApp.Shared.Engine.DataClean.Rules.Selection.Row.Shared
             {
                 // Add runs OnAddFilter, so a source holding duplicates of the single-instance
                 // types keeps only the first.
-                Add((RuleSelectionRow_Base)ruleSel.Clone());
+                Add((RuleSelectionRow_Base)ruleSel.CloneKeepID());
             }
 
             // Setup comparison-based change detection

@@ -16,8 +16,7 @@ namespace DataApp.Shared.Engine.DataClean.Rules.Selection.Row.Shared
         #region Variables
 
         /// <summary>
-        /// Defaults to false on new rules; the copy constructor does not carry it over, so clones
-        /// start at false.
+        /// Defaults to false on new rules.
         /// </summary>
         private bool _setGroupName = false;
 
@@ -33,6 +32,7 @@ namespace DataApp.Shared.Engine.DataClean.Rules.Selection.Row.Shared
         protected RuleSelectionRow_Base(RuleSelectionRow_Base ruleCopy)
             : base(ruleCopy)
         {
+            _setGroupName = ruleCopy._setGroupName;
         }
 
         #endregion
