@@ -57,8 +57,8 @@ namespace DataApp.Shared.Engine.Helper
     }
 
     /// <summary>
-    /// Tries the named encoding first. For Specified it then tries EncodingSpecific by name, ignoring
-    /// unknown names. When createDefault is set it falls back to UTF8. Can return null when
+    /// Tries the named encoding first. For ISO_FR it then tries EncodingSpecific by name, ignoring
+    /// unknown names. When createDefault is set it falls back to ISO_EN. Can return null when
     /// createDefault is false.
     /// </summary>
     public static System.Text.Encoding CreateEncoding(
@@ -77,7 +77,7 @@ namespace DataApp.Shared.Engine.Helper
       if (encoding == null)
       {
         encoding1 = profileDescriptor.Encoding;
-        WelmeLio.Core.Text.TextFile.TextFileEncoding.EncodingSupported encodingSupported = WelmeLio.Core.Text.TextFile.TextFileEncoding.EncodingSupported.Specified;
+        WelmeLio.Core.Text.TextFile.TextFileEncoding.EncodingSupported encodingSupported = WelmeLio.Core.Text.TextFile.TextFileEncoding.EncodingSupported.ISO_FR;
         if (encoding1.GetValueOrDefault() == encodingSupported & encoding1.HasValue && !string.IsNullOrWhiteSpace(profileDescriptor.EncodingSpecific))
         {
           try
@@ -91,7 +91,7 @@ namespace DataApp.Shared.Engine.Helper
       }
       
       if (createDefault && encoding == null)
-        encoding = WelmeLio.Core.Text.TextFile.TextFileEncoding.CreateEncoding(WelmeLio.Core.Text.TextFile.TextFileEncoding.EncodingSupported.UTF8, true);
+        encoding = WelmeLio.Core.Text.TextFile.TextFileEncoding.CreateEncoding(WelmeLio.Core.Text.TextFile.TextFileEncoding.EncodingSupported.ISO_EN, true);
       
       return encoding;
     }

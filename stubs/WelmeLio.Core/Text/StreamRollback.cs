@@ -35,6 +35,15 @@ namespace WelmeLio.Core.WEB.Shared
             _position = _replayPosition;
         }
 
+        /// <summary>Forgets the first <paramref name="count"/> bytes read, so positions count from after them.</summary>
+        internal void DropStart(int count)
+        {
+            byte[] rest = _recorded.ToArray();
+            _recorded.SetLength(0);
+            _recorded.Write(rest, count, rest.Length - count);
+            _position -= count;
+        }
+
         public override int Read(byte[] buffer, int offset, int count)
         {
             if (_replayPosition >= 0 && _replayPosition < _recorded.Length)

@@ -1,6 +1,7 @@
 // Stand-in for the vendor framework WelmeLio.Core (not available): the text encodings a file may
 // use, detecting one from a file's first bytes and making the Encoding for one.
 using System;
+using System.Linq;
 using System.Text;
 using WelmeLio.Core.WEB.Shared;
 
@@ -23,6 +24,7 @@ namespace WelmeLio.Core.Text.TextFile
             UTF8 = Enc_UTF8,
             Utf8 = Enc_UTF8,
             UTF8Encoding = Enc_UTF8,
+            ISO_EN = Enc_UTF8,
             Ecn_UTF8_noBOM = 4,
             ENC_UTF7 = 5,
             ENC_UTF16_LittleEndian = 6,
@@ -33,7 +35,8 @@ namespace WelmeLio.Core.Text.TextFile
             /// <summary>An encoding chosen by name elsewhere.</summary>
             Enc_SpecificBigEndian = 10,
             Specified = Enc_SpecificBigEndian,
-            Custom = Enc_SpecificBigEndian
+            Custom = Enc_SpecificBigEndian,
+            ISO_FR = Enc_SpecificBigEndian
         }
 
         private const int SampleSize = 64 * 1024;
@@ -92,16 +95,21 @@ namespace WelmeLio.Core.Text.TextFile
         public static string GetEncodingHeader(EncodingSupported encoding) => CreateEncoding(encoding, true).WebName;
 
         public static EncodingSupported? DetectFileEncoding(StreamRollback stream, EncodingSupported fallback, out int preambleLength)
-            => DetectFileEncoding(stream, fallback, out preambleLength, out _);
+            => Detect(stream, fallback, false, out preambleLength, out _);
 
         /// <summary>
         /// Reads the first bytes: a byte-order mark names the encoding (its length comes back in
         /// <paramref name="preambleLength"/>); otherwise valid UTF-8 with non-ASCII bytes is UTF-8,
         /// other non-ASCII bytes are the ANSI code page, and plain ASCII is <paramref name="fallback"/>
-        /// (UTF-8 when that is Unknown). Nothing read gives null. <paramref name="encodingName"/> is an
-        /// encoding header written before the text; the stand-in reads none, so it is null.
+        /// (UTF-8 when that is Unknown). Nothing read gives null. <paramref name="encodingName"/> is the
+        /// encoding header the text opens with (after any mark): a first line naming an encoding, as a
+        /// CSV target writes it, else null. Callers skip a header as its name and one character, so
+        /// the mark and the rest of the line break are taken off the start of the stream here.
         /// </summary>
         public static EncodingSupported? DetectFileEncoding(StreamRollback stream, EncodingSupported fallback, out int preambleLength, out string encodingName)
+            => Detect(stream, fallback, true, out preambleLength, out encodingName);
+
+        private static EncodingSupported? Detect(StreamRollback stream, EncodingSupported fallback, bool readHeader, out int preambleLength, out string encodingName)
         {
             preambleLength = 0;
             encodingName = null;
@@ -127,7 +135,31 @@ namespace WelmeLio.Core.Text.TextFile
                 else
                     result = IsUtf8(buffer, length) ? EncodingSupported.Ecn_UTF8_noBOM : EncodingSupported.ENC_8_Bit_Ansi_LCP;
             }
+            if (readHeader)
+                encodingName = ReadHeader(stream, buffer, length, preambleLength);
             return result;
+        }
+
+        /// <summary>The name on the first line from <paramref name="start"/> when it names an encoding.</summary>
+        private static string ReadHeader(StreamRollback stream, byte[] buffer, int length, int start)
+        {
+            int end = Array.IndexOf(buffer, (byte)'\n', start, Math.Min(length - start, 64));
+            if (end < 0)
+                return null;
+            int lineEnd = end > start && buffer[end - 1] == '\r' ? end - 1 : end;
+            string name = Encoding.ASCII.GetString(buffer, start, lineEnd - start);
+            if (name.Length == 0 || !name.All(c => char.IsLetterOrDigit(c) || c == '-' || c == '_' || c == '.' || c == ':'))
+                return null;
+            try
+            {
+                Encoding.GetEncoding(name);
+            }
+            catch (ArgumentException)
+            {
+                return null;
+            }
+            stream.DropStart(end - name.Length);
+            return name;
         }
 
         private static bool StartsWith(byte[] buffer, int length, params byte[] mark)

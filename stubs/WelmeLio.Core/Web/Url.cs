@@ -88,9 +88,13 @@ namespace WelmeLio.Core.WEB.Location
 
         public string Fragment { get; }
 
-        /// <summary>True when it has a host (and, if <paramref name="requireSchema"/>, a schema or a default one).</summary>
+        /// <summary>
+        /// True when it has a host, or is a file URL with a path (and, if <paramref name="requireSchema"/>,
+        /// a schema or a default one).
+        /// </summary>
         public bool IsAbsolute(bool requireSchema)
-            => (PartsPresent & PartType.Host) != 0 && (!requireSchema || !string.IsNullOrEmpty(Schema));
+            => ((PartsPresent & PartType.Host) != 0 || (string.Equals(Schema, "file", StringComparison.OrdinalIgnoreCase) && (PartsPresent & PartType.Path) != 0))
+               && (!requireSchema || !string.IsNullOrEmpty(Schema));
 
         public override string ToString() => ToString(PartsPresent, false, true);
 

@@ -6,7 +6,11 @@ namespace WelmeLio.Core.WEB.Common
 {
     public static class XmlSerialization
     {
-        /// <summary>Escapes &amp; &lt; &gt; &quot; and &apos;, and drops characters XML cannot hold; null gives empty text.</summary>
+        /// <summary>
+        /// Escapes &amp; &lt; &gt; &quot; and &apos;, writes tab and line breaks as character references
+        /// (an attribute value keeps them only so), and drops characters XML cannot hold; null gives
+        /// empty text.
+        /// </summary>
         public static string EncodeXmlString(string text)
         {
             if (string.IsNullOrEmpty(text))
@@ -21,8 +25,9 @@ namespace WelmeLio.Core.WEB.Common
                     case '>': result.Append("&gt;"); break;
                     case '"': result.Append("&quot;"); break;
                     case '\'': result.Append("&apos;"); break;
+                    case '\t': case '\n': case '\r': result.Append("&#").Append((int)value).Append(';'); break;
                     default:
-                        if (value >= 0x20 || value == '\t' || value == '\n' || value == '\r')
+                        if (value >= 0x20)
                             result.Append(value);
                         break;
                 }

@@ -42,9 +42,9 @@ namespace DataAppSharedEngine.Tests.ExchangeEdit
         }
 
         /// <summary>Writes every row through the configuration's target, with the preview pass a target asks for.</summary>
-        private static string Write(IConfiguration configuration, IReportSource source)
+        private static string Write(IConfiguration configuration, IReportSource source, IContainer container = null)
         {
-            var container = new BufferContainer();
+            container ??= new BufferContainer();
             using (ITarget target = configuration.CreateAdaptor(null, container).CreateTarget())
             {
                 if (target is ITargetPreview preview)
@@ -59,12 +59,12 @@ namespace DataAppSharedEngine.Tests.ExchangeEdit
                     target.WriteRow(source.Columns, row);
                 target.Close(true);
             }
-            return container.BufferText;
+            return (container as BufferContainer)?.BufferText;
         }
 
-        private static (List<string> Columns, List<List<string>> Rows) Read(IConfiguration configuration, string text)
+        private static (List<string> Columns, List<List<string>> Rows) Read(IConfiguration configuration, string text, IContainer container = null)
         {
-            using (ISource source = configuration.CreateAdaptor(null, new BufferContainer(text)).CreateSource())
+            using (ISource source = configuration.CreateAdaptor(null, container ?? new BufferContainer(text)).CreateSource())
             {
                 var columns = source.OpenSchema().Select(column => column.Name).ToList();
                 var rows = new List<List<string>>();
@@ -129,6 +129,41 @@ namespace DataAppSharedEngine.Tests.ExchangeEdit
             Assert.Equal(s_rows, rows.Select(row => row.ToArray()).ToArray());
         }
 
+        public static IEnumerable<object[]> AwkwardCells()
+        {
+            yield return new object[] { new ConfigurationMarkdown(), "Bob | Pipe" };
+            yield return new object[] { new ConfigurationXML { FieldsAsAttributes = true }, "line1\nline2\ttab" };
+            yield return new object[] { new ConfigurationCSV { EncodingHeader = "utf-8" }, "plain" };
+        }
+
+        [Theory]
+        [MemberData(nameof(AwkwardCells))]
+        public void AFileWrittenUnderAnotherCultureReadsBack(BaseConfiguration configuration, string cell)
+        {
+            var culture = System.Globalization.CultureInfo.CurrentCulture;
+            System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+            string path = Path.Combine(Path.GetTempPath(), "exchange-edit-" + Guid.NewGuid().ToString("N"));
+            try
+            {
+                var table = new Table();
+                var column = table.Columns.Add("Name");
+                var row = table.CreateRow();
+                table.Rows.Add(row);
+                row[column] = cell;
+                Write(configuration, table, new FileContainer(path));
+
+                var (columns, rows) = Read(configuration, null, new FileContainer(path));
+
+                Assert.Equal(new[] { "Name" }, columns);
+                Assert.Equal(cell, rows.Single().Single());
+            }
+            finally
+            {
+                System.Globalization.CultureInfo.CurrentCulture = culture;
+                File.Delete(path);
+            }
+        }
+
         [Fact]
         public void SqlUpdateDoublesOnlyClosingBracketsAndTypesValuesByColumn()
         {
@@ -144,6 +179,44 @@ namespace DataAppSharedEngine.Tests.ExchangeEdit
             string text = Write(new ConfigurationSQL { OutputFormat = SQLOutputFormat.UPDATE, KeyColumnID = key.ID, UseColumnTypes = true }, table);
 
             Assert.Equal("UPDATE [Table] SET [Na]]me[x]='O''Neil' WHERE ([Id]=7)", text);
+        }
+
+        [Theory]
+        [InlineData("de-DE")]
+        [InlineData("th-TH")]
+        public void SqlLiteralsAndHtmlStyleAreCultureInvariant(string threadCulture)
+        {
+            var table = new Table();
+            table.Columns.Add("Amount").ColumnType = TextType.Double;
+            table.Columns.Add("Day").ColumnType = TextType.Date;
+            var row = table.CreateRow();
+            table.Rows.Add(row);
+            row[table.Columns[0]] = "1234.5";
+            row[table.Columns[1]] = "12/31/2024";
+            var culture = System.Globalization.CultureInfo.CurrentCulture;
+            System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo(threadCulture);
+            try
+            {
+                string sql = Write(new ConfigurationSQL { UseColumnTypes = true, CultureCode = "en-US" }, table);
+                string html = Write(new ConfigurationHTML { FontSize = 10.5 }, table);
+
+                Assert.Equal("INSERT INTO [Table] ([Amount], [Day]) VALUES (1234.5, '2024-12-31')", sql);
+                Assert.Contains("font-size: 10.5pt;", html);
+            }
+            finally
+            {
+                System.Globalization.CultureInfo.CurrentCulture = culture;
+            }
+        }
+
+        [Fact]
+        public void SetFromAnotherTypeCopiesTheSharedSettings()
+        {
+            var copy = new ConfigurationCSV();
+
+            copy.SetFrom(new ConfigurationHTML { HasHeader = false, CultureCode = "de-DE" });
+
+            Assert.Equal((false, "de-DE"), (copy.HasHeader, copy.CultureCode));
         }
 
         [Fact]

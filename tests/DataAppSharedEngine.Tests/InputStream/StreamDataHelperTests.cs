@@ -35,7 +35,7 @@ public class StreamDataHelperTests
 
         var table = queue.ToTable();
 
-        Assert.Equal(new[] { "a", "b", "X1", "X2" }, table.Columns.Select(c => c.Name));
+        Assert.Equal(new[] { "a", "b", "X", "X1" }, table.Columns.Select(c => c.Name));
         Assert.Equal(new[] { "a1|b1||", "a2|b2|c2|", "a3|b3|c3|d3" },
                      table.Rows.Select(r => string.Join("|", Enumerable.Range(0, 4).Select(i => r[i]))));
         Assert.Equal(0, queue.BlockCount);

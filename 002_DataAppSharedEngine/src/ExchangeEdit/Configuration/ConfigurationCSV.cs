@@ -496,7 +496,7 @@ namespace DataApp.Shared.Engine.ExchangeEdit.Configuration
             ConfigurationCSV configCSV = configuration as ConfigurationCSV;
             // A configuration that is not CSV copies only the base settings. The delimiters and
             // header are kept.
-            base.SetFrom(configCSV);
+            base.SetFrom(configuration);
             if (configCSV != null)
             {
                 this._useEncodingHeader = configCSV._useEncodingHeader;

@@ -85,9 +85,9 @@ namespace DataApp.Shared.Engine.ExchangeEdit.Configuration
         public override void SetFrom(IConfiguration configuration)
         {
             ConfigurationFixedWidth configReader = configuration as ConfigurationFixedWidth;
-            // The base receives null when the type does not match. The fields of this type are
+            // The base settings are copied from any configuration. The fields of this type are
             // copied only when the cast works.
-            base.SetFrom(configReader);
+            base.SetFrom(configuration);
 
             // Check if cast is completed
             if (configReader != null)

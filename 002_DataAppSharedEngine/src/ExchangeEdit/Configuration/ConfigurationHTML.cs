@@ -162,7 +162,7 @@ namespace DataApp.Shared.Engine.ExchangeEdit.Configuration
             // A configuration that is not HTML copies only the base settings. All HTML-specific
             // fields stay unchanged.
             ConfigurationHTML configHTML = configuration as ConfigurationHTML;
-            base.SetFrom(configHTML);
+            base.SetFrom(configuration);
             if (configHTML != null)
             {
                 this._elementIndex = configHTML._elementIndex;

@@ -95,10 +95,9 @@ namespace DataApp.Shared.Engine.ExchangeEdit.Configuration
         //
         public override void SetFrom(Interface.IConfiguration configuration)
         {
-            // A configuration that is not JSON still has its base settings applied. Passing null
-            // makes this a no-op.
+            // A configuration that is not JSON still has its base settings applied.
             ConfigurationJSON configJSON = configuration as ConfigurationJSON;
-            base.SetFrom(configJSON);
+            base.SetFrom(configuration);
             if (configJSON != null)
             {
                 this._containerPath = configJSON._containerPath;

@@ -38,9 +38,9 @@ namespace DataApp.Shared.Engine.ExchangeEdit.Configuration
         public override void SetFrom(IConfiguration configuration)
         {
             ConfigurationMarkdown configurationOfType = configuration as ConfigurationMarkdown;
-            // The base receives null when the type does not match. The width is copied only when
+            // The base settings are copied from any configuration. The width is copied only when
             // the cast works.
-            base.SetFrom(configurationOfType);
+            base.SetFrom(configuration);
 
             // Check if cast is completed
             if (configurationOfType != null)

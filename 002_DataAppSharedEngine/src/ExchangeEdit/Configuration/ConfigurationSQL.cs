@@ -103,9 +103,9 @@ namespace DataApp.Shared.Engine.ExchangeEdit.Configuration
         public override void SetFrom(IConfiguration configuration)
         {
             ConfigurationSQL configReader = configuration as ConfigurationSQL;
-            // The base receives null when the type does not match. The SQL fields are copied only
+            // The base settings are copied from any configuration. The SQL fields are copied only
             // when the cast works.
-            base.SetFrom(configReader);
+            base.SetFrom(configuration);
 
             // Check if cast is completed
             if (configReader != null)

@@ -55,7 +55,7 @@ namespace DataApp.Shared.Engine.ExchangeEdit.Configuration
             // If the source is not a token configuration, only the base fields are copied and the
             // current TokenSet is kept.
             ConfigurationToken configToken = configuration as ConfigurationToken;
-            base.SetFrom(configToken);
+            base.SetFrom(configuration);
             if (configToken != null)
             {
                 this._tokenSet = new TokenSet(configToken._tokenSet);

@@ -112,7 +112,7 @@ namespace DataApp.Shared.Engine.ExchangeEdit.Configuration
             // A configuration of another type has only its shared base settings copied. The XML
             // fields are left as they are.
             ConfigurationXML configXML = configuration as ConfigurationXML;
-            base.SetFrom(configXML);
+            base.SetFrom(configuration);
             if (configXML != null)
             {
                 this._containerPath = configXML._containerPath;

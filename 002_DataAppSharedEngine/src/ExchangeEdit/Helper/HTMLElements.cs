@@ -39,8 +39,7 @@ namespace DataApp.Shared.Engine.ExchangeEdit.Helper
         }
 
         /// <summary>
-        /// The font name and size go straight into the CSS. The font size uses the current
-        /// culture's number format, so 10.5 can come out as "10,5pt" in some locales.
+        /// The font name and size go straight into the CSS; the size in CSS's own number format.
         /// </summary>
         public static string GetPageStyle(string fontName, double fontSize, bool rowStyle)
         {
@@ -49,7 +48,7 @@ namespace DataApp.Shared.Engine.ExchangeEdit.Helper
             bufferOut.AppendLine(@"body, th, td, a");
             bufferOut.AppendLine(@"{");
             bufferOut.AppendLine(@"    font-family: '" + fontName + @"';");
-            bufferOut.AppendLine(@"    font-size: " + fontSize + @"pt;");
+            bufferOut.AppendLine(@"    font-size: " + fontSize.ToString(System.Globalization.CultureInfo.InvariantCulture) + @"pt;");
             bufferOut.AppendLine(@"}");
             bufferOut.AppendLine(@"table");
             bufferOut.AppendLine(@"{");

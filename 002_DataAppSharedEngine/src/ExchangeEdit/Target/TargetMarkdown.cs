@@ -268,8 +268,8 @@ namespace DataApp.Shared.Engine.ExchangeEdit.Target
 
             if (!String.IsNullOrEmpty(objValue))
             {
-                // Content is cut off once the buffer reaches width + 1. An escaped '|' can push
-                // the buffer past that limit, because the whole entity is appended at once.
+                // Content is cut off once width characters of it are written; an escaped '|'
+                // counts as the one character it stands for.
                 while (iIndex < objValue.Length && _outputBuffer.Length < maximum)
                 {
                     char charValue = objValue[iIndex];
@@ -277,8 +277,9 @@ namespace DataApp.Shared.Engine.ExchangeEdit.Target
                     {
                         case COLUMN_SEPERATOR:
                             // A literal '|' would end the cell, so it is written as an HTML
-                            // entity.
+                            // entity, whose five extra characters take no width.
                             _outputBuffer.Append("&#124;");
+                            maximum += 5;
                             break;
                         default:
                             // Control and whitespace characters, including tab and newline,
@@ -714,8 +715,8 @@ namespace DataApp.Shared.Engine.ExchangeEdit.Target
             {
                 DateTime valueDateTime = (DateTime)objConverted;
                 _textStorage.Output.Write('\'');
-                // ToString(format) here uses the current thread culture, not this.Culture.
-                _textStorage.Output.Write(valueDateTime.ToString(format));
+                // SQL literals are culture-invariant, whatever the thread's culture.
+                _textStorage.Output.Write(valueDateTime.ToString(format, System.Globalization.CultureInfo.InvariantCulture));
                 _textStorage.Output.Write('\'');
             }
         }
@@ -724,8 +725,9 @@ namespace DataApp.Shared.Engine.ExchangeEdit.Target
         {
             if (ColumnExtensions.TryParseValue(textType, this.Culture, objValue, out Object objConverted))
             {
-                // If the value does not parse for the culture, nothing at all is written.
-                _textStorage.Output.Write(objConverted);
+                // If the value does not parse for the culture, nothing at all is written; SQL
+                // literals are culture-invariant.
+                _textStorage.Output.Write(Convert.ToString(objConverted, System.Globalization.CultureInfo.InvariantCulture));
             }
         }
 

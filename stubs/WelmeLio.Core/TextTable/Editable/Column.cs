@@ -136,9 +136,14 @@ namespace WelmeLio.Core.TextTable.Storage.TextStoreEditable
             return InsertExisting(index, copy);
         }
 
-        /// <summary>Adds a column named <paramref name="prefix"/> and the first number not yet used ("X1", "X2"...).</summary>
+        /// <summary>
+        /// Adds a column named <paramref name="prefix"/>, or, when that name is taken, the prefix and the
+        /// first number not yet used ("X1", "X2"...).
+        /// </summary>
         public Column AddNextName(string prefix)
         {
+            if (IndexOf(prefix) < 0)
+                return Add(prefix);
             int number = 1;
             while (IndexOf(prefix + number) >= 0)
                 number++;
