@@ -11,7 +11,8 @@ namespace DataApp.Shared.WPFGUI.EditorCleanerGroup.TemplateSelector
 	{
 		public override DataTemplate? SelectTemplate(object item, DependencyObject container)
 		{
-			DataApp.Shared.Engine.DataClean.Rules.CleanRule_Base? rule = item as DataApp.Shared.Engine.DataClean.Rules.CleanRule_Base;
+			// The rule lists hold view items (ItemList/ItemSelect) that carry the rule as Model.
+			DataApp.Shared.Engine.DataClean.Rules.CleanRule_Base? rule = (item?.GetType().GetProperty("Model")?.GetValue(item) ?? item) as DataApp.Shared.Engine.DataClean.Rules.CleanRule_Base;
 
 			// This default is used for non-rule items and for RuleClass values with no case below.
 			string? resourceString = "DataStream.Cleaner.Templates.Home.View";
