@@ -136,7 +136,7 @@ namespace DataApp.Shared.WPFGUI.EditorCleaner.Operation.Row
 			}
 			// A demo processor is used, so the preview shows tokens resolved against sample data,
 			// with unresolved ones shown as "#Missing#".
-			TokenProcessor tokenProcessor = TokenMacro.CreateDemo(TokenAreaClean.Column);
+			TokenProcessor tokenProcessor = TokenMacro.CreateDemo(TokenAreaClean.Cell);
 			EditorTokenParameters editorTokenParameters = new EditorTokenParameters(tokenProcessor.Resolver, new Predicate<string>(this.FilterField), (string template) => tokenProcessor.ResolveStringTokens(template, "#Missing#"), "New Value");
 			editorTokenParameters.FieldTemplate = itemList.Model.ValueTemplate;
 			if (base.ViewManager.ShowViewInline<WindowEditorTokenModel>(this, delegate(WindowEditorTokenModel re)
