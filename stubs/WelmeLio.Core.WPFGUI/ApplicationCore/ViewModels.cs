@@ -44,7 +44,7 @@ namespace WelmeLio.Core.MVVM.Helper
 {
     /// <summary>
     /// Opens the window registered for a view-model type as a dialog. The host registers each
-    /// view-model type with its window type.
+    /// view-model type with its window type. A window view model hears when its window is activated.
     /// </summary>
     public class ViewManager
     {
@@ -71,6 +71,8 @@ namespace WelmeLio.Core.MVVM.Helper
                 return null;
             Window window = create();
             window.DataContext = viewModel;
+            if (viewModel is WelmeLio.ApplicationCore.WPF.ViewModel.BaseWindowViewModel windowModel)
+                window.Activated += (sender, args) => windowModel.ViewActivated();
             Window ownerWindow = Application.Current?.Windows.OfType<Window>().FirstOrDefault(w => w.IsActive);
             if (ownerWindow != null && ownerWindow != window)
                 window.Owner = ownerWindow;

@@ -36,8 +36,9 @@ public class DataBroker
 
     public void Initialise(StageColumnCollection sourceSchema)
     {
-        // Source columns must be set before the column actions run, as they build the column map
-        // from them.
+        // The processors are initialised first (as the engine's broker does); source columns must
+        // be set before the column actions run, as they build the column map from them.
+        _processorExecutor.Initialise(_processorContext);
         _dataStage.UpdateSourceColumns(sourceSchema);
 
         // Column name actions run before column actions, which receive the stage's column map.
@@ -54,7 +55,8 @@ public class DataBroker
         // The row must be staged before row and cell actions read it.
         _dataStage.SetSourceRow(rowDataSource);
 
-        // Row actions run before cell actions for each row.
+        // Row actions run before cell actions for each row; selectors start each row afresh.
+        _processorExecutor.ResetRowSelectors();
         _processorExecutor.ExecuteRowActions(_processorContext);
         _processorExecutor.ExecuteCellActions(_processorContext);
 
@@ -64,5 +66,6 @@ public class DataBroker
 
     public void Finalise(bool bSuccessful)
     {
+        _processorExecutor.Finalize(_processorContext);
     }
 }

@@ -192,7 +192,7 @@ namespace DataApp.Shared.WPFGUI.ViewWindow.TableEditor
 
 		private void Window_Closing(object sender, CancelEventArgs e)
 		{
-
+			e.Cancel = !ViewModel.ConfirmClose();
 		}
 
 		private void Window_Closed(object sender, EventArgs e)
