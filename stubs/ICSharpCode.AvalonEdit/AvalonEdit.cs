@@ -1,5 +1,6 @@
 // Stand-in for AvalonEdit (not served here): a text document with change events and undo limit,
-// highlighting definitions loaded from .xshd XML, and a plain TextBox-based editor.
+// highlighting definitions read from .xshd XML (the plain editor draws no colours), and a plain
+// TextBox-based editor.
 using System;
 using System.Collections.Generic;
 using System.Windows;
@@ -34,8 +35,6 @@ namespace ICSharpCode.AvalonEdit.Document
         public StringTextSource RemovedText { get; }
 
         public StringTextSource InsertedText { get; }
-
-        public int RemovalLength => RemovedText.Text.Length;
 
         public int InsertionLength => InsertedText.Text.Length;
     }
@@ -99,8 +98,6 @@ namespace ICSharpCode.AvalonEdit.Document
 
         public UndoStack UndoStack { get; } = new UndoStack();
 
-        public int TextLength => _text.Length;
-
         public string Text
         {
             get => _text;
@@ -142,30 +139,14 @@ namespace ICSharpCode.AvalonEdit.Document
 
 namespace ICSharpCode.AvalonEdit.Highlighting
 {
-    /// <summary>A named syntax definition: its colours and the word lists and spans of its rules, as read from the .xshd.</summary>
+    /// <summary>A syntax definition read from a .xshd.</summary>
     public interface IHighlightingDefinition
     {
-        string Name { get; }
-
-        IDictionary<string, string> Colors { get; }
-
-        IList<string> Keywords { get; }
     }
 
     public class HighlightingManager
     {
-        private readonly Dictionary<string, IHighlightingDefinition> _definitions = new Dictionary<string, IHighlightingDefinition>(StringComparer.OrdinalIgnoreCase);
-
         public static HighlightingManager Instance { get; } = new HighlightingManager();
-
-        public void RegisterHighlighting(IHighlightingDefinition definition)
-        {
-            if (!string.IsNullOrEmpty(definition?.Name))
-                _definitions[definition.Name] = definition;
-        }
-
-        public IHighlightingDefinition GetDefinition(string name)
-            => name != null && _definitions.TryGetValue(name, out var definition) ? definition : null;
     }
 }
 
@@ -175,40 +156,17 @@ namespace ICSharpCode.AvalonEdit.Highlighting.Xshd
     {
         private class Definition : IHighlightingDefinition
         {
-            public string Name { get; set; }
-
-            public IDictionary<string, string> Colors { get; } = new Dictionary<string, string>();
-
-            public IList<string> Keywords { get; } = new List<string>();
         }
 
-        /// <summary>Reads a SyntaxDefinition: its name, its Color elements (name to foreground) and its Word entries.</summary>
+        /// <summary>Reads a SyntaxDefinition through (XML that is not well formed throws).</summary>
         public static IHighlightingDefinition Load(XmlReader reader, HighlightingManager manager)
         {
             if (reader == null)
                 throw new ArgumentNullException(nameof(reader));
-            var definition = new Definition();
             while (reader.Read())
             {
-                if (reader.NodeType != XmlNodeType.Element)
-                    continue;
-                switch (reader.LocalName)
-                {
-                    case "SyntaxDefinition":
-                        definition.Name = reader.GetAttribute("name");
-                        break;
-                    case "Color":
-                        string name = reader.GetAttribute("name");
-                        if (name != null)
-                            definition.Colors[name] = reader.GetAttribute("foreground");
-                        break;
-                    case "Word":
-                        definition.Keywords.Add(reader.ReadElementContentAsString());
-                        break;
-                }
             }
-            manager?.RegisterHighlighting(definition);
-            return definition;
+            return new Definition();
         }
     }
 }

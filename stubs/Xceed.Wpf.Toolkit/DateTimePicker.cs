@@ -43,8 +43,6 @@ namespace Xceed.Wpf.Toolkit
             set => SetValue(FormatProperty, value);
         }
 
-        public string FormatString { get; set; }
-
         /// <summary>Whether the time part can be picked (the text always shows the whole value).</summary>
         public Visibility TimePickerVisibility { get; set; } = Visibility.Visible;
 
@@ -66,7 +64,6 @@ namespace Xceed.Wpf.Toolkit
                 case DateTimeFormat.SortableDateTime: return "s";
                 case DateTimeFormat.UniversalSortableDateTime: return "u";
                 case DateTimeFormat.YearMonth: return "Y";
-                case DateTimeFormat.Custom: return string.IsNullOrEmpty(FormatString) ? "F" : FormatString;
                 default: return "F";
             }
         }

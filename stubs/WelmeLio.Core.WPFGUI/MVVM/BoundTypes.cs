@@ -79,9 +79,6 @@ namespace WelmeLio.Core.MVVM.ViewModel.BoundTypes
             _factory = factory ?? throw new ArgumentNullException(nameof(factory));
         }
 
-        /// <summary>The model of the item at the index.</summary>
-        public TModel ModelAt(int index) => this[index].Model;
-
         /// <summary>The item that holds the model, or null.</summary>
         public TItem this[TModel model]
         {

@@ -18,7 +18,6 @@ namespace WelmeLio.Core.Architecture.Interface
     /// <summary>A started action, seen by the code that started it.</summary>
     public interface ITracker
     {
-        bool IsComplete { get; }
         bool IsCancelled { get; }
         Exception Error { get; }
         void Cancel();
@@ -52,11 +51,7 @@ namespace WelmeLio.Core.Architecture.AsyncWorker
 
         public string Message { get; private set; }
 
-        public int ProgressMaximum { get; private set; }
-
         public int Progress { get; private set; }
-
-        public bool IsComplete => _done.WaitOne(0);
 
         public bool IsCancelled => _cancelled;
 
@@ -64,7 +59,6 @@ namespace WelmeLio.Core.Architecture.AsyncWorker
 
         public void Initialise(int progressMaximum)
         {
-            ProgressMaximum = progressMaximum;
             Progress = 0;
         }
 
@@ -89,14 +83,6 @@ namespace WelmeLio.Core.Architecture.AsyncWorker
             var monitor = new Monitor<TParams, TResult>(parameter);
             var thread = new Thread(() => Run(action, monitor, callback)) { IsBackground = true, Name = typeof(TAction).Name };
             thread.Start();
-            return monitor;
-        }
-
-        /// <summary>Runs the action on this thread; errors are kept on the monitor.</summary>
-        public static Monitor<TParams, TResult> Run<TParams, TResult>(IAsynAction<TParams, TResult> action, TParams parameter)
-        {
-            var monitor = new Monitor<TParams, TResult>(parameter);
-            Run(action, monitor, null);
             return monitor;
         }
 

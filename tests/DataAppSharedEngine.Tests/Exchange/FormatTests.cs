@@ -18,6 +18,7 @@ using DataApp.Shared.Engine.Scripting.Template;
 using Microsoft.Data.Sqlite;
 using WelmeLio.Core.Architecture.AsyncWorker;
 using WelmeLio.Core.TextTable.Storage.Shared.Constants;
+using DataAppSharedEngine.Tests.ExchangeEdit;
 using Xunit;
 
 namespace DataAppSharedEngine.Tests.Exchange
@@ -153,17 +154,14 @@ namespace DataAppSharedEngine.Tests.Exchange
         [Fact]
         public void PreviewActionsLoadASource()
         {
-            var buffer = ActionRunner.Run(new LoadBufferTableAction(), new LoadBufferTableParams { Source = Csv("A,B\n1,2\n3,4\n5,6\n"), RowCount = 2 });
-            Assert.Null(buffer.Error);
-            var result = buffer.Result.Result;
+            var result = ExchangeEditTests.Run<LoadBufferTableAction, LoadBufferTableParams, LoadBufferTableResult>(new LoadBufferTableParams { Source = Csv("A,B\n1,2\n3,4\n5,6\n"), RowCount = 2 }).Result.Result;
             Assert.Equal(new[] { "A", "B" }, result.Columns.Select(c => c.Name));
             Assert.Equal(2, result.Rows.Count);
             Assert.Equal("4", result.Rows[1][1]);
 
             var csv = new CSVSourceDescriptor(Folder("raw.csv", "A,B\r\n1,2\r\n3,4\r\n"), new CSVSourceInstance(), string.Empty, "raw.csv");
-            var text = ActionRunner.Run(new LoadSourceTextAction(), new LoadSourceTextParams { Source = csv, LineCount = 2 });
-            Assert.Null(text.Error);
-            Assert.Equal("A,B" + Environment.NewLine + "1,2" + Environment.NewLine, text.Result.Result);
+            var text = ExchangeEditTests.Run<LoadSourceTextAction, LoadSourceTextParams, LoadSourceTextResult>(new LoadSourceTextParams { Source = csv, LineCount = 2 }).Result;
+            Assert.Equal("A,B" + Environment.NewLine + "1,2" + Environment.NewLine, text.Result);
         }
     }
 }

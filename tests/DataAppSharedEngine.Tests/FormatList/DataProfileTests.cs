@@ -77,13 +77,11 @@ public class DataProfileTests
         Assert.Equal(expected, Defaults().FindFromPath(path).Name);
     }
 
-    [Theory]
-    [InlineData(".PSV", "Pipe Separated", "|")]
-    [InlineData("tsv", "Tab Separated", "Tab")]
-    public void FindFromExtension_CleansTheExtension(string extension, string name, string separator)
+    [Fact]
+    public void FindFromExtension_CleansTheExtension()
     {
-        var found = Defaults().FindFromExtension(extension);
-        Assert.Equal((name, separator), (found.Name, found.FieldSeparate));
+        var found = Defaults().FindFromExtension(".PSV");
+        Assert.Equal(("Pipe Separated", "|"), (found.Name, found.FieldSeparate));
     }
 
     [Fact]

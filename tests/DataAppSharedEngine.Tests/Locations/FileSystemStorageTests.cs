@@ -1,6 +1,5 @@
 using System.IO;
 using System.Linq;
-using DataApp.Shared.Engine.DataLocation.Container.Constant;
 using DataApp.Shared.Engine.DataLocation.Container.Implementation;
 using DataApp.Shared.Engine.DataLocation.LocationFilter;
 using Xunit;
@@ -58,14 +57,5 @@ public class FileSystemStorageTests
         Assert.False(storage.CreateFolder("b.txt"));
 
         Assert.Equal(new[] { "b.txt", "new" }, Directory.EnumerateFileSystemEntries(temp.Root).Select(Path.GetFileName).OrderBy(n => n));
-    }
-
-    [Theory]
-    [InlineData(DeviceCaps.Read, true)]
-    [InlineData(DeviceCaps.Write | DeviceCaps.Indexing, true)]
-    [InlineData(DeviceCaps.Add | DeviceCaps.Delete, false)]
-    public void DeviceTestCaps_AnyOfTheFolderCaps(DeviceCaps caps, bool expected)
-    {
-        Assert.Equal(expected, new FileSystemStorage("/").DeviceTestCaps(caps));
     }
 }

@@ -3,7 +3,6 @@ using System.Linq;
 using DataApp.Shared.Engine.DataLocation.Actions;
 using DataApp.Shared.Engine.DataLocation.Location.Implimentation;
 using DataApp.Shared.Engine.DataLocation.LocationFilter;
-using WelmeLio.Core.Architecture.AsyncWorker;
 using WelmeLio.Core.Architecture.Interface;
 using Xunit;
 
@@ -13,12 +12,7 @@ namespace DataAppSharedEngine.Tests.Locations;
 public class LocationActionTests
 {
     private static TResult Run<TAction, TParams, TResult>(TParams parameter) where TAction : IAsynAction<TParams, TResult>, new()
-    {
-        var tracker = ActionRunner.Start<TAction, TParams, TResult>(parameter, null);
-        Assert.True(tracker.Wait(10000));
-        Assert.Null(tracker.Error);
-        return tracker.Result;
-    }
+        => DataAppSharedEngine.Tests.ExchangeEdit.ExchangeEditTests.Run<TAction, TParams, TResult>(parameter).Result;
 
     private static TempFolder Tree()
     {

@@ -101,7 +101,6 @@ namespace WelmeLio.Core.TextTable.Storage.TextStoreEditable
     {
         private readonly List<Column> _columns = new List<Column>();
         private uint _nextID;
-        private int _editDepth;
 
         /// <summary>Raised when columns are added, removed or moved.</summary>
         public event ColumnChangeEventHandler ColumnChange;
@@ -109,9 +108,6 @@ namespace WelmeLio.Core.TextTable.Storage.TextStoreEditable
         public int Count => _columns.Count;
 
         public Column this[int index] => _columns[index];
-
-        /// <summary>True between <see cref="BeginEdit"/> and the matching <see cref="EndEdit"/>.</summary>
-        public bool IsEditing => _editDepth > 0;
 
         public Column Add(string name) => Insert(_columns.Count, name);
 
@@ -241,12 +237,13 @@ namespace WelmeLio.Core.TextTable.Storage.TextStoreEditable
             ColumnChange?.Invoke(this, new ColumnChangeEventArgs(ColumnChangeType.MOVE));
         }
 
-        public void BeginEdit() => _editDepth++;
+        /// <summary>Marks the start of a batch of column changes; each change is still reported as it happens.</summary>
+        public void BeginEdit()
+        {
+        }
 
         public void EndEdit()
         {
-            if (_editDepth > 0)
-                _editDepth--;
         }
 
         public IEnumerator<Column> GetEnumerator() => _columns.GetEnumerator();
