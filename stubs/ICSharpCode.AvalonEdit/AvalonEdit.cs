@@ -216,7 +216,9 @@ namespace ICSharpCode.AvalonEdit
             if (_syncing)
                 return;
             _syncing = true;
+            int caret = CaretIndex;
             base.Text = _document?.Text ?? string.Empty;
+            CaretIndex = Math.Min(caret, base.Text.Length);
             _syncing = false;
         }
     }

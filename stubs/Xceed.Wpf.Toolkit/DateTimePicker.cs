@@ -20,7 +20,10 @@ namespace Xceed.Wpf.Toolkit
         Custom
     }
 
-    /// <summary>A plain picker: a TextBox that shows <see cref="Value"/> in <see cref="Format"/>.</summary>
+    /// <summary>
+    /// A plain picker: a TextBox that shows <see cref="Value"/> in <see cref="Format"/>; typed text
+    /// becomes the value when the box loses focus.
+    /// </summary>
     public class DateTimePicker : TextBox
     {
         public static readonly DependencyProperty ValueProperty = DependencyProperty.Register(
@@ -45,6 +48,15 @@ namespace Xceed.Wpf.Toolkit
 
         /// <summary>Whether the time part can be picked (the text always shows the whole value).</summary>
         public Visibility TimePickerVisibility { get; set; } = Visibility.Visible;
+
+        protected override void OnLostFocus(RoutedEventArgs e)
+        {
+            base.OnLostFocus(e);
+            // Text that is not a date shows the value again.
+            if (DateTime.TryParse(Text, out DateTime typed))
+                Value = typed;
+            ShowValue();
+        }
 
         private void ShowValue()
         {

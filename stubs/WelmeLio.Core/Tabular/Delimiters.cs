@@ -71,7 +71,7 @@ namespace WelmeLio.Core.TextTable.Shared
                 FieldClose = other.FieldClose;
         }
 
-        /// <summary>A character as typeable text: "Tab", "Space", "\n", "\r", "U+0001"; null as empty.</summary>
+        /// <summary>A character as typeable text: "Tab", "Spc", "\n", "\r", "U+0001"; null as empty.</summary>
         public static string EncodeChar(char? value)
         {
             if (!value.HasValue)
@@ -79,7 +79,7 @@ namespace WelmeLio.Core.TextTable.Shared
             switch (value.Value)
             {
                 case '\t': return "Tab";
-                case ' ': return "Space";
+                case ' ': return "Spc";
                 case '\n': return "\\n";
                 case '\r': return "\\r";
             }
@@ -94,7 +94,7 @@ namespace WelmeLio.Core.TextTable.Shared
             switch (text.Trim().ToLowerInvariant())
             {
                 case "tab": case "\\t": return '\t';
-                case "space": return ' ';
+                case "spc": return ' ';
                 case "\\n": return '\n';
                 case "\\r": return '\r';
             }
