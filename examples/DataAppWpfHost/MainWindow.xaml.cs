@@ -183,26 +183,28 @@ namespace DataAppWpfHost
             IContainer container = exportParams.ExportTarget == WindowExportTextModel.ExportTarget.File
                 ? new FileContainer(exportParams.TargetPath)
                 : buffer;
-            ITarget target = exportParams.Configuration.CreateAdaptor(null, container).CreateTarget();
-            try
+            using (ITarget target = exportParams.Configuration.CreateAdaptor(null, container).CreateTarget())
             {
-                if (target is ITargetPreview preview)
+                try
                 {
-                    preview.PreviewStart(source.Columns);
+                    if (target is ITargetPreview preview)
+                    {
+                        preview.PreviewStart(source.Columns);
+                        for (int i = 0; i < source.Rows.Count; i++)
+                            preview.PreviewRow(source.Columns, source.Rows[i]);
+                        preview.PreviewEnd(source.Columns);
+                    }
+                    target.Open(source.Columns);
                     for (int i = 0; i < source.Rows.Count; i++)
-                        preview.PreviewRow(source.Columns, source.Rows[i]);
-                    preview.PreviewEnd(source.Columns);
+                        target.WriteRow(source.Columns, source.Rows[i]);
+                    target.Close(true);
                 }
-                target.Open(source.Columns);
-                for (int i = 0; i < source.Rows.Count; i++)
-                    target.WriteRow(source.Columns, source.Rows[i]);
-                target.Close(true);
-            }
-            catch (Exception exc)
-            {
-                target.Close(false);
-                MessageBox.Show(this, exc.Message, "Export");
-                return;
+                catch (Exception exc)
+                {
+                    target.Close(false);
+                    MessageBox.Show(this, exc.Message, "Export");
+                    return;
+                }
             }
             if (container == buffer)
                 Clipboard.SetText(buffer.BufferText ?? string.Empty);
