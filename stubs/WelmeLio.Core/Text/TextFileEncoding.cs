@@ -148,7 +148,7 @@ namespace WelmeLio.Core.Text.TextFile
                 return null;
             int lineEnd = end > start && buffer[end - 1] == '\r' ? end - 1 : end;
             string name = Encoding.ASCII.GetString(buffer, start, lineEnd - start);
-            if (name.Length == 0 || !name.All(c => char.IsLetterOrDigit(c) || c == '-' || c == '_' || c == '.' || c == ':'))
+            if (name.Length == 0 || !name.All(c => char.IsLetterOrDigit(c) || c == '-' || c == '_' || c == '.'))
                 return null;
             try
             {
