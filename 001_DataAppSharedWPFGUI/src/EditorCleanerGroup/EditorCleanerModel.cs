@@ -542,7 +542,7 @@ namespace DataApp.Shared.WPFGUI.EditorCleanerGroup
                     this.ClearSelection();
                     foreach (var cleanRule in pasteRules)
                     {
-                        rulesContainer.Insert(insertIndex, cleanRule);
+                        rulesContainer.Insert(insertIndex++, cleanRule);
                     }
                 }
                 finally

@@ -197,16 +197,22 @@ namespace DataApp.Shared.Engine.FormatList
       switch (changeAction) {
       case CollectionChangeAction.Add:
         // Added items get this collection as owner, which resets their ordinal before the ordinals
-        // from the added index onward are rebuilt.
+        // from the added index onward are rebuilt. An edit of an item's field counts as a change.
         this[intIndex].SetOwner(this);
+        this[intIndex].PropertyChanged += Item_PropertyChanged;
         _UpdateOrdinals(intIndex);
         break;
       case CollectionChangeAction.Remove:
         // The removed item is still at its index here, so the items after it get the ordinals
         // they have once it is gone.
         this[intIndex].SetOwner(null);
+        this[intIndex].PropertyChanged -= Item_PropertyChanged;
         for (int nIndex = intIndex + 1; nIndex < base.Count; nIndex++)
           base[nIndex].Ordinal = nIndex - 1;
+        break;
+      case CollectionChangeAction.Clear:
+        foreach (DataProfile profile in this)
+          profile.PropertyChanged -= Item_PropertyChanged;
         break;
       case CollectionChangeAction.Insert:
         // Only ordinals are rebuilt for an insert; ownership is set on the add path.

@@ -3,7 +3,9 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.Collections.Specialized;
 using System.ComponentModel;
+using System.Linq;
 using System.Runtime.CompilerServices;
 using WelmeLio.Core.MVVM.ViewModel.Events;
 
@@ -29,16 +31,23 @@ namespace WelmeLio.Core.MVVM.ViewModel
     {
         public event EventHandler<ModelPropertyChangedEventArgs<T>> ModelPropertyChanged;
 
-        /// <summary>Replaces the contents with the given items.</summary>
+        /// <summary>Replaces the contents with the given items, announced as one reset of the list.</summary>
         public void Load(IEnumerable<T> items)
         {
-            Clear();
-            if (items == null)
-                return;
-            foreach (var item in items)
-                Add(item);
+            CheckReentrancy();
+            OnListClearing();
+            Items.Clear();
+            foreach (var item in items ?? Enumerable.Empty<T>())
+            {
+                OnItemAdded(item);
+                Items.Add(item);
+            }
+            OnPropertyChanged(new PropertyChangedEventArgs(nameof(Count)));
+            OnPropertyChanged(new PropertyChangedEventArgs("Item[]"));
+            OnCollectionChanged(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Reset));
         }
 
+        /// <summary>Called when an item is about to be added, before the addition is announced.</summary>
         protected virtual void OnItemAdded(T item) { }
 
         protected virtual void OnItemRemoving(T item) { }
@@ -61,15 +70,15 @@ namespace WelmeLio.Core.MVVM.ViewModel
 
         protected override void InsertItem(int index, T item)
         {
-            base.InsertItem(index, item);
             OnItemAdded(item);
+            base.InsertItem(index, item);
         }
 
         protected override void SetItem(int index, T item)
         {
             OnItemRemoving(this[index]);
-            base.SetItem(index, item);
             OnItemAdded(item);
+            base.SetItem(index, item);
         }
 
         protected override void RemoveItem(int index)

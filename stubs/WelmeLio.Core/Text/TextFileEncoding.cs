@@ -18,7 +18,6 @@ namespace WelmeLio.Core.Text.TextFile
             Ascii = ENC_7_Bit_ASCII,
             /// <summary>The local ANSI code page (Windows-1252 here).</summary>
             ENC_8_Bit_Ansi_LCP = 2,
-            Windows = ENC_8_Bit_Ansi_LCP,
             /// <summary>UTF-8 written with a byte-order mark.</summary>
             Enc_UTF8 = 3,
             UTF8 = Enc_UTF8,
@@ -32,8 +31,9 @@ namespace WelmeLio.Core.Text.TextFile
             ENC_UTF16_BigEndian = 7,
             ENC_UTF32_LittleEndian = 8,
             ENC_UTF32_BigEndian = 9,
-            /// <summary>An encoding chosen by name elsewhere.</summary>
+            /// <summary>An encoding chosen by name elsewhere (a Windows code page).</summary>
             Enc_SpecificBigEndian = 10,
+            Windows = Enc_SpecificBigEndian,
             Specified = Enc_SpecificBigEndian,
             Custom = Enc_SpecificBigEndian,
             ISO_FR = Enc_SpecificBigEndian

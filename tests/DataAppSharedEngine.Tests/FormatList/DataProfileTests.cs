@@ -52,6 +52,18 @@ public class DataProfileTests
     }
 
     [Fact]
+    public void HasChanged_AfterAFieldEditOfALoadedProfile()
+    {
+        var profiles = new DataProfileCollection();
+        profiles.SetFromCopy(Defaults());
+        profiles.ResetChanged();
+
+        profiles[1].FieldSeparate = ";";
+
+        Assert.True(profiles.HasChanged());
+    }
+
+    [Fact]
     public void ToFileFromFile_KeepsEveryProfile()
     {
         using var temp = new TempFolder();
