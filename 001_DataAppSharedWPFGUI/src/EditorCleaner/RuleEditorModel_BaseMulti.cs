@@ -207,11 +207,12 @@ namespace DataApp.Shared.WPFGUI.EditorCleaner
         protected void UpdateMultiFieldSource<T, TProperty>(IEnumerable<T> containers, string propertyName, TProperty value)
         {
             Action<T, TProperty> actionSetPropertyValue = LamdaExtensions.GetPropertySetter<T, TProperty>(propertyName);
+            DataCleanRules dataCleaner = this.DataCleaner;
             try
             {
                 // Grouping the writes lets a single undo revert the change on all rules.
-                // DataCleaner must not be null here.
-                this.DataCleaner.EnterUndoBatch();
+                // Without a DataCleaner the writes are made without an undo batch.
+                dataCleaner?.EnterUndoBatch();
 
                 foreach (T container in containers)
                 {
@@ -220,7 +221,7 @@ namespace DataApp.Shared.WPFGUI.EditorCleaner
             }
             finally
             {
-                this.DataCleaner.ExitUndoBatch();
+                dataCleaner?.ExitUndoBatch();
             }
         }
     }
