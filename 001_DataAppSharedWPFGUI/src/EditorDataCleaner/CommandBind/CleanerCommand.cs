@@ -164,8 +164,16 @@ namespace DataApp.Shared.WPFGUI.EditorDataCleaner.CommandBind
 
         public void Reset()
         {
-            // After Reset, Gesture returns null and SetOwner would fail on the null gesture.
-            _gestureItem = null;
+            // After Reset, Gesture returns a fresh, empty gesture that stays hooked while owned.
+            if (_formatCollection != null)
+            {
+                _gestureItem.PropertyChanged -= new PropertyChangedEventHandler(_gestureItem_PropertyChanged);
+            }
+            _gestureItem = new GestureItem();
+            if (_formatCollection != null)
+            {
+                _gestureItem.PropertyChanged += new PropertyChangedEventHandler(_gestureItem_PropertyChanged);
+            }
             _cleanerFileName = string.Empty;
         }
 
