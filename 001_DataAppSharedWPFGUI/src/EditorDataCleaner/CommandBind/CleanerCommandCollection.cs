@@ -138,6 +138,10 @@ namespace DataApp.Shared.WPFGUI.EditorDataCleaner.CommandBind
 
                 case CollectionChangeAction.Remove:
                     this[intIndex].SetOwner(null);
+                    for (int n = intIndex + 1; n < this.Count; n++)
+                    {
+                        this[n].Ordinal = n - 1;
+                    }
                     break;
 
                 case CollectionChangeAction.Clear:
