@@ -69,7 +69,7 @@ public static class LocalCommandHelper
         {
             // A modifier on its own, such as pressing Ctrl or the Windows key alone, is not a
             // complete shortcut.
-            if ((key >= Key.LWin && key <= Key.RWin) || (key >= Key.LeftCtrl && key <= Key.RightAlt))
+            if ((key >= Key.LWin && key <= Key.RWin) || (key >= Key.LeftShift && key <= Key.RightAlt))
                 return false;
 
             // Any other key with Alt, Ctrl or Windows is accepted; Shift alone does not count as a
@@ -78,7 +78,7 @@ public static class LocalCommandHelper
         }
 
         // No modifiers, must be something that needs modifying (i.e. in the range A-Z, 0-9)
-        if ((key >= Key.D0 && key <= Key.D9) || (key >= Key.A && key <= Key.Z))
+        if ((key >= Key.D0 && key <= Key.D9) || (key >= Key.A && key <= Key.Z) || (key >= Key.LeftShift && key <= Key.RightShift))
             return false;
 
         // No modifiers, and doesn't need one
