@@ -39,7 +39,7 @@ namespace DataApp.Shared.WPFGUI.ViewControl.ConfigEditor.Model
             // applied and the XML fields keep their current values.
             ConfigurationXML xml = configuration as ConfigurationXML;
 
-            base.SetFrom(xml);
+            base.SetFrom(configuration);
 
             if (xml != null)
             {
