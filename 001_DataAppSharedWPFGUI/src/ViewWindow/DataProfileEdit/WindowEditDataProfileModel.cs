@@ -182,15 +182,14 @@ namespace DataApp.Shared.WPFGUI.ViewWindow.DataProfileEdit
 
         #region Complete Operation
         /// <summary>
-        /// Returns true only for "save"; any other parameter reports false without saving.
+        /// Returns whether the save succeeded for "save"; any other parameter reports false without saving.
         /// </summary>
         public bool? CompleteOperation(string parameter)
         {
             if (parameter == "save")
             {
                 // Perform Save Here
-                DataProfile_Save();
-                return true;
+                return DataProfile_Save();
             }
             return false;
         }
