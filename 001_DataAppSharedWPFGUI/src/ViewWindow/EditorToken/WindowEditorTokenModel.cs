@@ -176,8 +176,9 @@ namespace DataApp.Shared.WPFGUI.ViewWindow.EditorToken
                 strToken = "{" + strToken + "}";
                 // ValueSelLength is not used, so a selection is not replaced; the token is
                 // inserted before it.
-                _templateDocument.Insert(_inValueSelStart, strToken);
-                var intSelStart = _inValueSelStart + strToken.Length;
+                var intInsertAt = Math.Min(_inValueSelStart, _templateDocument.Text.Length);
+                _templateDocument.Insert(intInsertAt, strToken);
+                var intSelStart = intInsertAt + strToken.Length;
                 // Clamping keeps the caret within the text length, because the document may have
                 // been shortened by the time this runs.
                 this.ValueSelStart = Math.Min(_templateDocument.Text.Length, intSelStart);
