@@ -451,6 +451,9 @@ namespace DataApp.Shared.WPFGUI.ViewWindow.ExportText
         {
             if (parameter == "Export")
             {
+                if (_currentConfigPanel != null)
+                    _currentConfigPanel.CopyTo(CurrentConfiguration, false);
+                Rule_ToFile(_currentConfig);
                 SettingsSave();
                 UpdateReturnParams();
                 return true;
@@ -752,6 +755,10 @@ namespace DataApp.Shared.WPFGUI.ViewWindow.ExportText
 
         private void SyncExportTextPreviewComplete(ITracker<ExportTextPreviewResult> tracker)
         {
+            // Results from a preview that has since been replaced are ignored.
+            if (!ReferenceEquals(tracker, _trackerFormatText))
+                return;
+
             // The tracker is cleared even when the result throws, so Export is not left disabled.
             TaskFormatText = null;
 
