@@ -876,8 +876,12 @@ namespace DataApp.Shared.WPFGUI.ViewWindow.ImportCSV
             }
             catch (Exception) { }
 
-            Application.Current.Dispatcher.BeginInvoke(
-                new Action<LoadBufferTableResult>(SyncLoadDataComplete), sourceResult);
+            Application.Current.Dispatcher.BeginInvoke(new Action(() =>
+            {
+                // A load replaced by a newer one must not touch the newer load's state.
+                if (ReferenceEquals(tracker, _trackerLoadData))
+                    SyncLoadDataComplete(sourceResult);
+            }));
         }
 
         private void SyncLoadDataComplete(LoadBufferTableResult sourceResult)
