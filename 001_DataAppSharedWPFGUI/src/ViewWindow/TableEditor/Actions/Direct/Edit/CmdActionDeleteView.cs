@@ -65,7 +65,7 @@ namespace DataApp.Shared.WPFGUI.ViewWindow.TableEditor.Actions.Direct.Edit
 
         public static bool CanExecute(ActionContext context, object objParams)
         {
-            if (!context.Presenter.Selection.IsColumns() && !context.Presenter.Selection.IsEmpty())
+            if (!context.Presenter.Selection.IsEmpty())
             {
                 return true;
             }
