@@ -53,7 +53,10 @@ namespace DataApp.Shared.WPFGUI.ViewWindow.TableViewer.Actions.Direct.Edit
             }
             CellBlock cellBlock = new CellBlock();
             cellBlock.Capture(dataView, cbIter);
-            cellBlock.UpdateShape(selection.Shape);
+            if (!copyAll)
+            {
+                cellBlock.UpdateShape(selection.Shape);
+            }
 
             string text;
             IDataObject data = new DataObject();
