@@ -60,7 +60,7 @@ namespace DataApp.Shared.WPFGUI.ViewWindow.TableViewer.Actions.Direct.GridView
                 case ZoomDirection.Out:
                     return context.Presenter.GetFontSize() > 6.0;
                 case ZoomDirection.Reset:
-                    return !(context.Presenter.GetFontSize() == 11.0);
+                    return !(context.Presenter.GetFontSize() == 12.0);
             }
 
             return true;
