@@ -233,9 +233,9 @@ namespace DataApp.Shared.WPFGUI.ViewWindow.TableViewer.Model
             int columnIndex = presenter.Column;
 
 
-            // Only the row index is range-checked here; the column index is taken as given by the
-            // grid.
-            if (_dataSource.Rows.IsIndexInRange(presenter.Row))
+            // Both the row and column indices are range-checked here; requests outside either range
+            // leave the presenter untouched.
+            if (_dataSource.Rows.IsIndexInRange(presenter.Row) && _dataSource.Columns.IsIndexInRange(presenter.Column))
             {
                 Row row = _dataSource.Rows[rowIndex];
                 Column column = _dataSource.Columns[columnIndex];
