@@ -135,20 +135,30 @@ namespace DataApp.Shared.Engine.AsyncOperations.JobExecution.LogManagment.Manage
         return null;
 
       LogInstance logInstance;
-      lock (_objLock)
+      while (true)
       {
-        // The lookup and the creation happen under one lock, so two jobs using the same name share
-        // a single target.
-        if (_dictSources.TryGetValue(logName, out logInstance) == false)
+        lock (_objLock)
         {
-          var logTarget = funcCreate();
-          logInstance = new LogInstance(this, logName, logTarget);
-          _dictSources.Add(logName, logInstance);
+          // The lookup and the creation happen under one lock, so two jobs using the same name share
+          // a single target.
+          if (_dictSources.TryGetValue(logName, out logInstance) == false)
+          {
+            var logTarget = funcCreate();
+            logInstance = new LogInstance(this, logName, logTarget);
+            _dictSources.Add(logName, logInstance);
+          }
         }
+        // Entering the scope happens outside the lock, so a handle closing at the same moment could
+        // dispose the instance before this enter takes effect; in that case the instance is no longer
+        // registered, and the handle is released and the open is repeated.
+        var logHandle = logInstance.EnterUpdate();
+        lock (_objLock)
+        {
+          if (_dictSources.TryGetValue(logName, out var current) && ReferenceEquals(current, logInstance))
+            return logHandle;
+        }
+        (logHandle as IDisposable)?.Dispose();
       }
-      // Entering the scope happens outside the lock, so a handle closing at the same moment could
-      // dispose the instance before this enter takes effect.
-      return logInstance.EnterUpdate();
     }
 
     internal void RemoveLog(LogInstance logInstance)
