@@ -321,6 +321,7 @@ namespace DataApp.Shared.Engine.DataClean
                     OnCleanerChanged(CleanerChangeAction.Added, sender, sender[intPosition]);
                     break;
 
+                case CollectionChangeAction.Remove:
                 case CollectionChangeAction.Clear:
                     OnCleanerChanged(CleanerChangeAction.Removed, sender, (ICleanRuleElement)null);
                     break;
