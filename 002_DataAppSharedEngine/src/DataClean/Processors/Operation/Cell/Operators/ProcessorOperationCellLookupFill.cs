@@ -43,8 +43,8 @@ namespace DataApp.Shared.Engine.DataClean.Processors.Operation.Cell.Operators
             {
                 if(this._bIgnoreAccents)
                 {
-                    // Only the stored keys have their accents removed; the row key is looked up as
-                    // it is.
+                    // The stored keys have their accents removed; the row key is stripped the same
+                    // way before it is looked up.
                     this._dictLookup[DiacriticsHelper.RemoveDiacritics(currItem.Key)] = currItem.Value;
                 }
                 else
@@ -81,6 +81,10 @@ namespace DataApp.Shared.Engine.DataClean.Processors.Operation.Cell.Operators
                 // An empty key, or one not in the table, leaves the cell unchanged.
                 if(!string.IsNullOrEmpty(strKey))
                 {
+                    if(this._bIgnoreAccents)
+                    {
+                        strKey = DiacriticsHelper.RemoveDiacritics(strKey);
+                    }
                     string strValue;
                     if(this._dictLookup.TryGetValue(strKey, out strValue))
                     {
