@@ -247,9 +247,9 @@ namespace DataApp.Shared.Engine.DataClean.Processors.Operation.Cell.Operators
                     switch(this._rmMatch)
                     {
                         case RuleOperationCell_DateTimeReplace.ReplaceMatch.DateTime:
-                            // The exact compare uses the Action's include-time flag, not the Match
-                            // one; otherwise only the calendar dates are compared.
-                            if(this._bActionIncludeTime)
+                            // The exact compare is used when the Match includes the time;
+                            // otherwise only the calendar dates are compared.
+                            if(this._bMatchIncludeTime)
                             {
                                 bMatched = dtMatch == this._dtMatchDateTime;
                             }
@@ -325,7 +325,7 @@ namespace DataApp.Shared.Engine.DataClean.Processors.Operation.Cell.Operators
         /// </summary>
         private void MakeFormatRegex(string strSource, StringBuilder sbTarget)
         {
-            Regex re = new Regex(@"(\s+)|([y]+)|([M]+)|([d]+)|([h]+)|([m]+)|([s]+)|([f]+)|([t]+)|([z]+)");
+            Regex re = new Regex(@"(\s+)|([y]+)|([M]+)|([d]+)|([h]+)|([H]+)|([m]+)|([s]+)|([f]+)|([t]+)|([z]+)");
             MatchCollection mcMatches;
             Match mMatch;
             string strMatch, strPart;
@@ -380,6 +380,7 @@ namespace DataApp.Shared.Engine.DataClean.Processors.Operation.Cell.Operators
                                 if(strMatch.Length > 3) intMaxLength = 0;
                                 break;
                             case 'h':
+                            case 'H':
                                 strPart = "hr";
                                 intMinLength = (strMatch.Length < 2)?(1):(0);
                                 intMaxLength = Math.Max(strMatch.Length, 2);
