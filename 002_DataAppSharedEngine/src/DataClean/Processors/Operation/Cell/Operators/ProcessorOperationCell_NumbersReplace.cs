@@ -73,7 +73,7 @@ namespace DataApp.Shared.Engine.DataClean.Processors.Operation.Cell.Operators {
 		public override void Initialise(IProcessorContext processorContext) {
 			_sbBuffer.Length = 0;
 			if (_bMatchWholeNumber)
-				_sbBuffer.Append(@"\b");
+				_sbBuffer.Append(@"(?<!\w)");
 			// The number group allows an optional sign, so "-5" is read as one negative number.
 			_sbBuffer.Append("(?<num>[+-]?[0-9]+");
 			if (_bMatchDecimalNumber) {
@@ -101,7 +101,7 @@ namespace DataApp.Shared.Engine.DataClean.Processors.Operation.Cell.Operators {
 			if (_nDigits > 0)
 				_sbBuffer.Append('0', Math.Max(1, _nDigits));
 			else
-				_sbBuffer.Append(_nDecimalPlaces > 0 ? '0' : '#');
+				_sbBuffer.Append('0');
 			if (_nDecimalPlaces > 0) {
 				_sbBuffer.Append(".");
 				// DecimalPlaces fixes the places written, rounding as needed, e.g. 2 writes 1.005
