@@ -63,7 +63,7 @@ namespace DataApp.Shared.Engine.DataClean.Processors.Operation.Cell.Operators {
 					// Punctuation means anything but ASCII letters, digits and whitespace, so
 					// accented letters count as punctuation here.
 					strClassChars = @"[^A-Za-z0-9\s]";
-					strClassInverse = @"[A-Za-z0-9\s]";
+					strClassInverse = @"[A-Za-z0-9]";
 					break;
 				case RuleOperationCell_SpaceAdd.CharacterClass.Specific_Characters:
 					// Specific characters are escaped so characters such as "]" or "-" stay
