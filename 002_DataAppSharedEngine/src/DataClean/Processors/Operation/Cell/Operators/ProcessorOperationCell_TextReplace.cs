@@ -130,6 +130,7 @@ namespace DataApp.Shared.Engine.DataClean.Processors.Operation.Cell.Operators
             if (_reMatch != null)
             {
                 bool lastReplace = false;
+                int lastEnd = -1;
                 // An empty match right after a replaced match is dropped, so a pattern such as
                 // "x*" replaces "xx" once, not once for the run and again for the empty match
                 // after it.
@@ -138,9 +139,10 @@ namespace DataApp.Shared.Engine.DataClean.Processors.Operation.Cell.Operators
                     if (match.Length > 0)
                     {
                         lastReplace = true;
+                        lastEnd = match.Index + match.Length;
                         return match.Result(_strReplaceWithLocal);
                     }
-                    else if (!lastReplace)
+                    else if (!lastReplace || match.Index != lastEnd)
                     {
                         lastReplace = true;
                         return match.Result(_strReplaceWithLocal);
@@ -189,7 +191,7 @@ namespace DataApp.Shared.Engine.DataClean.Processors.Operation.Cell.Operators
                     sbExpression.Append(Search.EscapeRegex(strSearchFor));
                     break;
                 case RuleOperationCell_TextReplace.SearchOptions.Regular_Expression:
-                    sbExpression.Append(strSearchFor);
+                    sbExpression.Append("(?:").Append(strSearchFor).Append(")");
                     break;
                 case RuleOperationCell_TextReplace.SearchOptions.Wildcard:
                     sbExpression.Append(Search.WildCardToRegexString(strSearchFor));
