@@ -56,7 +56,7 @@ namespace DataApp.Shared.Engine.DataClean.Processors.Operation.Cell.Operators
                     // Start counts back from the end: "abcdefgh" with Offset 1 and Length 3 gives
                     // 8-1-3=4, reversing "efg".
                     nOffset = strSource.Length - _nOffset - _nLength;
-                    nLength = _nLength;
+                    nLength = _nLength + Math.Min(nOffset, 0);
                     break;
             }
             // Clamping keeps Array.Reverse inside the array; a section running past either end is
