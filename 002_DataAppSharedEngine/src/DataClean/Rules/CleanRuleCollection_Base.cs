@@ -82,6 +82,9 @@ namespace DataApp.Shared.Engine.DataClean.Rules
                     break;
                 case CollectionChangeAction.Remove:
                     base[intIndex].SetOwner(null);
+                    // A removal shifts every later item, so cached indexes from intIndex to the
+                    // end are cleared.
+                    ResetIndexes(intIndex);
                     break;
                 // On Reset, the cached indexes from intIndex onward are also cleared.
                 case CollectionChangeAction.Reset:
