@@ -101,10 +101,14 @@ namespace DataApp.Shared.Engine.DataClean.Rules.Operation.Cell.Rules
 
             set
             {
-                // The lower bound is 1, and MinLength is then capped at the current MaxLength. For
-                // example, with MaxLength 20, setting 50 stores 20.
+                // The lower bound is 1 and the upper bound is 100; MaxLength is raised to MinLength
+                // when needed. For example, with MaxLength 20, setting 50 stores 50 in both.
                 value = Math.Max(1, value);
-                value = Math.Min(_intMaxLength, value);
+                value = Math.Min(100, value);
+                if (value > _intMaxLength)
+                {
+                    MaxLength = value;
+                }
 
                 SetAndNotifyChanging(ref _intMinLength, value, nameof(MinLength), NotifyChanging);
             }
