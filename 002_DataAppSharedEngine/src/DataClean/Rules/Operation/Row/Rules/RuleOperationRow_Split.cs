@@ -116,8 +116,8 @@ namespace DataApp.Shared.Engine.DataClean.Rules.Operation.Row.Rules {
                     valid = !string.IsNullOrEmpty(_splitOnText);
                     break;
             }
-            // Only the row selector is checked by the base; ColumnSelectorID is not checked here.
-            return valid && base.CanExecute();
+            // Only the row selector is checked by the base; ColumnSelectorID is checked here.
+            return valid && _selectorIDColumn != Guid.Empty && base.CanExecute();
         }
         public override object Clone() {
             return new RuleOperationRow_Split(this);
