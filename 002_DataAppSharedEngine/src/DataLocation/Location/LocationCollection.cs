@@ -56,6 +56,9 @@ namespace DataApp.Shared.Engine.DataLocation.Location
 					// Removal disposes the location and its monitor, so a removed location must
 					// not be reused.
 					iLocInt?.Dispose ();
+					// A removal shifts every later item, so cached indexes from this position on
+					// are dropped.
+					ResetIndexes ( intIndex );
 					break;
 
 				case CollectionChangeAction.Replace:
