@@ -71,8 +71,8 @@ namespace DataApp.Shared.Engine.DataLocation.LocationFilter
 				return _lstTestFilters[i].Accept;
 			}
 
-			// No match means rejection, even when only reject filters are defined.
-			return false;
+			// No match means rejection, unless only reject filters are defined.
+			return _scFilterAccept.Count == 0;
 		}
 		#endregion
 		#region Private Methods
