@@ -97,9 +97,11 @@ namespace DataApp.Shared.Engine.DataLocation.Monitor.Implimentation
 
 		private void OnError ( object sender, ErrorEventArgs e )
 		{
-			// Watcher errors are swallowed: nothing is recorded and ChangeDetected is not raised.
+			// Events may have been lost, so the root is recorded and ChangeDetected is raised.
 			_ = sender;
 			_ = e;
+			AddFileName ( RootPath + Path.DirectorySeparatorChar );
+			OnChangeDetected ( );
 		}
 		#endregion
 		#endregion
