@@ -49,25 +49,28 @@ namespace DataApp.Shared.Engine.DataLocation.Monitor.Shared
 		}
 		#region IDeviceMonitor Members
 		public string RootPath => _rootPath;
-		public bool HasChanges => _setChangedFolders.Count > 0;
+		public bool HasChanges { get { lock ( _setChangedFolders ) { return _setChangedFolders.Count > 0; } } }
 
 		public List<string> GetChangedFolders ( )
 		{
-			if ( _setChangedFolders.Count == 0 )
+			lock ( _setChangedFolders )
 			{
-				// Returns null, not an empty list, when nothing changed; callers must check.
-				return null;
+				if ( _setChangedFolders.Count == 0 )
+				{
+					// Returns null, not an empty list, when nothing changed; callers must check.
+					return null;
+				}
+
+				var lstChangeFolders = ( from folder in ( from folder in _setChangedFolders
+														  orderby folder
+														  select folder )
+										select RemoveRoot ( folder ) ).ToList ( );
+				// Reading also clears the set, so each change is handed out once and HasChanges turns
+				// false.
+				_setChangedFolders.Clear ( );
+
+				return lstChangeFolders;
 			}
-
-			var lstChangeFolders = ( from folder in ( from folder in _setChangedFolders
-													  orderby folder
-													  select folder )
-									select RemoveRoot ( folder ) ).ToList ( );
-			// Reading also clears the set, so each change is handed out once and HasChanges turns
-			// false.
-			_setChangedFolders.Clear ( );
-
-			return lstChangeFolders;
 		}
 		#endregion
 		#endregion
@@ -85,7 +88,7 @@ namespace DataApp.Shared.Engine.DataLocation.Monitor.Shared
 		{
 			var strFolder = System.IO.Path.GetDirectoryName ( fileName );
 			// Only the containing folder is kept, so many files in one folder give one entry.
-			_setChangedFolders.Add ( strFolder );
+			lock ( _setChangedFolders ) { _setChangedFolders.Add ( strFolder ); }
 		}
 
 		private string RemoveRoot ( string fullPath )
