@@ -39,8 +39,8 @@ namespace DataApp.Shared.Engine.Exchange.Helper
                     break;
                 case WelmeLio.Core.Data.Schema.Shared.FieldType.Double:
                 case WelmeLio.Core.Data.Schema.Shared.FieldType.LongDouble:
-                    // Double types map to IntegerAuto, sized by numeric precision.
-                    dataColumn.DataType = StorageType.IntegerAuto;
+                    // Double types map to NumberDecimal, sized by numeric precision.
+                    dataColumn.DataType = StorageType.NumberDecimal;
                     dataColumn.DataSize = fieldSource.NumericPrecision;
                     break;
                 case WelmeLio.Core.Data.Schema.Shared.FieldType.Decimal:
