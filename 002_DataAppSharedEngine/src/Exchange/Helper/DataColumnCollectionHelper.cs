@@ -35,6 +35,9 @@ namespace DataApp.Shared.Engine.Exchange.Helper {
 				fieldName = $"Column_{column.Ordinal}";
 			} else {
 				fieldName = funcCleanName(column.Name);
+				if (string.IsNullOrWhiteSpace(fieldName)) {
+					fieldName = $"Column_{column.Ordinal}";
+				}
 				// On a clash the ordinal is appended, so a second "Price" at ordinal 4 becomes
 				// "Price_4". The suffixed name itself is not checked again.
 				if (stageColumns.Contains(fieldName)) {
