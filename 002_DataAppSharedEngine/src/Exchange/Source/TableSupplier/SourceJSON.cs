@@ -126,13 +126,16 @@ namespace DataApp.Shared.Engine.Exchange.Source.TableSupplier
                 return true;
             }
 
-            if (_jsonReader.Read())
+            while (_jsonReader.Read())
             {
                 _recordCurrent = _jsonReader.Record;
 
                 _rowCurrent = 0;
 
-                return true;
+                if (_recordCurrent.Rows.Count > 0)
+                {
+                    return true;
+                }
             }
 
             // End of input. The state is reset so CurrentRow returns null.
