@@ -109,16 +109,16 @@ namespace DataApp.Shared.Engine.Exchange.Source.TableSupplier
         {
             _rowCurrent++;
 
-            // When the current record is used up, the next record is pulled; a record with no rows
-            // still reports true here.
-            if ((_recordCurrent == null) || ((_rowCurrent >= _recordCurrent.Rows.Count)))
+            // When the current record is used up, the next record is pulled; records with no rows
+            // are passed over.
+            while ((_recordCurrent == null) || ((_rowCurrent >= _recordCurrent.Rows.Count)))
             {
                 if (_xmlReader.Read())
                 {
                     _recordCurrent = _xmlReader.Record;
                     // A fresh record starts at row 0, overriding the increment above.
                     _rowCurrent = 0;
-                    return true;
+                    continue;
                 }
 
                 _recordCurrent = null;
