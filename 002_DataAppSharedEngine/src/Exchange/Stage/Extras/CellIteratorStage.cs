@@ -88,6 +88,7 @@ namespace DataApp.Shared.Engine.Exchange.Stage.Extras
             {
                 yield return Value;
                 MoveNext();
+                if (_bWrap && _cellCurrent.Column == 0 && _cellCurrent.Row == _topRow) break;
             }
         }
 
@@ -120,13 +121,14 @@ namespace DataApp.Shared.Engine.Exchange.Stage.Extras
         /// <returns></returns>
         public IEnumerable<ICell> Cells()
         {
-            // The same rewind and shared cursor apply here. With Wrap set the loop never ends,
-            // because MoveNext never reaches Empty.
+            // The same rewind and shared cursor apply here. With Wrap set the loop stops once
+            // MoveNext returns to the first cell, because MoveNext never reaches Empty.
             MoveFirst();
             while (IsValid())
             {
                 yield return _cellCurrent;
                 MoveNext();
+                if (_bWrap && _cellCurrent.Column == 0 && _cellCurrent.Row == _topRow) break;
             }
         }
 
