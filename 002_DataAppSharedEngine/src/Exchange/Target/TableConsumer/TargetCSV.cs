@@ -37,7 +37,7 @@ namespace DataApp.Shared.Engine.Exchange.Target.TableConsumer
         /// </summary>
         private readonly CSVTargetDescriptor _targetDescriptor;
 	    /// <summary>
-	    /// Null whenever no sink is open: set on Open and Resume, cleared again by Suspend and by
+	    /// Null whenever no sink exists: set on Open, kept through Suspend and Resume, cleared by
 	    /// the final Close.
 	    /// </summary>
 	    private ISinkText _textStorage = null;
@@ -222,8 +222,8 @@ namespace DataApp.Shared.Engine.Exchange.Target.TableConsumer
 
         private void Sink_Open(bool appendText)
         {
-	        // The sink is only built once per open cycle; Resume after Suspend builds a new one
-	        // because Sink_Close clears it.
+	        // The sink is only built once per open cycle; Resume after Suspend reopens the same one
+	        // because only the final Sink_Close clears it.
 	        if (_textStorage == null)
 	        {
 		        // Helper, if the caller has defined the string-encoding to use, we honour that request.
@@ -268,8 +268,9 @@ namespace DataApp.Shared.Engine.Exchange.Target.TableConsumer
 				SetPreviewOutput(_textStorage);
 
 
-			// Clearing the sink makes a later Close a no-op and makes Resume build a new sink.
-			_textStorage = null;
+			// Clearing the sink after the final close makes a later Close a no-op; a suspended sink is kept for Resume.
+			if (finalClose)
+				_textStorage = null;
 	    }
     }
 }
