@@ -129,6 +129,7 @@ namespace DataApp.Shared.Engine.ExchangeEdit.Container.Writer
             // Move the file to the final destination
             // The 'ReplaceFile' method didnt work with
             // network based files
+            bool bOriginalDeleted = false;
             try
             {
                 if (bSucessful)
@@ -137,15 +138,26 @@ namespace DataApp.Shared.Engine.ExchangeEdit.Container.Writer
                     {
                         // Deleting and then moving is not atomic. If the move fails after the
                         // delete, neither file sits at the target name and the temporary file is
-                        // removed too.
+                        // kept as the only copy.
                         File.Delete(_strFileName);
+                        bOriginalDeleted = true;
                     }
                     File.Move(_strTempFileName, _strFileName);
                 }
             }
             catch
             {
-                bSucessful = false;
+                if (!bOriginalDeleted)
+                {
+                    try
+                    {
+                        File.Delete(_strTempFileName);
+                    }
+                    catch
+                    {
+                    }
+                }
+                throw;
             }
 
             if (!bSucessful)
