@@ -59,7 +59,7 @@ namespace DataApp.Shared.Engine.ExchangeEdit.Helper
 
             _bufferOut.AppendLine(@"<table>");
             // Clamps the record number into range, for example -3 becomes 0 and 99 with 10 rows
-            // becomes 9. With no rows at all the index becomes -1 and the row lookup fails.
+            // becomes 9. With no rows at all the index becomes -1 and each value is left empty.
             nRecordNumber = Math.Max(nRecordNumber, 0);
             nRecordNumber = Math.Min(nRecordNumber, (dsSource.Rows.Count - 1));
             // Individual record format
@@ -71,7 +71,7 @@ namespace DataApp.Shared.Engine.ExchangeEdit.Helper
                 _bufferOut.Append(WebUtility.HtmlEncode(column.Name));
                 _bufferOut.AppendLine(@"</td>");
                 _bufferOut.Append(@"<td>");
-                strColumn = dsSource.Rows[nRecordNumber][column];
+                strColumn = nRecordNumber >= 0 ? dsSource.Rows[nRecordNumber][column] : null;
                 if (strColumn != null)
                 {
                     // The value is encoded before links are processed, so the "<br/>" markup added
