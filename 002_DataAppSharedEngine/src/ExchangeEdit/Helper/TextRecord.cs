@@ -30,7 +30,7 @@ namespace DataApp.Shared.Engine.ExchangeEdit.Helper
                 var column = dsSource.Columns[nColumn];
                 m_twOut.Append(column.Name);
                 m_twOut.Append("\t");
-                strColumn = dsSource.Rows[nRecordNumber][column];
+                strColumn = nRecordNumber >= 0 ? dsSource.Rows[nRecordNumber][column] : null;
                 if (strColumn == null)
                 {
                     strColumn = String.Empty;
