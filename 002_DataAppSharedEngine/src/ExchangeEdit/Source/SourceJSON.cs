@@ -166,13 +166,15 @@ namespace DataApp.Shared.Engine.ExchangeEdit.Source
             else
             {
                 // Get the next record based on the Element Name passed in;
-                if (_jsonReader!.Read())
+                while (_jsonReader!.Read())
                 {
                     _recordCurrent = _jsonReader.Record;
-                    // A record with no rows still returns true here, and CurrentRow then gives
-                    // null for it.
+                    // A record with no rows is passed over and the next record is read.
                     _rowCurrent = 0;
-                    return true;
+                    if (_recordCurrent!.Rows.Count > 0)
+                    {
+                        return true;
+                    }
                 }
             }
 
