@@ -222,7 +222,7 @@ namespace DataApp.Shared.Engine.ExchangeEdit.Target
             if (this._rngReport != null)
             {
                 this._rngReport.Dispose();
-                this._wbBook = null;
+                this._rngReport = null;
             }
 
             if (this._wsReportSheet != null)
@@ -363,8 +363,9 @@ namespace DataApp.Shared.Engine.ExchangeEdit.Target
                     // write the data to the workbook for the current target rows (PERFORMANCE = Very Fast)
                     rngResize.Value = this._aobjData;
                 }
-                catch (System.Exception)
+                catch (System.Exception ex)
                 {
+                    AppLog.Output.WriteError($"Writing {this._nBufferRow} rows from row {this._nExcelRow}", "Excel", ex);
                     // this can die sometimes because apparently some cell formats can get upset
                     // if that happens we need to un-wind some other way...
                     // EXCEPTION: Exception from HRESULT: 0x800A03EC
