@@ -76,6 +76,7 @@ namespace DataApp.Shared.Engine.ExchangeEdit.Target
 
             _wbBook = _excelApp.Workbooks.Add();
             _cellTruncatedCount = 0;
+            _sheetCount = 0;
         }
         //----------------------------------
         public void OpenSheet(string sheetName,
@@ -116,7 +117,7 @@ namespace DataApp.Shared.Engine.ExchangeEdit.Target
 
             // Sheets past the ones this export filled are deleted from the end, so any sheets the
             // new workbook came with that were never used do not remain.
-            while (_wbBook.Worksheets.Count > _sheetCount)
+            while (_wbBook.Worksheets.Count > Math.Max(_sheetCount, 1))
             {
                 _wbBook.Worksheets[_wbBook.Worksheets.Count].Delete();
             }
@@ -365,8 +366,9 @@ namespace DataApp.Shared.Engine.ExchangeEdit.Target
                 {
                     rngRange.Value = _aobjData;
                 }
-                catch (Exception)
+                catch (Exception ex)
                 {
+                    AppLog.Output.WriteError("Writing rows", "Excel", ex);
                 }
                 finally
                 {
