@@ -48,7 +48,7 @@ namespace DataApp.Shared.Engine.InputStream
       DataApp.Shared.Engine.InputStream.CellPacket next;
       // Column setup runs once, before the first row, so mappings exist before any cell is
       // written.
-      if (this._rowIndex == 0UL)
+      if (this._columnMappings == null)
         this.UpdateColumns(blockQueue);
       int num1 = 0;
       while ((next = blockQueue.PopBlock()) != null)
@@ -169,6 +169,8 @@ namespace DataApp.Shared.Engine.InputStream
     /// </summary>
     private void ExpandColumns(int blockColumns)
     {
+      if (this._columnMappings == null)
+        this._columnMappings = new System.Collections.Generic.List<int?>();
       if (blockColumns <= this._columnMappings.Count)
         return;
       try
