@@ -74,9 +74,9 @@ namespace DataApp.Shared.WPFGUI.ViewControl.ConfigEditor.Model
         public override void SetFrom(IConfiguration configuration)
         {
             ConfigurationCSV csvConfig = configuration as ConfigurationCSV;
-            // The cast result goes to the base even when it is null, so a configuration of another
-            // type reaches the base as null and none of the CSV fields below change.
-            base.SetFrom(csvConfig);
+            // The base settings are taken from a configuration of any type; the CSV fields below
+            // change only for a CSV configuration.
+            base.SetFrom(configuration);
 
             if (csvConfig != null)
             {

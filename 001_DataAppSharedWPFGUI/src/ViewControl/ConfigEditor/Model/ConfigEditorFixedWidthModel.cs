@@ -45,7 +45,7 @@ namespace DataApp.Shared.WPFGUI.ViewControl.ConfigEditor.Model
         public override void SetFrom(IConfiguration configuration)
         {
             ConfigurationFixedWidth configurationFixedWidth = configuration as ConfigurationFixedWidth;
-            base.SetFrom(configurationFixedWidth);
+            base.SetFrom(configuration);
             if (configurationFixedWidth != null)
             {
                 RowOpen = configurationFixedWidth.RowOpen;

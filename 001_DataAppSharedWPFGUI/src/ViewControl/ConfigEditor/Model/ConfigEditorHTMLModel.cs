@@ -36,9 +36,9 @@ namespace DataApp.Shared.WPFGUI.ViewControl.ConfigEditor.Model
         {
             ConfigurationHTML configurationHTML = configuration as ConfigurationHTML;
 
-            // The base receives null when the configuration is not a ConfigurationHTML, and the
-            // HTML fields are then left unchanged.
-            base.SetFrom(configurationHTML);
+            // The base settings are taken from a configuration of any type; when it is not a
+            // ConfigurationHTML, the HTML fields are left unchanged.
+            base.SetFrom(configuration);
             if (configurationHTML != null)
             {
                 ElementIndex = configurationHTML.ElementIndex;

@@ -32,9 +32,9 @@ namespace DataApp.Shared.WPFGUI.ViewControl.ConfigEditor.Model
         public override void SetFrom(IConfiguration configuration)
         {
             ConfigurationJSON jsonConfig = configuration as ConfigurationJSON;
-            // The cast result goes to the base even when it is null, so a configuration of another
-            // type reaches the base as null and none of the JSON fields below change.
-            base.SetFrom(jsonConfig);
+            // The base settings are taken from a configuration of any type; the JSON fields below
+            // change only for a JSON configuration.
+            base.SetFrom(configuration);
             
             if (jsonConfig != null)
             {

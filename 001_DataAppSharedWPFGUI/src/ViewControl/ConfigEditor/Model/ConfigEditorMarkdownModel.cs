@@ -32,9 +32,9 @@ namespace DataApp.Shared.WPFGUI.ViewControl.ConfigEditor.Model
         public override void SetFrom(IConfiguration configuration)
         {
             ConfigurationMarkdown markdownConfig = configuration as ConfigurationMarkdown;
-            // The cast result goes to the base even when it is null, so a configuration of another
-            // type reaches the base as null and MaxCellWidth keeps its value.
-            base.SetFrom(markdownConfig);
+            // The base settings are taken from a configuration of any type; for another type
+            // MaxCellWidth keeps its value.
+            base.SetFrom(configuration);
 
             if (markdownConfig != null)
             {

@@ -65,7 +65,7 @@ namespace DataApp.Shared.WPFGUI.ViewControl.ConfigEditor.Model
             // A configuration that is not SQL casts to null. The base part is still applied and
             // the SQL fields keep their current values.
             var config = configuration as Engine.ExchangeEdit.Configuration.ConfigurationSQL;
-            base.SetFrom(config);
+            base.SetFrom(configuration);
 
             if (config != null)
             {

@@ -51,8 +51,8 @@ namespace DataApp.Shared.WPFGUI.ViewControl.ConfigEditor.Model
             // copied and the markers keep their current values.
             ConfigurationToken csv = configuration as ConfigurationToken;
 
-            // The base call runs first and also receives null when the cast fails.
-            base.SetFrom(csv);
+            // The base call runs first and takes the configuration as it is.
+            base.SetFrom(configuration);
 
             if (csv != null)
             {
