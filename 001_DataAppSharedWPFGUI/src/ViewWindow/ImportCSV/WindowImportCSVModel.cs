@@ -817,6 +817,10 @@ namespace DataApp.Shared.WPFGUI.ViewWindow.ImportCSV
         /// </summary>
         private void SyncLoadBufferFileComplete(ITracker<LoadBufferFileResult> tracker)
         {
+            // A load replaced by a newer one must not touch the newer load's state.
+            if (!ReferenceEquals(tracker, _trackerLoadText))
+                return;
+
             LoadBufferFileResult sourceResult = null;
             // Clearing the tracker also lets CanCompleteOperation become true again once the data
             // load has finished too.
