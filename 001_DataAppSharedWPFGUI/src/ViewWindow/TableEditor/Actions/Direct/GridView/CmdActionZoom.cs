@@ -89,8 +89,8 @@ namespace DataApp.Shared.WPFGUI.ViewWindow.TableEditor.Actions.Direct.GridView
                     break;
 
                 case ZoomDirection.Reset:
-                    // Reset is disabled when the size is 11.
-                    if (context.Presenter.GetFontSize() == 11)
+                    // Reset is disabled when the size is already the reset size, 12.
+                    if (context.Presenter.GetFontSize() == 12)
                     {
                         return false;
                     }
