@@ -142,8 +142,9 @@ public class ImportGridModel : TextGridModelSimple
 		}
 		int iRow = presenter.Row;
 		int iColumn = presenter.Column;
-		// Only the row index is range-checked. The column index is assumed to be within Columns.
-		if(_dataSource.Rows.IsIndexInRange(presenter.Row))
+		// Both the row and column indices are range-checked; requests outside either range leave
+		// the presenter untouched.
+		if(_dataSource.Rows.IsIndexInRange(presenter.Row) && _dataSource.Columns.IsIndexInRange(presenter.Column))
 		{
 			Row row = _dataSource.Rows[iRow];
 			Column column = _dataSource.Columns[iColumn];

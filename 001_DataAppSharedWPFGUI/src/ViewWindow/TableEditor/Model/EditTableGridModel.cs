@@ -202,9 +202,9 @@ namespace DataApp.Shared.WPFGUI.ViewWindow.TableEditor.Model
             int row = presenter.Row;
             int column = presenter.Column;
 
-            // Only the row index is range-checked here; the column index is expected to be valid
-            // whenever the row is.
-            if (_dataSource.Rows.IsIndexInRange(presenter.Row))
+            // Both the row and column indices are range-checked here; requests outside either range
+            // leave the presenter untouched.
+            if (_dataSource.Rows.IsIndexInRange(presenter.Row) && _dataSource.Columns.IsIndexInRange(presenter.Column))
             {
                 Row rowView = _dataSource.Rows[row];
                 Column colView = _dataSource.Columns[column];
