@@ -178,14 +178,15 @@ namespace DataApp.Shared.Engine.DataClean
                   }
               }
 
-            // Added reports the new element read back from its position; Clear reports Removed
-            // with a null element. Remove raises no event here.
+            // Added reports the new element read back from its position; Remove and Clear report
+            // Removed with a null element.
             switch(changeAction)
               {
                 case CollectionChangeAction.Add:
                     OnCleanerChanged(CleanerChangeAction.Added, sender, sender[intPosition]);
                     break;
 
+                case CollectionChangeAction.Remove:
                 case CollectionChangeAction.Clear:
                     OnCleanerChanged(CleanerChangeAction.Removed, sender, (ICleanRuleElement)null);
                     break;
