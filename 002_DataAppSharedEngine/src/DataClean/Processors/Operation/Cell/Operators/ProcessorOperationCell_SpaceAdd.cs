@@ -69,7 +69,7 @@ namespace DataApp.Shared.Engine.DataClean.Processors.Operation.Cell.Operators {
 					// Specific characters are escaped so characters such as "]" or "-" stay
 					// literal inside the class.
 					strClassChars = "[" + _strSpecificChars.EscapeRegex() + "]";
-					strClassInverse = "[^" + _strSpecificChars.EscapeRegex() + "]";
+					strClassInverse = "[^" + _strSpecificChars.EscapeRegex() + @"\s]";
 					break;
 			}
 			// Before and Both build the expression that splits a run from the character before it.
