@@ -160,11 +160,15 @@ namespace DataApp.Shared.Engine.ExchangeEdit.Source
             else
             {
                 // Get the next record based on the Element Name passed in;
-                if (_xmlReader!.Read())
+                while (_xmlReader!.Read())
                 {
                     _recordCurrent = _xmlReader.Record;
+                    // A record with no rows is passed over and the next record is read.
                     _rowCurrent = 0;
-                    return true;
+                    if (_recordCurrent!.Rows.Count > 0)
+                    {
+                        return true;
+                    }
                 }
             }
 
