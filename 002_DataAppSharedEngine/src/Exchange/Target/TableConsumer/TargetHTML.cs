@@ -92,7 +92,7 @@ namespace DataApp.Shared.Engine.Exchange.Target.TableConsumer
         public void Suspend()
         {
             // Leaves the table open; the output is closed without being finalised and the sink is
-            // dropped.
+            // kept for Resume.
             Sink_Close(false, false);
         }
 
@@ -271,8 +271,10 @@ namespace DataApp.Shared.Engine.Exchange.Target.TableConsumer
 		    if (finalClose && bSuccessful)
 			    SetPreviewOutput(_textStorage);
 
-		    // Clearing the sink makes a second Close return early.
-		    _textStorage = null;
+		    // Clearing the sink after the final close makes a second Close return early; a
+		    // suspended sink is kept for Resume.
+		    if (finalClose)
+			    _textStorage = null;
 		}
 	}
 }

@@ -243,9 +243,10 @@ namespace DataApp.Shared.Engine.Exchange.Target.TableConsumer
 		    if (finalClose && bSuccessful)
 			    SetPreviewOutput(_textStorage);
 
-		    // Clearing the sink makes a second Close return early and makes Resume build a new
-		    // sink.
-		    _textStorage = null;
+		    // Clearing the sink after the final close makes a second Close return early; a
+		    // suspended sink is kept for Resume.
+		    if (finalClose)
+			    _textStorage = null;
 	    }
     }
 }

@@ -66,7 +66,8 @@ namespace DataApp.Shared.Engine.Exchange.Target.TableConsumer
             if (finalClose && bSuccessful)
                 SetPreviewOutput(_textStorage);
 
-            _textStorage = null;
+            if (finalClose)
+                _textStorage = null;
         }
     }
 }
