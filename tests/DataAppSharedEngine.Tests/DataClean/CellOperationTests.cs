@@ -43,6 +43,26 @@ public class CellOperationTests
         Assert.Equal("Paid 2024-01-06, ok", Clean(rule, "Paid 05/01/2024, ok"));
     }
 
+    [Fact]
+    public void DateTimeReplace_ManualTwentyFourHourPatternAndMatchOnTheDateAlone()
+    {
+        var rule = new RuleOperationCell_DateTimeReplace
+        {
+            MatchRegionName = "en-GB", MatchFormat = RuleOperationCell_DateTimeReplace.MatchMethod.Manual, MatchExpression = "dd/MM/yyyy HH:mm",
+            Action = RuleOperationCell_DateTimeReplace.ReplaceOperation.Add, ActionTimeSpan = TimeSpan.FromDays(1),
+            OutputFormat = RuleOperationCell_DateTimeReplace.Format.Custom, FormatCustom = "yyyy-MM-dd HH:mm",
+        };
+        Assert.Equal("Paid 2024-01-06 13:45", Clean(rule, "Paid 05/01/2024 13:45"));
+
+        rule = new RuleOperationCell_DateTimeReplace
+        {
+            MatchRegionName = "en-GB", Match = RuleOperationCell_DateTimeReplace.ReplaceMatch.DateTime, MatchDateTime = new DateTime(2024, 1, 5, 9, 30, 0),
+            Action = RuleOperationCell_DateTimeReplace.ReplaceOperation.Replace, ActionDateTime = new DateTime(2024, 2, 1, 8, 0, 0), ActionIncludeTime = true,
+            OutputFormat = RuleOperationCell_DateTimeReplace.Format.Custom, FormatCustom = "yyyy-MM-dd",
+        };
+        Assert.Equal("2024-02-01 and 06/01/2024", Clean(rule, "05/01/2024 and 06/01/2024"));
+    }
+
     [Theory]
     [InlineData(RuleOperationCell_HTMLEncode.EncodingType.HTML, true, "a<b & c", "a&lt;b &amp; c")]
     [InlineData(RuleOperationCell_HTMLEncode.EncodingType.URL, false, "a%20b%2Fc", "a b/c")]
@@ -66,6 +86,16 @@ public class CellOperationTests
         rules.AddCell(rule, new[] { "Country" });
         rule.ColumnKeyID = rules.SelectColumns("Code");
         Assert.Equal(new[] { "Code|Country", "fr|France", "DE|?" }, rules.Run("Code|Country", "fr|?", "DE|?"));
+    }
+
+    [Fact]
+    public void LookupFill_IgnoringAccentsOnTheRowKey()
+    {
+        var rules = NewRules();
+        var rule = new RuleOperationCell_LookupFill { IgnoreAccents = true, LookupItems = { new LookupItem("Cote", "Coast") } };
+        rules.AddCell(rule, new[] { "Kind" });
+        rule.ColumnKeyID = rules.SelectColumns("Name");
+        Assert.Equal(new[] { "Name|Kind", "Côte|Coast" }, rules.Run("Name|Kind", "Côte|?"));
     }
 
     [Fact]
@@ -105,8 +135,24 @@ public class CellOperationTests
     }
 
     [Fact]
+    public void NumbersReplace_WholeNumbersKeepTheirSignAndZeroIsWritten()
+    {
+        var rule = new RuleOperationCell_NumbersReplace { Action = RuleOperationCell_NumbersReplace.ReplaceOperation.Add, NumberReplace = 10, MatchWholeNumber = true, Digits = 0 };
+        Assert.Equal("0 apples, 15 pears", Clean(rule, "-10 apples, 5 pears"));
+    }
+
+    [Fact]
     public void SpaceAdd_BeforeCapitals()
         => Assert.Equal("Hello Big World", Clean(new RuleOperationCell_SpaceAdd(), "HelloBigWorld"));
+
+    [Theory]
+    [InlineData(RuleOperationCell_SpaceAdd.CharacterClass.Punctuation)]
+    [InlineData(RuleOperationCell_SpaceAdd.CharacterClass.Specific_Characters)]
+    public void SpaceAdd_AfterPunctuationNotBesideASpace(RuleOperationCell_SpaceAdd.CharacterClass characters)
+    {
+        var rule = new RuleOperationCell_SpaceAdd { ExpandSource = characters, SpecificCharacters = ",", ExpandWhere = RuleOperationCell_SpaceAdd.Placement.After };
+        Assert.Equal("a, b, c", Clean(rule, "a,b, c"));
+    }
 
     [Fact]
     public void SpaceRemove_TrimsAndCollapses()
@@ -180,9 +226,20 @@ public class CellOperationTests
         Assert.Equal("dog$1 catalog dog$1", Clean(rule, "Cat catalog cat"));
     }
 
+    [Fact]
+    public void TextReplace_WholeCellHoldsEveryAlternative()
+    {
+        var rule = new RuleOperationCell_TextReplace { SearchFor = "a|b", ReplaceWith = "x", WholeCell = true, SearchType = RuleOperationCell_TextReplace.SearchOptions.Regular_Expression };
+        Assert.Equal(new[] { "C", "ab", "x" }, NewRules().AddCell(rule).Run("C", "ab", "b"));
+    }
+
     [Theory]
     [InlineData(RuleOperationCell_TextReverse.ReverseAction.All, "fedcba")]
     [InlineData(RuleOperationCell_TextReverse.ReverseAction.End, "abcedf")]
     public void TextReverse(RuleOperationCell_TextReverse.ReverseAction action, string expected)
         => Assert.Equal(expected, Clean(new RuleOperationCell_TextReverse { Action = action, Offset = 1, Length = 2 }, "abcdef"));
+
+    [Fact]
+    public void TextReverse_EndSectionPastTheStartKeepsTheOffset()
+        => Assert.Equal("bacdefgh", Clean(new RuleOperationCell_TextReverse { Action = RuleOperationCell_TextReverse.ReverseAction.End, Offset = 6, Length = 5 }, "abcdefgh"));
 }

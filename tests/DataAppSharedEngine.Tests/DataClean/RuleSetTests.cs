@@ -1,6 +1,8 @@
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using DataApp.Shared.Engine.DataClean;
+using DataApp.Shared.Engine.DataClean.Events;
 using DataApp.Shared.Engine.DataClean.Rules.Operation.Cell.Rules;
 using DataApp.Shared.Engine.DataClean.Rules.Operation.Column.Rules;
 using DataApp.Shared.Engine.DataClean.Rules.Operation.Column.Shared;
@@ -54,6 +56,24 @@ public class RuleSetTests
         }
     }
 
+    [Fact]
+    public void SaveAs_ThenFromFile_KeepsRandomTextLengthsAboveTheDefaultMaximum()
+    {
+        var rules = NewRules();
+        rules.AddCell(new RuleOperationCell_TextAddRandom { MinLength = 30, MaxLength = 50 });
+        var folder = Directory.CreateTempSubdirectory().FullName;
+        try
+        {
+            rules.SaveAs(Path.Combine(folder, "rules.dataclean"));
+            var loaded = DataCleanRules.FromFile(rules.FileName).CellOperators.OfType<RuleOperationCell_TextAddRandom>().Single();
+            Assert.Equal((30, 50), (loaded.MinLength, loaded.MaxLength));
+        }
+        finally
+        {
+            Directory.Delete(folder, true);
+        }
+    }
+
     private static (DataCleanRules Rules, RuleOperationCell_TextAdd First) TwoPrefixes()
     {
         var rules = NewRules();
@@ -85,6 +105,16 @@ public class RuleSetTests
         Assert.True(copy.HasChanged());
         Assert.True(copy.UndoBroker.UndoStack.Undo());
         Assert.Equal("BAx", copy.Run("c", "x")[1]);
+    }
+
+    [Fact]
+    public void Remove_IsReportedToListeners()
+    {
+        var (rules, first) = TwoPrefixes();
+        var actions = new List<CleanerChangeAction>();
+        rules.CleanerChanged += (_, args) => actions.Add(args.Action);
+        rules.CellOperators.Remove(first);
+        Assert.Equal(new[] { CleanerChangeAction.Removed }, actions);
     }
 
     [Fact]

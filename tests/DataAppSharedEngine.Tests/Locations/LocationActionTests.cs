@@ -32,6 +32,13 @@ public class LocationActionTests
             new FetchItemsParams { Location = new FileSystemLocation(temp.Root), RootPath = "", Filter = filter });
 
         Assert.Equal(new[] { "sub", "a.txt" }, result.Items.Select(r => r.FullPath));
+
+        // With reject filters alone, a file that none of them matches is kept.
+        var rejectOnly = new FilterAcceptReject();
+        rejectOnly.RejectFilter.Add("*.log");
+        result = Run<FetchItemsAction, FetchItemsParams, FetchItemsResult>(
+            new FetchItemsParams { Location = new FileSystemLocation(temp.Root), RootPath = "", Filter = rejectOnly });
+        Assert.Equal(new[] { "sub", "a.txt" }, result.Items.Select(r => r.FullPath));
     }
 
     [Fact]
