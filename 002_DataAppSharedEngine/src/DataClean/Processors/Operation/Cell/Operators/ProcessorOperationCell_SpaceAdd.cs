@@ -63,13 +63,13 @@ namespace DataApp.Shared.Engine.DataClean.Processors.Operation.Cell.Operators {
 					// Punctuation means anything but ASCII letters, digits and whitespace, so
 					// accented letters count as punctuation here.
 					strClassChars = @"[^A-Za-z0-9\s]";
-					strClassInverse = @"[A-Za-z0-9\s]";
+					strClassInverse = @"[A-Za-z0-9]";
 					break;
 				case RuleOperationCell_SpaceAdd.CharacterClass.Specific_Characters:
 					// Specific characters are escaped so characters such as "]" or "-" stay
 					// literal inside the class.
 					strClassChars = "[" + _strSpecificChars.EscapeRegex() + "]";
-					strClassInverse = "[^" + _strSpecificChars.EscapeRegex() + "]";
+					strClassInverse = "[^" + _strSpecificChars.EscapeRegex() + @"\s]";
 					break;
 			}
 			// Before and Both build the expression that splits a run from the character before it.
