@@ -31,17 +31,16 @@ namespace DataApp.Shared.WPFGUI.EditorDataCleaner.CommandBind
             foreach (CleanerCommand command in ccCopy)
             {
                 // Deep copies, so edits to a clone do not reach the original commands.
-                CleanerCommand commandNew = new CleanerCommand(command);
-                base.Add(commandNew);
+                base.Add(new CleanerCommand(command));
             }
         }
 
 
         public CleanerCommand Add()
         {
-            CleanerCommand dataFormat = new CleanerCommand();
-            base.Add(dataFormat);
-            return dataFormat;
+            CleanerCommand command = new CleanerCommand();
+            base.Add(command);
+            return command;
         }
 
         public void SetFromCopy(IEnumerable<CleanerCommand> enumCopy)
@@ -88,13 +87,13 @@ namespace DataApp.Shared.WPFGUI.EditorDataCleaner.CommandBind
                 // leaveOpen is true, so the outer using closes the file stream itself.
                 using (TextReader reader = new StreamReader(stream, Encoding.UTF8, false, BUFFER_SIZE, true))
                 {
-                    CleanerCommandCollection messageList = new CleanerCommandCollection();
-                    List<CleanerCommand> messageTextList = JSON.DecodeFrom<List<CleanerCommand>>(reader);
+                    CleanerCommandCollection commands = new CleanerCommandCollection();
+                    List<CleanerCommand> commandList = JSON.DecodeFrom<List<CleanerCommand>>(reader);
                     // Load is expected to raise Reset, which attaches the owner and numbers every
                     // item from 0.
-                    messageList.Load(messageTextList);
+                    commands.Load(commandList);
 
-                    return messageList;
+                    return commands;
                 }
             }
         }
@@ -113,8 +112,8 @@ namespace DataApp.Shared.WPFGUI.EditorDataCleaner.CommandBind
                     };
 
                     // The list is taken as a snapshot before encoding.
-                    List<CleanerCommand> messageTextList = cleanerCommandCollection.ToList();
-                    JSON.EncodeTo(messageTextList, writer, options);
+                    List<CleanerCommand> commandList = cleanerCommandCollection.ToList();
+                    JSON.EncodeTo(commandList, writer, options);
                 }
             }
         }

@@ -82,22 +82,18 @@ namespace DataApp.Shared.WPFGUI.EditorCleaner.Operation.Column
 		/// <summary>
 		/// This command has no CanExecute delegate, so it always reports that it can run.
 		/// </summary>
-		public RelayCommand CommandDelete => _cmdDeleteFilter ??
-			(_cmdDeleteFilter = new RelayCommand(ActionDelete));
+		public RelayCommand CommandDelete => _cmdDelete ??
+			(_cmdDelete = new RelayCommand(ActionDelete));
 
 		RelayCommand _cmdAddColumn;
 		RelayCommand _cmdMoveUp;
 		RelayCommand _cmdMoveDown;
-		RelayCommand _cmdDeleteFilter;
+		RelayCommand _cmdDelete;
 
 		// Command Handlers
 		void ActionAddColumn(object objParam)
 		{
-			// Create New Object
-			AddColumn obj = new AddColumn();
-
-			// Add To Collection
-			Rule.AddColumns.Add(obj);
+			Rule.AddColumns.Add(new AddColumn());
 		}
 		/// <summary>
 		/// Adding is always allowed, and a new default column is appended to the end of the rule's
@@ -108,15 +104,15 @@ namespace DataApp.Shared.WPFGUI.EditorCleaner.Operation.Column
 		void ActionMoveUp(object objParam)
 		{
 			// Get Item & Container
-			AddColumn objFilter = (objParam as ItemList<AddColumn>)?.Model;
+			AddColumn addColumn = (objParam as ItemList<AddColumn>)?.Model;
 			// A null parameter, a wrong type or an item with no container leaves this null, and
 			// the move is then skipped.
-			ICleanRuleContainer objContainer = objFilter?.GetContainer();
+			ICleanRuleContainer objContainer = addColumn?.GetContainer();
 
 			if (objContainer != null) // Mechanism In Place To Disable If Null
 			{
 				// Move Up
-				int iIndex = objContainer.IndexOf(objFilter);
+				int iIndex = objContainer.IndexOf(addColumn);
 				// A step of -1 moves the item one place up; for example, index 2 goes to index 1.
 				objContainer.MoveItem(iIndex, -1);
 			}
@@ -127,24 +123,24 @@ namespace DataApp.Shared.WPFGUI.EditorCleaner.Operation.Column
 		bool CanMoveUp(object objParam)
 		{
 			// Get Item & Container
-			AddColumn objFilter = (objParam as ItemList<AddColumn>)?.Model;
-			ICleanRuleContainer objContainer = objFilter?.GetContainer();
+			AddColumn addColumn = (objParam as ItemList<AddColumn>)?.Model;
+			ICleanRuleContainer objContainer = addColumn?.GetContainer();
 
 			// Can Move Up
 			return
 				objContainer != null &&
-				objContainer.IndexOf(objFilter) > 0;
+				objContainer.IndexOf(addColumn) > 0;
 		}
 		void ActionMoveDown(object objParam)
 		{
 			// Get Item & Container
-			AddColumn objFilter = (objParam as ItemList<AddColumn>)?.Model;
-			ICleanRuleContainer objContainer = objFilter?.GetContainer();
+			AddColumn addColumn = (objParam as ItemList<AddColumn>)?.Model;
+			ICleanRuleContainer objContainer = addColumn?.GetContainer();
 
 			if (objContainer != null) // Mechanism In Place To Disable If Null
 			{
 				// Move Down
-				int iIndex = objContainer.IndexOf(objFilter);
+				int iIndex = objContainer.IndexOf(addColumn);
 				// A step of 1 moves the item one place down; for example, index 1 goes to index 2.
 				objContainer.MoveItem(iIndex, 1);
 			}
@@ -156,13 +152,13 @@ namespace DataApp.Shared.WPFGUI.EditorCleaner.Operation.Column
 		bool CanMoveDown(object objParam)
 		{
 			// Get Item & Container
-			AddColumn objFilter = (objParam as ItemList<AddColumn>)?.Model;
-			ICleanRuleContainer objContainer = objFilter?.GetContainer();
+			AddColumn addColumn = (objParam as ItemList<AddColumn>)?.Model;
+			ICleanRuleContainer objContainer = addColumn?.GetContainer();
 
 			// Can Move Down
 			return
 				objContainer != null &&
-				objContainer.IndexOf(objFilter) < (objContainer.Count - 1);
+				objContainer.IndexOf(addColumn) < (objContainer.Count - 1);
 		}
 
 		/// <summary>
@@ -172,11 +168,11 @@ namespace DataApp.Shared.WPFGUI.EditorCleaner.Operation.Column
 		void ActionDelete(object objParam)
 		{
 			// Get Item & Container
-			AddColumn objFilter = (objParam as ItemList<AddColumn>)?.Model;
-			ICleanRuleContainer objContainer = objFilter?.GetContainer();
+			AddColumn addColumn = (objParam as ItemList<AddColumn>)?.Model;
+			ICleanRuleContainer objContainer = addColumn?.GetContainer();
 
 			if (objContainer != null) // Extra Check
-				objContainer.RemoveAt(objContainer.IndexOf(objFilter));
+				objContainer.RemoveAt(objContainer.IndexOf(addColumn));
 		}
 
 		// Event Handling ********************************************

@@ -93,10 +93,8 @@ namespace DataApp.Shared.WPFGUI.EditorCleaner.Operation.Row
 		{
 			get
 			{
-				RuleOperationRow_Add rule = this.Rule;
-				// Lifts Fill to a nullable so a null Rule compares unequal and gives false instead
-				// of throwing.
-				return ((rule != null) ? new RuleOperationRow_Add.AddFill?(rule.Fill) : null) == RuleOperationRow_Add.AddFill.Values;
+				// A null Rule compares unequal and gives false instead of throwing.
+				return this.Rule?.Fill == RuleOperationRow_Add.AddFill.Values;
 			}
 		}
 
@@ -104,7 +102,7 @@ namespace DataApp.Shared.WPFGUI.EditorCleaner.Operation.Row
 		{
 			get
 			{
-				return this._cmdAddValue ?? (this._cmdAddValue = new RelayCommand(new Action<object>(this.ActionAddValue), new Predicate<object>(this.CanAddValue)));
+				return this._cmdAddValue ?? (this._cmdAddValue = new RelayCommand(this.ActionAddValue, this.CanAddValue));
 			}
 		}
 
@@ -123,7 +121,7 @@ namespace DataApp.Shared.WPFGUI.EditorCleaner.Operation.Row
 		{
 			get
 			{
-				return this._cmdEditTemplate ?? (this._cmdEditTemplate = new RelayCommand(new Action<object>(this.ActionEditTemplate), new Predicate<object>(this.CanEditTemplate)));
+				return this._cmdEditTemplate ?? (this._cmdEditTemplate = new RelayCommand(this.ActionEditTemplate, this.CanEditTemplate));
 			}
 		}
 
@@ -137,12 +135,9 @@ namespace DataApp.Shared.WPFGUI.EditorCleaner.Operation.Row
 			// A demo processor is used, so the preview shows tokens resolved against sample data,
 			// with unresolved ones shown as "#Missing#".
 			TokenProcessor tokenProcessor = TokenMacro.CreateDemo(TokenAreaClean.Cell);
-			EditorTokenParameters editorTokenParameters = new EditorTokenParameters(tokenProcessor.Resolver, new Predicate<string>(this.FilterField), (string template) => tokenProcessor.ResolveStringTokens(template, "#Missing#"), "New Value");
+			EditorTokenParameters editorTokenParameters = new EditorTokenParameters(tokenProcessor.Resolver, this.FilterField, (string template) => tokenProcessor.ResolveStringTokens(template, "#Missing#"), "New Value");
 			editorTokenParameters.FieldTemplate = itemList.Model.ValueTemplate;
-			if (base.ViewManager.ShowViewInline<WindowEditorTokenModel>(this, delegate(WindowEditorTokenModel re)
-			{
-				re.Parameters = editorTokenParameters;
-			}) == true)
+			if (base.ViewManager.ShowViewInline<WindowEditorTokenModel>(this, re => re.Parameters = editorTokenParameters) == true)
 			{
 				// The template is written back only on an explicit true result; cancel or close
 				// (false or null) leaves it unchanged.
@@ -159,7 +154,7 @@ namespace DataApp.Shared.WPFGUI.EditorCleaner.Operation.Row
 		{
 			get
 			{
-				return this._cmdDeleteFilter ?? (this._cmdDeleteFilter = new RelayCommand(new Action<object>(this.ActionDelete), new Predicate<object>(this.CanDelete)));
+				return this._cmdDelete ?? (this._cmdDelete = new RelayCommand(this.ActionDelete, this.CanDelete));
 			}
 		}
 
@@ -211,7 +206,7 @@ namespace DataApp.Shared.WPFGUI.EditorCleaner.Operation.Row
 
 		private RelayCommand _cmdEditTemplate;
 
-		private RelayCommand _cmdDeleteFilter;
+		private RelayCommand _cmdDelete;
 
 		private readonly BoundCollection<RuleSelectionRow_Base> _listContainers = new BoundCollection<RuleSelectionRow_Base>();
 	}

@@ -73,11 +73,7 @@ namespace DataApp.Shared.WPFGUI.EditorCleaner.Selection.Column
         /// </summary>
         private void ActionAddColumn(object objParam)
         {
-            ColumnMarker columnMarker = null;
-
-            columnMarker = new ColumnMarker();
-
-            Rule.Columns.Add(columnMarker);
+            Rule.Columns.Add(new ColumnMarker());
         }
 
         private bool CanAddColumn(object objParam)

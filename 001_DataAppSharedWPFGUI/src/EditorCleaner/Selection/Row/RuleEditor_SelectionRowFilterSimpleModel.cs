@@ -130,18 +130,7 @@ namespace DataApp.Shared.WPFGUI.EditorCleaner.Selection.Row
         /// </summary>
         private void ActionAddFilter(object objParam)
         {
-
-            //******************
-
-            RowFilter rule = null;
-
-            //**********************
-
-            rule = new RowFilter();
-
-       
-            //**********************
-            Rule.Filters.Add(rule);
+            Rule.Filters.Add(new RowFilter());
         }
         /// <summary>
         /// Always true, so the add command is never disabled.

@@ -38,9 +38,6 @@ namespace DataApp.Shared.WPFGUI.ViewControl.ConfigEditor.Model
 
         public ConfigEditorBaseModel()
         {
-            // The CSV delimiter set created here is never stored or used by this model.
-            var d = DelimeterSet.CreateCSV();
-
             _compressed = false;
             // These defaults must match Reset so a new editor and a reset editor compare equal in
             // Differences.
