@@ -138,7 +138,7 @@ namespace DataApp.Shared.WPFGUI.EditorCleanerGroup
                     // would feed the same view collection.
                     if (_dataCleaner is not null)
                     {
-                        _dataCleaner.CleanerChanged -= _DataStream_CleanerChanged;
+                        _dataCleaner.CleanerChanged -= _dataCleaner_CleanerChanged;
 
                         if (_viewSelectionColumnSyncAdaptor is not null)
                         {
@@ -181,7 +181,7 @@ namespace DataApp.Shared.WPFGUI.EditorCleanerGroup
                         _viewOperationRowSyncAdaptor = new ObservableToBoundAdaptor<RuleOperationRow_Base, ItemList<RuleOperationRow_Base>>(_dataCleaner.RowOperators, _viewOperationRowRules, true);
                         _viewOperationCellSyncAdaptor = new ObservableToBoundAdaptor<RuleOperationCell_Base, ItemList<RuleOperationCell_Base>>(_dataCleaner.CellOperators, _viewOperationCellRules, true);
 
-                        _dataCleaner.CleanerChanged += _DataStream_CleanerChanged;
+                        _dataCleaner.CleanerChanged += _dataCleaner_CleanerChanged;
                     }
 
                     // Every derived view property is raised, since a new rule set changes all of
@@ -249,7 +249,7 @@ namespace DataApp.Shared.WPFGUI.EditorCleanerGroup
             DataCleaner = _cleanerHandle?.DataCleaner;
         }
 
-        private void _DataStream_CleanerChanged(object? sender, CleanerChangeEventArgs e)
+        private void _dataCleaner_CleanerChanged(object? sender, CleanerChangeEventArgs e)
         {
         }
         /// <summary>

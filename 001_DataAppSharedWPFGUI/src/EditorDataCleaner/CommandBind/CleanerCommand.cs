@@ -16,7 +16,7 @@ namespace DataApp.Shared.WPFGUI.EditorDataCleaner.CommandBind
     /// </summary>
     public class CleanerCommand : NotificationObject
     {
-        CleanerCommandCollection _formatCollection;
+        CleanerCommandCollection _owner;
 
         private string _commandName;
         private string _cleanerFileName;
@@ -29,7 +29,7 @@ namespace DataApp.Shared.WPFGUI.EditorDataCleaner.CommandBind
         /// Caches the display name taken from the file name. It is cleared whenever the name or
         /// file changes.
         /// </summary>
-        private string _tempName = null;
+        private string _cachedDisplayName = null;
 
         public CleanerCommand()
         {
@@ -40,16 +40,16 @@ namespace DataApp.Shared.WPFGUI.EditorDataCleaner.CommandBind
         /// The copy gets its own gesture but no owner; SetOwner attaches it when it is added to a
         /// collection.
         /// </summary>
-        internal CleanerCommand(CleanerCommand colCopy)
+        internal CleanerCommand(CleanerCommand source)
         {
-            _commandName = colCopy._commandName;
-            _cleanerFileName = colCopy._cleanerFileName;
-            _commandScope = colCopy._commandScope;
-            _gestureItem = new GestureItem(colCopy._gestureItem);
+            _commandName = source._commandName;
+            _cleanerFileName = source._cleanerFileName;
+            _commandScope = source._commandScope;
+            _gestureItem = new GestureItem(source._gestureItem);
 
             // The copied ordinal is reset to -1 by SetOwner when the copy is added to a
             // collection.
-            _nOrdinal = colCopy._nOrdinal;
+            _nOrdinal = source._nOrdinal;
         }
 
 
@@ -58,7 +58,7 @@ namespace DataApp.Shared.WPFGUI.EditorDataCleaner.CommandBind
         {
             get
             {
-                return _formatCollection;
+                return _owner;
             }
         }
 
@@ -81,7 +81,7 @@ namespace DataApp.Shared.WPFGUI.EditorDataCleaner.CommandBind
                 // Only a real change clears the cached name and refreshes DisplayName.
                 if (this.SetAndNotify(ref _commandName, value, nameof(CommandName)))
                 {
-                    _tempName = null;
+                    _cachedDisplayName = null;
                     this.RaisePropertyChanged(nameof(DisplayName));
                 }
             }
@@ -97,7 +97,7 @@ namespace DataApp.Shared.WPFGUI.EditorDataCleaner.CommandBind
             {
                 if (this.SetAndNotify(ref _cleanerFileName, value, nameof(FileName)))
                 {
-                    _tempName = null;
+                    _cachedDisplayName = null;
 
                     this.RaisePropertyChanged(nameof(DisplayName));
                     // Validity depends on the file path, so it is re-announced along with the
@@ -165,12 +165,12 @@ namespace DataApp.Shared.WPFGUI.EditorDataCleaner.CommandBind
         public void Reset()
         {
             // After Reset, Gesture returns a fresh, empty gesture that stays hooked while owned.
-            if (_formatCollection != null)
+            if (_owner != null)
             {
                 _gestureItem.PropertyChanged -= new PropertyChangedEventHandler(_gestureItem_PropertyChanged);
             }
             _gestureItem = new GestureItem();
-            if (_formatCollection != null)
+            if (_owner != null)
             {
                 _gestureItem.PropertyChanged += new PropertyChangedEventHandler(_gestureItem_PropertyChanged);
             }
@@ -187,17 +187,17 @@ namespace DataApp.Shared.WPFGUI.EditorDataCleaner.CommandBind
         {
             // The gesture handler is only hooked while the command has an owner, so it is never
             // subscribed twice.
-            if (object.Equals(_formatCollection, value) == false)
+            if (object.Equals(_owner, value) == false)
             {
-                if (_formatCollection != null)
+                if (_owner != null)
                 {
                     _gestureItem.PropertyChanged -= new PropertyChangedEventHandler(_gestureItem_PropertyChanged);
                 }
 
-                _formatCollection = value;
+                _owner = value;
                 _nOrdinal = -1;
 
-                if (_formatCollection != null)
+                if (_owner != null)
                 {
                     _gestureItem.PropertyChanged += new PropertyChangedEventHandler(_gestureItem_PropertyChanged);
                 }
@@ -207,7 +207,7 @@ namespace DataApp.Shared.WPFGUI.EditorDataCleaner.CommandBind
         private void _gestureItem_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
             // Gesture edits are raised as changes of this command through the owning collection.
-            _formatCollection.FirePropertyChanged(this, e);
+            _owner.FirePropertyChanged(this, e);
         }
 
         private string GetDisplayName()
@@ -217,26 +217,26 @@ namespace DataApp.Shared.WPFGUI.EditorDataCleaner.CommandBind
                 return _commandName;
             }
 
-            if (_tempName != null)
+            if (_cachedDisplayName != null)
             {
-                return _tempName;
+                return _cachedDisplayName;
             }
 
             // Falls back to "No Name" when the path is empty or GetFileNameWithoutExtension throws
             // on invalid characters.
-            _tempName = "No Name";
+            _cachedDisplayName = "No Name";
 
             if (string.IsNullOrEmpty(_cleanerFileName) == false)
             {
                 try
                 {
-                    _tempName = Path.GetFileNameWithoutExtension(_cleanerFileName);
+                    _cachedDisplayName = Path.GetFileNameWithoutExtension(_cleanerFileName);
                 }
                 catch
                 {
                 }
             }
-            return _tempName;
+            return _cachedDisplayName;
         }
     }
 }

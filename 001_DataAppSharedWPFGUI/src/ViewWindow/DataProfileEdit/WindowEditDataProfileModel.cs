@@ -214,7 +214,7 @@ namespace DataApp.Shared.WPFGUI.ViewWindow.DataProfileEdit
         /// </summary>
         public bool ConfirmClose()
         {
-            bool bValue = true;
+            bool canClose = true;
             if (_formatCollection.HasChanged())
             {
                 MsgActionConfirmSingle objMessage = new()
@@ -228,14 +228,14 @@ namespace DataApp.Shared.WPFGUI.ViewWindow.DataProfileEdit
                 {
                     // If no save action was supplied the save reports false, so the window stays
                     // open.
-                    bValue = DataProfile_Save();
+                    canClose = DataProfile_Save();
                 }
                 else
                 {
-                    bValue = !objMessage.Cancelled;
+                    canClose = !objMessage.Cancelled;
                 }
             }
-            return bValue;
+            return canClose;
         }
         #endregion
 

@@ -212,7 +212,7 @@ namespace DataApp.Shared.WPFGUI.ViewWindow.ExportText
                     // and the handler is detached so the old panel can no longer trigger previews.
                     if (_currentConfigPanel != null)
                     {
-                        _currentConfigPanel.PropertyChanged -= _delimetersTarget_PropertyChanged;
+                        _currentConfigPanel.PropertyChanged -= _currentConfigPanel_PropertyChanged;
                         _currentConfigPanel.CopyTo(CurrentConfiguration, false);
                     }
 
@@ -221,7 +221,7 @@ namespace DataApp.Shared.WPFGUI.ViewWindow.ExportText
                     if (_currentConfigPanel != null)
                     {
                         _currentConfigPanel.SetFrom(CurrentConfiguration);
-                        _currentConfigPanel.PropertyChanged += _delimetersTarget_PropertyChanged;
+                        _currentConfigPanel.PropertyChanged += _currentConfigPanel_PropertyChanged;
                     }
                 }
             }
@@ -653,7 +653,7 @@ namespace DataApp.Shared.WPFGUI.ViewWindow.ExportText
         /// Panel edits refresh the preview only on the Formatting page; on SelectTarget the preview
         /// is rebuilt through the target and scope setters instead.
         /// </summary>
-        private void _delimetersTarget_PropertyChanged(object sender, PropertyChangedEventArgs e)
+        private void _currentConfigPanel_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
             switch (_exportPage)
             {

@@ -103,7 +103,7 @@ namespace DataApp.Shared.WPFGUI.ViewWindow.ImportCSV
             _columnMappings = new ColumnMappingCollection();
             _columnMappings.CollectionChanged += _columnMappings_CollectionChanged;
             _columnMappings.ModelPropertyChanged += _columnMappings_ModelPropertyChanged;
-            _configEditorModel.PropertyChanged += _delimetersSource_PropertyChanged;
+            _configEditorModel.PropertyChanged += _configEditorModel_PropertyChanged;
 
             _joinEffect = new ColumnJoinEffect(_columnMappings);
             _viewGridModel.ColumnHeaderEffects.Add(_joinEffect);
@@ -123,7 +123,7 @@ namespace DataApp.Shared.WPFGUI.ViewWindow.ImportCSV
             _viewGridModel.CellEffects.Remove<ColumnJoinEffect>();
             _joinEffect = null;
 
-            _configEditorModel.PropertyChanged -= _delimetersSource_PropertyChanged;
+            _configEditorModel.PropertyChanged -= _configEditorModel_PropertyChanged;
             _columnMappings.CollectionChanged -= _columnMappings_CollectionChanged;
             _columnMappings.ModelPropertyChanged -= _columnMappings_ModelPropertyChanged;
             Parameters = null;
@@ -685,7 +685,7 @@ namespace DataApp.Shared.WPFGUI.ViewWindow.ImportCSV
         /// Delimiter edits reload the data on Parsing and Mapping; on the first page only the raw
         /// text is fetched again.
         /// </summary>
-        private void _delimetersSource_PropertyChanged(object sender, PropertyChangedEventArgs e)
+        private void _configEditorModel_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
             switch (_importPage)
             {
@@ -901,7 +901,7 @@ namespace DataApp.Shared.WPFGUI.ViewWindow.ImportCSV
                     if (sourceResult.Configuration is ConfigurationCSV csvSource)
                     {
                         // Each of these assignments raises PropertyChanged on the editor, which
-                        // calls StartLoadData(true) through _delimetersSource_PropertyChanged, so
+                        // calls StartLoadData(true) through _configEditorModel_PropertyChanged, so
                         // applying detected delimiters starts another table load that uses them as
                         // explicit settings.
                         _configEditorModel.FieldOpen = DelimeterSet.EncodeChar(csvSource.Delimeters.FieldOpen);

@@ -261,36 +261,36 @@ namespace DataApp.Shared.WPFGUI.ViewWindow.TableEditor
             }
         }
 
-        RelayCommand? _relayCmdMapAuto = null;
+        RelayCommand? _relayCmdCut = null;
         public RelayCommand CommandCut
         {
             get
             {
-                if (_relayCmdMapAuto == null)
-                    _relayCmdMapAuto = new RelayCommand(ActionCut, ActionCanCut);
-                return _relayCmdMapAuto;
+                if (_relayCmdCut == null)
+                    _relayCmdCut = new RelayCommand(ActionCut, ActionCanCut);
+                return _relayCmdCut;
             }
         }
 
-        RelayCommand? _relayCmdMapClear = null;
+        RelayCommand? _relayCmdCopy = null;
         public RelayCommand CommandCopy
         {
             get
             {
-                if (_relayCmdMapClear == null)
-                    _relayCmdMapClear = new RelayCommand(ActionCopy, ActionCanCopy);
-                return _relayCmdMapClear;
+                if (_relayCmdCopy == null)
+                    _relayCmdCopy = new RelayCommand(ActionCopy, ActionCanCopy);
+                return _relayCmdCopy;
             }
         }
 
-        RelayCommand? _relayCmdMapAllNew = null;
+        RelayCommand? _relayCmdPaste = null;
         public RelayCommand CommandPaste
         {
             get
             {
-                if (_relayCmdMapAllNew == null)
-                    _relayCmdMapAllNew = new RelayCommand(ActionPaste, ActionCanPaste);
-                return _relayCmdMapAllNew;
+                if (_relayCmdPaste == null)
+                    _relayCmdPaste = new RelayCommand(ActionPaste, ActionCanPaste);
+                return _relayCmdPaste;
             }
         }
 
@@ -733,10 +733,10 @@ namespace DataApp.Shared.WPFGUI.ViewWindow.TableEditor
         {
             // The table name stands in for the file path in the title, with a fixed fallback when
             // it is null or empty.
-            string strFilePath = _tableEditorParams?.TableName;
-            if(string.IsNullOrEmpty(strFilePath))
-                strFilePath = "Data Table";
-            InstanceTitle = TitleHelper.MakeFileTitle("Garridor Data Gear", strFilePath, Document_HasChanged());
+            string tableName = _tableEditorParams?.TableName;
+            if(string.IsNullOrEmpty(tableName))
+                tableName = "Data Table";
+            InstanceTitle = TitleHelper.MakeFileTitle("Garridor Data Gear", tableName, Document_HasChanged());
         }
 
         bool Document_CloseSilently()

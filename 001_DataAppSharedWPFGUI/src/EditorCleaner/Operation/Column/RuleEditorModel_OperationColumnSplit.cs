@@ -114,9 +114,9 @@ namespace DataApp.Shared.WPFGUI.EditorCleaner.Operation.Column
 
         #region Command Delete
 
-        private RelayCommand _cmdDeleteFilter;
+        private RelayCommand _cmdDelete;
 
-        public RelayCommand CommandDelete => _cmdDeleteFilter ?? (_cmdDeleteFilter = new RelayCommand(ActionDelete));
+        public RelayCommand CommandDelete => _cmdDelete ?? (_cmdDelete = new RelayCommand(ActionDelete));
 
         private void ActionDelete(object objParam)
         {

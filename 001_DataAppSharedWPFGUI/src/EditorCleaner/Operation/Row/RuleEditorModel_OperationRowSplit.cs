@@ -56,8 +56,7 @@ namespace DataApp.Shared.WPFGUI.EditorCleaner.Operation.Row
 
 		protected override void OnRuleChanged(string propertyName)
 		{
-			// Raised for every rule property, not only one, because the shown code does not reveal
-			// which properties IsText depends on.
+			// Any rule property change may alter IsText, so the flag is re-raised on every change.
 			this.RaisePropertyChanged("EnableSplitOnText");
 			base.OnRuleChanged(propertyName);
 		}

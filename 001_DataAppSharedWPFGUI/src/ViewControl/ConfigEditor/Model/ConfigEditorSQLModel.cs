@@ -23,7 +23,7 @@ namespace DataApp.Shared.WPFGUI.ViewControl.ConfigEditor.Model
         private bool _useColumnTypes;
         private bool _includeTableDef;
 
-        private readonly ListEntryCollection<SQLOutputFormat> _listEndodings;
+        private readonly ListEntryCollection<SQLOutputFormat> _listOutputFormats;
         private readonly ObservableCollection<ColumnSource> _columnsSource;
 
         #endregion
@@ -40,7 +40,7 @@ namespace DataApp.Shared.WPFGUI.ViewControl.ConfigEditor.Model
             _useColumnTypes = false;
             _includeTableDef = false;
 
-            _listEndodings = new ListEntryCollection<SQLOutputFormat>();
+            _listOutputFormats = new ListEntryCollection<SQLOutputFormat>();
             _columnsSource = new ObservableCollection<ColumnSource>();
         }
 
@@ -163,7 +163,7 @@ namespace DataApp.Shared.WPFGUI.ViewControl.ConfigEditor.Model
             set => SetAndNotify(ref _includeTableDef, value);
         }
 
-        public ListEntryCollection<SQLOutputFormat> OutputFormats => _listEndodings;
+        public ListEntryCollection<SQLOutputFormat> OutputFormats => _listOutputFormats;
 
         public ObservableCollection<ColumnSource> ColumnsSource => _columnsSource;
 

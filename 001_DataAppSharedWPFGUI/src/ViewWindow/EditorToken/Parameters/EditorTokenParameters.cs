@@ -19,18 +19,18 @@ namespace DataApp.Shared.WPFGUI.ViewWindow.EditorToken.Parameters
         readonly string _fieldName;
 
 
-        public EditorTokenParameters(ITokenResolver ruleSet, Func<string, string> funcPreview, string fieldName)
-            : this(ruleSet, null, funcPreview, fieldName)
+        public EditorTokenParameters(ITokenResolver tokenResolver, Func<string, string> funcPreview, string fieldName)
+            : this(tokenResolver, null, funcPreview, fieldName)
         {
         }
 
         /// <summary>
-        /// tokenFilter may be null; it is handed to ListTokenNames unchanged. ruleSet and
+        /// tokenFilter may be null; it is handed to ListTokenNames unchanged. tokenResolver and
         /// funcPreview are not checked, and a null one fails on first use.
         /// </summary>
-        public EditorTokenParameters(ITokenResolver ruleSet, Predicate<string> tokenFilter, Func<string, string> funcPreview, string fieldName)
+        public EditorTokenParameters(ITokenResolver tokenResolver, Predicate<string> tokenFilter, Func<string, string> funcPreview, string fieldName)
         {
-            _tokenResolver = ruleSet;
+            _tokenResolver = tokenResolver;
             _tokenFilter = tokenFilter;
             _funcPreview = funcPreview;
             _fieldName = fieldName;

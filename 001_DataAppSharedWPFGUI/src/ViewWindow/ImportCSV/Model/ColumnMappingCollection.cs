@@ -68,7 +68,7 @@ public class ColumnMappingCollection
 		{
 			return false;
 		}
-		int t_mapped = 0;
+		int nonJoinMapped = 0;
 		int joinsMapped = 0;
 		int joinsUnusedSource = 0;
 		foreach(ColumnMapping mapping in this)
@@ -77,7 +77,7 @@ public class ColumnMappingCollection
 			{
 				if(mapping.TargetIndex.HasValue)
 				{
-					++t_mapped;
+					++nonJoinMapped;
 				}
 				continue;
 			}
@@ -94,7 +94,7 @@ public class ColumnMappingCollection
 		}
 		// At least one non-join column must be mapped. When needJoins is true, at least one mapped
 		// join column is also required.
-		return t_mapped > 0 && (!needJoins || joinsMapped > 0) && joinsUnusedSource == 0;
+		return nonJoinMapped > 0 && (!needJoins || joinsMapped > 0) && joinsUnusedSource == 0;
 	}
 
 	internal void _MappingChanged(ColumnMapping tModelView, string propertyName)

@@ -130,12 +130,12 @@ public class ImportCSVParams
 		// count is read from it.
 		int?[] destMappings = new int?[_targetColumns.Count];
 
-		for(int s = 0; s < destMappings.Length; s++)
+		for(int targetIndex = 0; targetIndex < destMappings.Length; targetIndex++)
 		{
 			// When two sources map to the same target, the first mapping in collection order wins.
 			// Targets with no source stay null.
-			destMappings[s] = _listMappings
-					.FirstOrDefault(map => s == map.TargetIndex)?
+			destMappings[targetIndex] = _listMappings
+					.FirstOrDefault(map => targetIndex == map.TargetIndex)?
 					.SourceIndex;
 		}
 

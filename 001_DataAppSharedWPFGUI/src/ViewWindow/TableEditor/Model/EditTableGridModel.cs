@@ -307,12 +307,12 @@ namespace DataApp.Shared.WPFGUI.ViewWindow.TableEditor.Model
                     // replacing it.
                     bool bAdd = commandAction.HasFlag(CommandAction.Control);
 
-                    CmdActionSortView csv = new CmdActionSortView()
+                    CmdActionSortView sortAction = new CmdActionSortView()
                     {
                         ColumnIndex = address.Column,
                         AddColumn = bAdd
                     };
-                    _presenter?.ProcessCommandAction(csv, null);
+                    _presenter?.ProcessCommandAction(sortAction, null);
 
                     // Marked handled so a header click is not processed further as a normal click.
                     handled = true;

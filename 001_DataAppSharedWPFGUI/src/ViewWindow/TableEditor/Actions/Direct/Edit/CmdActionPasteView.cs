@@ -95,15 +95,15 @@ namespace DataApp.Shared.WPFGUI.ViewWindow.TableEditor.Actions.Direct.Edit
                     // Otherwise they go at the selection's top, replacing the selected rows if
                     // whole rows are selected. Example: 2 rows pasted over selected rows 5-7
                     // delete those rows, insert 2 at row 5, and select rows 5-6.
-                    int newRows = selection.Bounds.TopRow;
+                    int insertRow = selection.Bounds.TopRow;
 
                     if (cp == CellPlacement.Append)
                     {
-                        newRows = v.Rows.Count; 
+                        insertRow = v.Rows.Count; 
                     }
                     else
                     {
-                        newRows = selection.Bounds.TopRow;
+                        insertRow = selection.Bounds.TopRow;
 
                         if (selection.IsRows())
                         {
@@ -111,9 +111,9 @@ namespace DataApp.Shared.WPFGUI.ViewWindow.TableEditor.Actions.Direct.Edit
                         }
                     }
 
-                    v.RowsInsert(newRows, cb);
-                    context.Presenter.SelectRows(newRows, cb.Rows.Count);
-                    context.Presenter.GotoRow(newRows);
+                    v.RowsInsert(insertRow, cb);
+                    context.Presenter.SelectRows(insertRow, cb.Rows.Count);
+                    context.Presenter.GotoRow(insertRow);
                 }
                 else
                 {

@@ -16,8 +16,8 @@ using DataApp.Shared.WPFGUI.ViewWindow.TableEditor.Actions.Direct.Shared;
 namespace DataApp.Shared.WPFGUI.ViewWindow.TableEditor.Actions.Direct.Edit
 {
     /// <summary>
-    /// Selects all cells. The optional bool parameter, false by default, is passed as the additive
-    /// flag. It creates no undo entry.
+    /// Selects all cells. The optional bool parameter, false by default, says whether all cells are
+    /// selected (true) or the selection is cleared (false). It creates no undo entry.
     /// </summary>
     public class CmdActionSelect : CmdActionBase
     {
@@ -38,8 +38,8 @@ namespace DataApp.Shared.WPFGUI.ViewWindow.TableEditor.Actions.Direct.Edit
                 return null;
             }
 
-            bool blnAdditive = objParams.GetParameter(false);
-            context.Presenter.SelectAll(blnAdditive);
+            bool select = objParams.GetParameter(false);
+            context.Presenter.SelectAll(select);
             return null;
         }
 

@@ -20,10 +20,10 @@ namespace DataApp.Shared.WPFGUI.ViewWindow.TableViewer.Actions.Direct.Edit
                 return;
             }
 
-            // A true parameter deselects all cells; a missing parameter defaults to false and
-            // selects all.
-            bool deselect = objParams.GetParameter<bool>(false);
-            context.Presenter.SelectAll(deselect);
+            // A true parameter selects all cells; a missing parameter defaults to false and
+            // clears the selection.
+            bool select = objParams.GetParameter<bool>(false);
+            context.Presenter.SelectAll(select);
         }
 
         public static bool CanExecute(ActionContext context, object objParams)

@@ -28,14 +28,14 @@ namespace DataApp.Shared.WPFGUI.ViewWindow.TableViewer.Actions.Direct.GridView
             var selection = context.Presenter.Selection;
 
 
-            var iterators = new CellIteratorSource(view, selection.Bounds);
+            var iterator = new CellIteratorSource(view, selection.Bounds);
 
             var editSort = new RowSortEditable(RowSort.Empty);
             // When no direction is supplied, the sort is ascending.
             var direction = objParams.GetParameter(SortDirection.Ascending);
 
 
-            foreach (var column in iterators.Columns())
+            foreach (var column in iterator.Columns())
             {
                 // Each column is added after the previous ones, so the leftmost selected column is
                 // the primary key.

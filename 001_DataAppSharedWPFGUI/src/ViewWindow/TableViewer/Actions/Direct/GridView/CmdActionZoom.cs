@@ -21,12 +21,12 @@ namespace DataApp.Shared.WPFGUI.ViewWindow.TableViewer.Actions.Direct.GridView
             if (!CanExecute(context, objParams)) { return; }
 
             // When no direction is given, the action resets the font size.
-            var addAction = objParams.GetParameter(ZoomDirection.Reset);
+            var direction = objParams.GetParameter(ZoomDirection.Reset);
 
             // Reset sets the font size to 12.0. For example, from 15.0, In gives 16.0 and Out
             // gives 14.0.
             double fontSize = 12.0;
-            switch (addAction)
+            switch (direction)
             {
                 case ZoomDirection.In:
                     fontSize = context.Presenter.GetFontSize() + 1.0;
@@ -51,9 +51,9 @@ namespace DataApp.Shared.WPFGUI.ViewWindow.TableViewer.Actions.Direct.GridView
             // Limits: zooming in only while the size is below 20.0, zooming out only while it is
             // above 6.0. Starting from 6.5, one step out reaches 5.5 and further steps out are
             // refused.
-            var addAction = objParams.GetParameter(ZoomDirection.Reset);
+            var direction = objParams.GetParameter(ZoomDirection.Reset);
 
-            switch (addAction)
+            switch (direction)
             {
                 case ZoomDirection.In:
                     return context.Presenter.GetFontSize() < 20.0;
