@@ -1,4 +1,5 @@
 using DataApp.Shared.WPFGUI.AppearanceManagement.Model;
+using DataApp.Shared.WPFGUI.Constant;
 
 using WelmeLio.ApplicationCore.Boot.Interfaces;
 using WelmeLio.Core.Architecture.EntityRelationship;
@@ -43,9 +44,9 @@ namespace DataApp.Shared.WPFGUI.Services
         public override void ApplyCurrentTheme()
         {
             IAppFacilitiesService apis = ApplicationInstance.Current.Services.Locate<IAppFacilitiesService>();
-            AccentName = apis.UserSettings.GetValue<string>("Appearance/ColorTheme", "Purple");
+            AccentName = apis.UserSettings.GetValue<string>(AppearancePath.ColorTheme, "Purple");
             // A stored mode that matches none of the cases leaves DarkMode at its previous value.
-            switch (apis.UserSettings.GetValue<WelmeLio.Core.WPFGUI.Theming.Constant.ColorMode>("Appearance/ColorMode", WelmeLio.Core.WPFGUI.Theming.Constant.ColorMode.UseSystemColors))
+            switch (apis.UserSettings.GetValue<WelmeLio.Core.WPFGUI.Theming.Constant.ColorMode>(AppearancePath.ColorMode, WelmeLio.Core.WPFGUI.Theming.Constant.ColorMode.UseSystemColors))
             {
                 case WelmeLio.Core.WPFGUI.Theming.Constant.ColorMode.UseSystemColors:
                     DarkMode = !IsWindowsThemeLight();

@@ -1,3 +1,4 @@
+using DataApp.Shared.WPFGUI.Constant;
 using WelmeLio.Core.Architecture.Settings;
 using WelmeLio.Core.WEB.ProxyManager.Model;
 
@@ -11,12 +12,12 @@ namespace DataApp.Shared.WPFGUI.SettingsSpecialised
         /// </summary>
         public static ProxyConfig LoadProxyConfig(Setting ssSettings)
         {
-            if (ssSettings.GetValue<bool>("Proxy/Enabled", false))
+            if (ssSettings.GetValue<bool>(OptionPathApplication.UseProxy, false))
             {
                 return new ProxyConfig(
-                        ssSettings.GetValue<string>("Proxy/Address", string.Empty),
-                        ssSettings.GetValue<int>("Proxy/Port", 8080),
-                        ssSettings.GetValue<bool>("Proxy/BypassLocal", true)
+                        ssSettings.GetValue<string>(OptionPathApplication.ProxyAddress, string.Empty),
+                        ssSettings.GetValue<int>(OptionPathApplication.ProxyPort, 8080),
+                        ssSettings.GetValue<bool>(OptionPathApplication.ProxyBypassLocal, true)
                     );
             }
             return ProxyConfig.Empty;

@@ -1,5 +1,6 @@
 using DataApp.Shared.Engine.FormatList;
 using DataApp.Shared.Engine.FormatList.Helper;
+using DataApp.Shared.WPFGUI.Constant;
 using DataApp.Shared.WPFGUI.ViewWindow.DataProfileEdit.Params;
 using DataApp.Shared.WPFGUI.ViewWindow.DataProfileEdit.View;
 using WelmeLio.ApplicationCore.WPF.Helper;
@@ -413,7 +414,7 @@ namespace DataApp.Shared.WPFGUI.ViewWindow.DataProfileEdit
             {
                 Title = "Import Data Edit Profiles",
                 Filter = "Profile Files (*.editprof)|*.editprof|All Files (*.*)|*.*" ,
-                InitialDirectory = AppFacilities.GetLastLocation("Application/LastUtilityOpened", Environment.SpecialFolder.MyDocuments)
+                InitialDirectory = AppFacilities.GetLastLocation(OptionPathUser.LastUtilityOpened, Environment.SpecialFolder.MyDocuments)
             };
 
             if (ApplicationInstance.Current.Mediator.SendOne(this, objMessage)
@@ -423,7 +424,7 @@ namespace DataApp.Shared.WPFGUI.ViewWindow.DataProfileEdit
                 try
                 {
                     // The folder is remembered even when the import later fails.
-                    AppFacilities.UpdateLastLocation("Application/LastUtilityOpened", objMessage.FileName);
+                    AppFacilities.UpdateLastLocation(OptionPathUser.LastUtilityOpened, objMessage.FileName);
                     if (System.IO.File.Exists(objMessage.FileName))
                     {
                         foreach(DataProfile objFormat in DataProfileCollection.FromFile(objMessage.FileName))
@@ -447,14 +448,14 @@ namespace DataApp.Shared.WPFGUI.ViewWindow.DataProfileEdit
             {
                 Title = "Export Data Edit Profiles",
                 Filter = "Profile Files (*.editprof)|*.editprof|All Files (*.*)|*.*",
-                InitialDirectory = AppFacilities.GetLastLocation("Application/LastUtilityOpened", Environment.SpecialFolder.MyDocuments)
+                InitialDirectory = AppFacilities.GetLastLocation(OptionPathUser.LastUtilityOpened, Environment.SpecialFolder.MyDocuments)
             };
 
             if (ApplicationInstance.Current.Mediator.SendOne(this, objMessage)
                 && objMessage.Proceed)
             {
                 // Do extra work
-                AppFacilities.UpdateLastLocation("Application/LastUtilityOpened", objMessage.FileName);
+                AppFacilities.UpdateLastLocation(OptionPathUser.LastUtilityOpened, objMessage.FileName);
                 try
                 {
                     // The whole working copy is exported, including unsaved edits.

@@ -64,7 +64,7 @@ namespace DataApp.Shared.WPFGUI.ViewWindow.TableEditor.Actions.Direct.Edit
 
             //-- Save in the clipboard as both the native cell block format and as a csv pair
             string storeFile = ClipboardManager.SaveCellBlock(cb);
-            dao.SetData("TextStoreEditable.CellBlock", storeFile);
+            dao.SetData(ClipboardManager.CellBlockFormat, storeFile);
 
             // A single cell is placed as its raw value instead of going through the format.
             if (cb.CellCount == 1)

@@ -63,7 +63,7 @@ namespace DataApp.Shared.WPFGUI.ViewWindow.TableViewer.Actions.Direct.Edit
             var strBlockData = ClipboardManager.SaveCellBlock(cellBlock);
             // The cell block is always stored, even when no text is added, so paste inside the
             // viewer keeps the cell layout.
-            data.SetData("TextStoreEditable.CellBlock", strBlockData);
+            data.SetData(ClipboardManager.CellBlockFormat, strBlockData);
             // A single cell is copied as its raw value, so no CSV quoting or separators are added
             // around it.
             if (cellBlock.CellCount == 1)
