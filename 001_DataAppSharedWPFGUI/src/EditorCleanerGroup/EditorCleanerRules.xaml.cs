@@ -39,8 +39,7 @@ namespace DataApp.Shared.WPFGUI.EditorCleanerGroup
             {
                 // A null DataContext yields null here; any other non-EditorCleanerModel value
                 // throws InvalidCastException.
-                EditorCleanerModel result = (EditorCleanerModel)this.DataContext;
-                return result;
+                return (EditorCleanerModel)this.DataContext;
             }
         }
 

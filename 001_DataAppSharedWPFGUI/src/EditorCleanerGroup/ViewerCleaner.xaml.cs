@@ -35,8 +35,7 @@ namespace DataApp.Shared.WPFGUI.EditorCleanerGroup
             {
                 // A null DataContext yields null here; any other non-ViewerCleanerModel value
                 // throws InvalidCastException.
-                ViewerCleanerModel result = (ViewerCleanerModel)this.DataContext;
-                return result;
+                return (ViewerCleanerModel)this.DataContext;
             }
         }
 

@@ -488,8 +488,7 @@ namespace DataApp.Shared.WPFGUI.ViewWindow.TableEditor
 
         void ActionPaste(object objParam)
         {
-            var cmdActionPaste = new CmdActionPasteView();
-            ProcessCommandAction(cmdActionPaste, objParam);
+            ProcessCommandAction(new CmdActionPasteView(), objParam);
         }
         bool ActionCanPaste(object objParam)
         {
@@ -498,9 +497,7 @@ namespace DataApp.Shared.WPFGUI.ViewWindow.TableEditor
 
         void ActionDelete(object objParam)
         {
-            var cmdActionDelete = new CmdActionDeleteView();
-
-            ProcessCommandAction(cmdActionDelete, objParam);
+            ProcessCommandAction(new CmdActionDeleteView(), objParam);
         }
         bool ActionCanDelete(object objParam)
         {
@@ -510,9 +507,7 @@ namespace DataApp.Shared.WPFGUI.ViewWindow.TableEditor
 
         void ActionRowsAdd(object objParam)
         {
-            var cmdActionAddRow = new CmdActionRowAdd();
-
-            ProcessCommandAction(cmdActionAddRow, objParam);
+            ProcessCommandAction(new CmdActionRowAdd(), objParam);
         }
         bool ActionCanRowsAdd(object objParam)
         {
@@ -538,9 +533,7 @@ namespace DataApp.Shared.WPFGUI.ViewWindow.TableEditor
 
         void ActionRowsDelete(object objParam)
         {
-            var cmdActionRowDelete = new CmdActionRowsDelete();
-
-            ProcessCommandAction(cmdActionRowDelete, objParam);
+            ProcessCommandAction(new CmdActionRowsDelete(), objParam);
         }
         bool ActionCanRowsDelete(object objParam)
         {
@@ -550,9 +543,7 @@ namespace DataApp.Shared.WPFGUI.ViewWindow.TableEditor
 
         void ActionRowsSort(object objParam)
         {
-            var cmdActionRowSort = new CmdActionRowsSort();
-
-            ProcessCommandAction(cmdActionRowSort, objParam);
+            ProcessCommandAction(new CmdActionRowsSort(), objParam);
         }
         bool ActionCanRowsSort(object objParam)
         {
@@ -562,9 +553,7 @@ namespace DataApp.Shared.WPFGUI.ViewWindow.TableEditor
 
         void ActionRowsDeleteEmpty(object objParam)
         {
-            var cmdActionRowDelEmpty = new CmdActionRowsDeleteEmpty();
-
-            ProcessCommandAction(cmdActionRowDelEmpty, objParam);
+            ProcessCommandAction(new CmdActionRowsDeleteEmpty(), objParam);
         }
         bool ActionCanRowsDeleteEmpty(object objParam)
         {
@@ -573,9 +562,7 @@ namespace DataApp.Shared.WPFGUI.ViewWindow.TableEditor
  
         void ActionRowsDeleteDuplicate(object objParam)
         {
-            var cmdActionRowDelDup = new CmdActionRowsDeleteDuplicate();
-
-            ProcessCommandAction(cmdActionRowDelDup, objParam);
+            ProcessCommandAction(new CmdActionRowsDeleteDuplicate(), objParam);
         }
         bool ActionCanRowsDeleteDuplicate(object objParam)
         {
@@ -584,9 +571,7 @@ namespace DataApp.Shared.WPFGUI.ViewWindow.TableEditor
 
         void ActionRowsDeleteAll(object objParam)
         {
-            var cmdActionRowDelAll = new CmdActionRowsDeleteAll();
-
-            ProcessCommandAction(cmdActionRowDelAll, objParam);
+            ProcessCommandAction(new CmdActionRowsDeleteAll(), objParam);
         }
         bool ActionCanRowsDeleteAll(object objParam)
         {
@@ -597,9 +582,7 @@ namespace DataApp.Shared.WPFGUI.ViewWindow.TableEditor
         // Direct Handlers
         void ActionAutoSizeColumnWidth(object objParam)
         {
-            var cmdActionAutoSize = new CmdActionAutoSizeColumnWidth();
-
-            ProcessCommandAction(cmdActionAutoSize, objParam);
+            ProcessCommandAction(new CmdActionAutoSizeColumnWidth(), objParam);
         }
         bool ActionCanAutoSizeColumnWidth(object objParam)
         {
@@ -609,9 +592,7 @@ namespace DataApp.Shared.WPFGUI.ViewWindow.TableEditor
 
         void ActionZoom(object objParam)
         {
-            var cmdActionZoom = new CmdActionZoom();
-
-            ProcessCommandAction(cmdActionZoom, objParam);
+            ProcessCommandAction(new CmdActionZoom(), objParam);
         }
         bool ActionCanZoom(object objParam)
         {
@@ -620,9 +601,7 @@ namespace DataApp.Shared.WPFGUI.ViewWindow.TableEditor
 
         void ActionSelect(object objParam)
         {
-            var cmdActionSelect = new CmdActionSelect();
-
-            ProcessCommandAction(cmdActionSelect, objParam);
+            ProcessCommandAction(new CmdActionSelect(), objParam);
         }
         bool ActionCanSelect(object objParam)
         {
