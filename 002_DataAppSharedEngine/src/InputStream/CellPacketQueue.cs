@@ -1,3 +1,6 @@
+using System.Collections.Generic;
+using WelmeLio.Core.TextTable.Storage.TextStoreEditable;
+
 namespace DataApp.Shared.Engine.InputStream
 {
   /********************************************************************************************/
@@ -18,7 +21,7 @@ namespace DataApp.Shared.Engine.InputStream
       }
     }
 
-    public WelmeLio.Core.TextTable.Storage.TextStoreEditable.ColumnCollection SchemaColumns
+    public ColumnCollection SchemaColumns
     {
       get => this._schemaColumns;
       set => this._schemaColumns = value;
@@ -28,24 +31,24 @@ namespace DataApp.Shared.Engine.InputStream
     /// Recycled packets keep their earlier size, so width and height only apply to new packets.
     /// Callers should check the size with CheckSize.
     /// </summary>
-    public DataApp.Shared.Engine.InputStream.CellPacket CreatePacket(
+    public CellPacket CreatePacket(
       int index,
       int width,
       int height)
     {
-      DataApp.Shared.Engine.InputStream.CellPacket cellPacket;
+      CellPacket cellPacket;
       lock (this._scopeLock)
       {
         if (this._blockRecycle.Count > 0)
           cellPacket = this._blockRecycle.Dequeue();
         else
-          cellPacket = new DataApp.Shared.Engine.InputStream.CellPacket(width, height);
+          cellPacket = new CellPacket(width, height);
         cellPacket.Index = index;
       }
       return cellPacket;
     }
 
-    public void RecyclePacket(DataApp.Shared.Engine.InputStream.CellPacket dataBlock)
+    public void RecyclePacket(CellPacket dataBlock)
     {
       lock (this._scopeLock)
       {
@@ -58,7 +61,7 @@ namespace DataApp.Shared.Engine.InputStream
     /// <summary>
     /// Keeps the queue sorted by Index. Equal indexes are placed before the existing entry.
     /// </summary>
-    public void PushBlock(DataApp.Shared.Engine.InputStream.CellPacket dataBlock)
+    public void PushBlock(CellPacket dataBlock)
     {
       lock (this._scopeLock)
       {
@@ -68,15 +71,15 @@ namespace DataApp.Shared.Engine.InputStream
         }
         else
         {
-          System.Collections.Generic.LinkedListNode<DataApp.Shared.Engine.InputStream.CellPacket> linkedListNode = this._blockQueue.First;
-          for (; linkedListNode != null && dataBlock.Index > linkedListNode.Value.Index;
-              linkedListNode = linkedListNode.Next)
+          LinkedListNode<CellPacket> node = this._blockQueue.First;
+          for (; node != null && dataBlock.Index > node.Value.Index;
+              node = node.Next)
           {
           }
-          if (linkedListNode == null)
+          if (node == null)
             this._blockQueue.AddLast(dataBlock);
           else
-            this._blockQueue.AddBefore(linkedListNode, dataBlock);
+            this._blockQueue.AddBefore(node, dataBlock);
         }
       }
     }
@@ -86,27 +89,27 @@ namespace DataApp.Shared.Engine.InputStream
     /// strictly in order even when they arrive out of order. An index that never arrives holds back
     /// everything after it.
     /// </summary>
-    public DataApp.Shared.Engine.InputStream.CellPacket PopBlock()
+    public CellPacket PopBlock()
     {
       lock (this._scopeLock)
       {
         if (this._blockQueue.Count == 0)
-          return (DataApp.Shared.Engine.InputStream.CellPacket) null;
-        System.Collections.Generic.LinkedListNode<DataApp.Shared.Engine.InputStream.CellPacket> first = this._blockQueue.First;
+          return null;
+        LinkedListNode<CellPacket> first = this._blockQueue.First;
         if (first.Value.Index != this._nextBlock)
-          return (DataApp.Shared.Engine.InputStream.CellPacket) null;
+          return null;
         ++this._nextBlock;
         this._blockQueue.Remove(first);
         return first.Value;
       }
     }
 
-    private WelmeLio.Core.TextTable.Storage.TextStoreEditable.ColumnCollection _schemaColumns;
+    private ColumnCollection _schemaColumns;
     private readonly object _scopeLock = new object();
-    private readonly System.Collections.Generic.LinkedList<DataApp.Shared.Engine.InputStream.CellPacket> _blockQueue =
-      new System.Collections.Generic.LinkedList<DataApp.Shared.Engine.InputStream.CellPacket>();
-    private readonly System.Collections.Generic.Queue<DataApp.Shared.Engine.InputStream.CellPacket> _blockRecycle =
-      new System.Collections.Generic.Queue<DataApp.Shared.Engine.InputStream.CellPacket>();
+    private readonly LinkedList<CellPacket> _blockQueue =
+      new LinkedList<CellPacket>();
+    private readonly Queue<CellPacket> _blockRecycle =
+      new Queue<CellPacket>();
     private int _nextBlock;
   }
 

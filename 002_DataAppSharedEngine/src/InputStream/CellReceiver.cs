@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using WelmeLio.Core.TextTable.Storage.TextStoreEditable;
 
 namespace DataApp.Shared.Engine.InputStream
 {
@@ -6,7 +8,7 @@ namespace DataApp.Shared.Engine.InputStream
   public sealed class CellReceiver
   {
     public CellReceiver(
-      WelmeLio.Core.TextTable.Storage.TextStoreEditable.Table loadTable,
+      Table loadTable,
       CellReceiver.Mode addMode)
     {
       this._loadTable = loadTable;
@@ -14,7 +16,7 @@ namespace DataApp.Shared.Engine.InputStream
     }
 
     public CellReceiver(
-      WelmeLio.Core.TextTable.Storage.TextStoreEditable.Table loadTable,
+      Table loadTable,
       int?[] sourceDestMap)
     {
       this._loadTable = loadTable;
@@ -22,13 +24,13 @@ namespace DataApp.Shared.Engine.InputStream
       this._sourceDestMap = sourceDestMap;
     }
 
-    public WelmeLio.Core.TextTable.Storage.TextStoreEditable.Table LoadTable => this._loadTable;
+    public Table LoadTable => this._loadTable;
 
     public CellReceiver.Mode AddMode => this._addMode;
 
     public bool ProcessQueue(
-      DataApp.Shared.Engine.InputStream.CellPacketQueue blockQueue,
-      System.TimeSpan? maxTime)
+      CellPacketQueue blockQueue,
+      TimeSpan? maxTime)
     {
       return this.UpdateNewRows(blockQueue, maxTime);
     }
@@ -39,57 +41,49 @@ namespace DataApp.Shared.Engine.InputStream
     /// out. Returns true while packets are still waiting, so the caller knows to call again.
     /// </summary>
     private bool UpdateNewRows(
-      DataApp.Shared.Engine.InputStream.CellPacketQueue blockQueue,
-      System.TimeSpan? maxTime)
+      CellPacketQueue blockQueue,
+      TimeSpan? maxTime)
     {
-      DateTime now1 = DateTime.Now;
-      WelmeLio.Core.TextTable.Storage.TextStoreEditable.Column column;
-      WelmeLio.Core.TextTable.Storage.TextStoreEditable.Row row;
-      DataApp.Shared.Engine.InputStream.CellPacket next;
+      DateTime startTime = DateTime.Now;
+      Column column;
+      Row row;
+      CellPacket packet;
       // Column setup runs once, before the first row, so mappings exist before any cell is
       // written.
       if (this._columnMappings == null)
         this.UpdateColumns(blockQueue);
-      int num1 = 0;
-      while ((next = blockQueue.PopBlock()) != null)
+      int packetCount = 0;
+      while ((packet = blockQueue.PopBlock()) != null)
       {
-        int num2 = 0;
+        int packetRow = 0;
         int sourceIndex = 0;
-        for (; num2 < next.Height; ++num2)
+        for (; packetRow < packet.Height; ++packetRow)
         {
           row = this.ResolveTargetRow(this._rowIndex);
-          int num3 = (int) next.Store[sourceIndex];
+          int cellCount = (int) packet.Store[sourceIndex];
           // Rows wider than the current mappings get new unnamed columns first, so
           // ResolveTargetColumn never skips them.
-          this.ExpandColumns(num3);
+          this.ExpandColumns(cellCount);
           ++sourceIndex;
-          for (int sourceColumn = 0; sourceColumn < num3; ++sourceColumn)
+          for (int sourceColumn = 0; sourceColumn < cellCount; ++sourceColumn)
           {
             column = this.ResolveTargetColumn(sourceColumn);
             // Unmapped source columns are skipped, but sourceIndex still moves on so the following
             // cells stay aligned.
             if (column != null)
-              row[(WelmeLio.Core.TextTable.Storage.Shared.Interface.IColumnEx) column] =
-                next.Store[sourceIndex] as string;
+              row[column] =
+                packet.Store[sourceIndex] as string;
             ++sourceIndex;
           }
           ++this._rowIndex;
         }
-        blockQueue.RecyclePacket(next);
-        ++num1;
+        blockQueue.RecyclePacket(packet);
+        ++packetCount;
         // The time check runs only after a whole packet, so one call can run past maxTime by a
         // single packet.
         if (maxTime.HasValue)
         {
-          DateTime now2 = DateTime.Now;
-          TimeSpan? nullable = new TimeSpan?();
-          TimeSpan timeSpan1 = now2 - now1;
-          TimeSpan? nullable1 = maxTime;
-          nullable = nullable1.HasValue
-            ? new TimeSpan?(timeSpan1 - nullable1.GetValueOrDefault())
-            : new TimeSpan?();
-          TimeSpan timeSpan2 = TimeSpan.Zero;
-          if ((nullable.HasValue ? new bool?(nullable.GetValueOrDefault() >= timeSpan2) : new bool?()).GetValueOrDefault())
+          if (DateTime.Now - startTime - maxTime.Value >= TimeSpan.Zero)
             break;
         }
       }
@@ -100,10 +94,10 @@ namespace DataApp.Shared.Engine.InputStream
     /// In Refresh mode the row with the running index is reused when it exists. Otherwise, and in
     /// every other mode, a new row is appended.
     /// </summary>
-    private WelmeLio.Core.TextTable.Storage.TextStoreEditable.Row ResolveTargetRow(
+    private Row ResolveTargetRow(
       ulong rowIndex)
     {
-      WelmeLio.Core.TextTable.Storage.TextStoreEditable.Row row = (WelmeLio.Core.TextTable.Storage.TextStoreEditable.Row) null;
+      Row row = null;
       if (this._addMode == CellReceiver.Mode.Refresh)
         row = this._loadTable.Rows.FindID(rowIndex);
       if (row == null)
@@ -114,10 +108,10 @@ namespace DataApp.Shared.Engine.InputStream
       return row;
     }
 
-    private WelmeLio.Core.TextTable.Storage.TextStoreEditable.Column ResolveTargetColumn(
+    private Column ResolveTargetColumn(
       int sourceColumn)
     {
-      WelmeLio.Core.TextTable.Storage.TextStoreEditable.Column column = (WelmeLio.Core.TextTable.Storage.TextStoreEditable.Column) null;
+      Column column = null;
       if (sourceColumn < this._columnMappings.Count)
       {
         int? columnMapping = this._columnMappings[sourceColumn];
@@ -128,7 +122,7 @@ namespace DataApp.Shared.Engine.InputStream
     }
 
     private void UpdateColumns(
-      DataApp.Shared.Engine.InputStream.CellPacketQueue blockQueue)
+      CellPacketQueue blockQueue)
     {
       // With no schema, the mappings stay unset until ExpandColumns creates them.
       if (blockQueue.SchemaColumns == null)
@@ -150,12 +144,12 @@ namespace DataApp.Shared.Engine.InputStream
     }
 
     private void CreateColumns(
-      DataApp.Shared.Engine.InputStream.CellPacketQueue blockQueue)
+      CellPacketQueue blockQueue)
     {
       try
       {
         this._loadTable.Columns.BeginEdit();
-        this._loadTable.Columns.AddCopy((WelmeLio.Core.TextTable.Storage.TextStoreEditable.Interfaces.IColumnCollection) blockQueue.SchemaColumns);
+        this._loadTable.Columns.AddCopy(blockQueue.SchemaColumns);
         this.CreateDefaultMappings(blockQueue.SchemaColumns);
       }
       finally
@@ -170,7 +164,7 @@ namespace DataApp.Shared.Engine.InputStream
     private void ExpandColumns(int blockColumns)
     {
       if (this._columnMappings == null)
-        this._columnMappings = new System.Collections.Generic.List<int?>();
+        this._columnMappings = new List<int?>();
       if (blockColumns <= this._columnMappings.Count)
         return;
       try
@@ -178,9 +172,8 @@ namespace DataApp.Shared.Engine.InputStream
         this._loadTable.Columns.BeginEdit();
         while (this._columnMappings.Count < blockColumns)
         {
-          string columnName = string.Empty;
-          WelmeLio.Core.TextTable.Storage.TextStoreEditable.Column column = this._loadTable.Columns.Add(columnName);
-          this._columnMappings.Add(new int?(column.Ordinal));
+          Column column = this._loadTable.Columns.Add(string.Empty);
+          this._columnMappings.Add(column.Ordinal);
         }
       }
       finally
@@ -190,12 +183,12 @@ namespace DataApp.Shared.Engine.InputStream
     }
 
     private void SyncColumns(
-      DataApp.Shared.Engine.InputStream.CellPacketQueue blockQueue)
+      CellPacketQueue blockQueue)
     {
       try
       {
         this._loadTable.Columns.BeginEdit();
-        this._loadTable.Columns.AddSync((WelmeLio.Core.TextTable.Storage.TextStoreEditable.Interfaces.IColumnCollection) blockQueue.SchemaColumns);
+        this._loadTable.Columns.AddSync(blockQueue.SchemaColumns);
         this.CreateDefaultMappings(blockQueue.SchemaColumns);
       }
       finally
@@ -208,7 +201,7 @@ namespace DataApp.Shared.Engine.InputStream
     /// Without a map, import behaves like a load but keeps the existing rows.
     /// </summary>
     private void MapColumns(
-      DataApp.Shared.Engine.InputStream.CellPacketQueue blockQueue)
+      CellPacketQueue blockQueue)
     {
       if (this._sourceDestMap == null)
       {
@@ -234,21 +227,21 @@ namespace DataApp.Shared.Engine.InputStream
     /// unmapped. Source columns beyond the map fall back to a lookup by ID.
     /// </summary>
     private void CreateImportMappings(
-      WelmeLio.Core.TextTable.Storage.TextStoreEditable.ColumnCollection schemaColumns)
+      ColumnCollection schemaColumns)
     {
-      this._columnMappings = new System.Collections.Generic.List<int?>((System.Collections.Generic.IEnumerable<int?>) new int?[schemaColumns.Count]);
+      this._columnMappings = new List<int?>(new int?[schemaColumns.Count]);
       for (int index = 0; index < schemaColumns.Count; ++index)
       {
-        WelmeLio.Core.TextTable.Storage.TextStoreEditable.Column column = (WelmeLio.Core.TextTable.Storage.TextStoreEditable.Column) null;
+        Column column = null;
         if (index < this._sourceDestMap.Length)
         {
-          int? nullable = this._sourceDestMap[index];
-          if (nullable.HasValue)
+          int? mappedColumn = this._sourceDestMap[index];
+          if (mappedColumn.HasValue)
           {
-            if (nullable.Value < 0)
+            if (mappedColumn.Value < 0)
               column = this._loadTable.Columns.AddNextName(schemaColumns[index].Name);
-            else if (nullable.Value < this._loadTable.Columns.Count)
-              column = this._loadTable.Columns[nullable.Value];
+            else if (mappedColumn.Value < this._loadTable.Columns.Count)
+              column = this._loadTable.Columns[mappedColumn.Value];
           }
         }
         else
@@ -262,20 +255,20 @@ namespace DataApp.Shared.Engine.InputStream
     /// none.
     /// </summary>
     private void CreateDefaultMappings(
-      WelmeLio.Core.TextTable.Storage.TextStoreEditable.ColumnCollection schemaColumns)
+      ColumnCollection schemaColumns)
     {
-      this._columnMappings = new System.Collections.Generic.List<int?>((System.Collections.Generic.IEnumerable<int?>) new int?[schemaColumns.Count]);
+      this._columnMappings = new List<int?>(new int?[schemaColumns.Count]);
       for (int index = 0; index < schemaColumns.Count; ++index)
       {
-        WelmeLio.Core.TextTable.Storage.TextStoreEditable.Column column = this._loadTable.Columns.FindID((uint) index);
+        Column column = this._loadTable.Columns.FindID((uint) index);
         this._columnMappings[index] = column?.Ordinal;
       }
     }
 
-    private readonly WelmeLio.Core.TextTable.Storage.TextStoreEditable.Table _loadTable;
+    private readonly Table _loadTable;
     private readonly CellReceiver.Mode _addMode;
     private readonly int?[] _sourceDestMap;
-    private System.Collections.Generic.List<int?> _columnMappings;
+    private List<int?> _columnMappings;
     private ulong _rowIndex;
 
     /********************************************************************************************/

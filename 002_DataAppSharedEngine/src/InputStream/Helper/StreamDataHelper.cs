@@ -1,3 +1,5 @@
+using WelmeLio.Core.TextTable.Storage.TextStoreEditable;
+
 namespace DataApp.Shared.Engine.InputStream.Helper
 {
   /********************************************************************************************/
@@ -7,27 +9,27 @@ namespace DataApp.Shared.Engine.InputStream.Helper
     /// Builds a new table from the schema and drains every ready packet into it, recycling each
     /// one. Cells past the schema width go into columns named from "X", added once for the widest row.
     /// </summary>
-    public static WelmeLio.Core.TextTable.Storage.TextStoreEditable.Table ToTable(
-      this DataApp.Shared.Engine.InputStream.CellPacketQueue blockQueue)
+    public static Table ToTable(
+      this CellPacketQueue blockQueue)
     {
-      WelmeLio.Core.TextTable.Storage.TextStoreEditable.ColumnCollection schemaColumns = blockQueue.SchemaColumns;
-      int count = schemaColumns.Count;
-      WelmeLio.Core.TextTable.Storage.TextStoreEditable.Table table = new WelmeLio.Core.TextTable.Storage.TextStoreEditable.Table((WelmeLio.Core.TextTable.Storage.TextStoreEditable.Interfaces.IColumnCollection) schemaColumns);
-      DataApp.Shared.Engine.InputStream.CellPacket cellPacket;
+      ColumnCollection schemaColumns = blockQueue.SchemaColumns;
+      int schemaWidth = schemaColumns.Count;
+      Table table = new Table(schemaColumns);
+      CellPacket cellPacket;
       while ((cellPacket = blockQueue.PopBlock()) != null)
       {
-        int num = 0;
+        int packetRow = 0;
         int sourceIndex = 0;
-        for (; num < cellPacket.Height; ++num)
+        for (; packetRow < cellPacket.Height; ++packetRow)
         {
-          WelmeLio.Core.TextTable.Storage.TextStoreEditable.Row row = table.CreateRow();
+          Row row = table.CreateRow();
           table.Rows.Add(row);
-          int num1 = (int) cellPacket.Store[sourceIndex];
+          int cellCount = (int) cellPacket.Store[sourceIndex];
           ++sourceIndex;
-          for (int index = 0; index < num1; ++index)
+          for (int index = 0; index < cellCount; ++index)
           {
-            WelmeLio.Core.TextTable.Storage.TextStoreEditable.Column column;
-            if (index < count)
+            Column column;
+            if (index < schemaWidth)
             {
               // Cells whose index is within the schema always go to the schema column, even after
               // extra columns have been added.
@@ -49,7 +51,7 @@ namespace DataApp.Shared.Engine.InputStream.Helper
                 table.Columns.EndEdit();
               }
             }
-            row[(WelmeLio.Core.TextTable.Storage.Shared.Interface.IColumnEx) column] =
+            row[column] =
               cellPacket.Store[sourceIndex] as string;
             ++sourceIndex;
           }
