@@ -1,5 +1,13 @@
 using System;
 using System.Collections.Generic;
+using DataApp.Shared.Engine.ExchangeEdit.Configuration;
+using DataApp.Shared.Engine.ExchangeEdit.Container;
+using DataApp.Shared.Engine.ExchangeEdit.Interface;
+using DataApp.Shared.Engine.ExchangeEdit.Macro;
+using WelmeLio.Core.TextTable.Storage.TextStoreEditable;
+using WelmeLio.Core.TextTable.Storage.TextStoreEditable.CellOperation;
+using WelmeLio.Core.TextTable.Storage.TextStoreEditable.Interfaces;
+using WelmeLio.Core.TextTable.Storage.TextStoreEditable.Views;
 
 namespace DataApp.Shared.Engine.Helper
 {
@@ -10,15 +18,15 @@ namespace DataApp.Shared.Engine.Helper
     /// Adds the iterator's current column for each visited cell's row. The block is ended even if
     /// iteration throws.
     /// </summary>
-    public static void Capture(this WelmeLio.Core.TextTable.Storage.TextStoreEditable.CellOperation.CellBlock cbTarget, WelmeLio.Core.TextTable.Storage.TextStoreEditable.Views.View viewUpdate, WelmeLio.Core.TextTable.Storage.TextStoreEditable.Interfaces.ICellIteratorSource cellIterator)
+    public static void Capture(this CellBlock cbTarget, View sourceView, ICellIteratorSource cellIterator)
     {
       try
       {
         cbTarget.BeginLoad();
-        foreach (WelmeLio.Core.TextTable.Storage.TextStoreEditable.Interfaces.ICell cell in ((WelmeLio.Core.TextTable.Storage.TextStoreEditable.Interfaces.ICellIterator) cellIterator).Cells())
+        foreach (ICell cell in ((ICellIterator) cellIterator).Cells())
         {
-          WelmeLio.Core.TextTable.Storage.TextStoreEditable.CellOperation.Cell cellEdit = (WelmeLio.Core.TextTable.Storage.TextStoreEditable.CellOperation.Cell) cell;
-          cbTarget.AddCell((WelmeLio.Core.TextTable.Storage.TextStoreEditable.Interfaces.ICellSource) viewUpdate, cellEdit.Row, cellIterator.Column);
+          Cell cellEdit = (Cell) cell;
+          cbTarget.AddCell(sourceView, cellEdit.Row, cellIterator.Column);
         }
       }
       finally
@@ -32,11 +40,11 @@ namespace DataApp.Shared.Engine.Helper
     /// returns that text.
     /// </summary>
     public static string ToText(
-      this WelmeLio.Core.TextTable.Storage.TextStoreEditable.CellOperation.CellBlock cellSave,
-      DataApp.Shared.Engine.ExchangeEdit.Interface.IConfiguration configuration)
+      this CellBlock cellSave,
+      IConfiguration configuration)
     {
-      DataApp.Shared.Engine.ExchangeEdit.Container.BufferContainer container = new DataApp.Shared.Engine.ExchangeEdit.Container.BufferContainer();
-      DataApp.Shared.Engine.ExchangeEdit.Interface.ITarget target = DataApp.Shared.Engine.ExchangeEdit.Macro.AdapterMacros.CreateCSVAdaptor(configuration, (DataApp.Shared.Engine.ExchangeEdit.Interface.IExchangeOptions) null, (DataApp.Shared.Engine.ExchangeEdit.Interface.IContainer) container).CreateTarget();
+      BufferContainer container = new BufferContainer();
+      ITarget target = AdapterMacros.CreateCSVAdaptor(configuration, null, container).CreateTarget();
       int index = 0;
       target.Open(cellSave.Columns);
       for (; index < cellSave.Rows.Count; ++index)
@@ -49,23 +57,23 @@ namespace DataApp.Shared.Engine.Helper
     /// Returns null for null or empty input. Rows longer than the detected schema widen the block,
     /// so no cell is dropped.
     /// </summary>
-    public static WelmeLio.Core.TextTable.Storage.TextStoreEditable.CellOperation.CellBlock ToCellBlock(
+    public static CellBlock ToCellBlock(
       this string strSource,
-      DataApp.Shared.Engine.ExchangeEdit.Configuration.ExchangeOptionsCSV autoDetectOptions,
-      DataApp.Shared.Engine.ExchangeEdit.Interface.IConfiguration configuration)
+      ExchangeOptionsCSV autoDetectOptions,
+      IConfiguration configuration)
     {
       if (string.IsNullOrEmpty(strSource))
-        return (WelmeLio.Core.TextTable.Storage.TextStoreEditable.CellOperation.CellBlock) null;
-      WelmeLio.Core.TextTable.Storage.TextStoreEditable.CellOperation.CellBlock cellBlock = (WelmeLio.Core.TextTable.Storage.TextStoreEditable.CellOperation.CellBlock) null;
-      WelmeLio.Core.TextTable.Storage.TextStoreEditable.Row row;
-      using (DataApp.Shared.Engine.ExchangeEdit.Interface.ISource source = 
-        DataApp.Shared.Engine.ExchangeEdit.Macro.AdapterMacros.CreateCSVAdaptor(
+        return null;
+      CellBlock cellBlock = null;
+      Row row;
+      using (ISource source = 
+        AdapterMacros.CreateCSVAdaptor(
                         configuration, 
-                        (DataApp.Shared.Engine.ExchangeEdit.Interface.IExchangeOptions) autoDetectOptions, 
-        (DataApp.Shared.Engine.ExchangeEdit.Interface.IContainer) new DataApp.Shared.Engine.ExchangeEdit.Container.BufferContainer(strSource)).CreateSource())
+                        autoDetectOptions, 
+        new BufferContainer(strSource)).CreateSource())
       {
-        WelmeLio.Core.TextTable.Storage.TextStoreEditable.ColumnCollection columnCollection = source.OpenSchema();
-        cellBlock = new WelmeLio.Core.TextTable.Storage.TextStoreEditable.CellOperation.CellBlock(columnCollection);
+        ColumnCollection columnCollection = source.OpenSchema();
+        cellBlock = new CellBlock(columnCollection);
         try
         {
           cellBlock.BeginLoad();
@@ -73,15 +81,15 @@ namespace DataApp.Shared.Engine.Helper
           while ((rowData = source.FetchRowText()) != null)
           {
             if (rowData.Count > columnCollection.Count)
-              DataApp.Shared.Engine.Helper.CellBlockExtensions.ExpandColumns(cellBlock, rowData.Count);
+              ExpandColumns(cellBlock, rowData.Count);
             row = cellBlock.CreateRow();
             cellBlock.Rows.Add(row);
             int index = 0;
             // Shorter rows leave their trailing cells unset.
             for (int count = Math.Min(cellBlock.Columns.Count, rowData.Count); index < count; ++index)
             {
-              WelmeLio.Core.TextTable.Storage.TextStoreEditable.Column column = cellBlock.Columns[index];
-              row[(WelmeLio.Core.TextTable.Storage.Shared.Interface.IColumnEx) column] = rowData[index];
+              Column column = cellBlock.Columns[index];
+              row[column] = rowData[index];
             }
           }
           // Recomputes the block shape once after all rows are loaded.
@@ -96,7 +104,7 @@ namespace DataApp.Shared.Engine.Helper
     }
 
     private static void ExpandColumns(
-      WelmeLio.Core.TextTable.Storage.TextStoreEditable.CellOperation.CellBlock cellBlock,
+      CellBlock cellBlock,
       int rowColumns)
     {
       while (cellBlock.Columns.Count < rowColumns)

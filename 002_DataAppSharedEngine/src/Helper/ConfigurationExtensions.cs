@@ -1,30 +1,36 @@
+using System.Text;
+using DataApp.Shared.Engine.ExchangeEdit.Configuration;
+using DataApp.Shared.Engine.ExchangeEdit.Interface;
+using WelmeLio.Core.Text.TextFile;
+using WelmeLio.Core.TextTable.Shared;
+
 namespace DataApp.Shared.Engine.Helper
 {
   /********************************************************************************************/
   public static class ConfigurationExtensions
   {
     // Code pages other than the Unicode ones and ASCII are only known once this provider is registered.
-    static ConfigurationExtensions() => System.Text.Encoding.RegisterProvider(System.Text.CodePagesEncodingProvider.Instance);
+    static ConfigurationExtensions() => Encoding.RegisterProvider(CodePagesEncodingProvider.Instance);
 
     /// <summary>
     /// Tab-separated with the default header setting, for copying.
     /// </summary>
-    public static DataApp.Shared.Engine.ExchangeEdit.Interface.IConfiguration CreateDefault_CopyCSV()
+    public static IConfiguration CreateDefault_CopyCSV()
     {
-      return (DataApp.Shared.Engine.ExchangeEdit.Interface.IConfiguration) new DataApp.Shared.Engine.ExchangeEdit.Configuration.ConfigurationCSV()
+      return new ConfigurationCSV()
       {
-        Delimeters = WelmeLio.Core.TextTable.Shared.DelimeterSet.CreateTAB()
+        Delimeters = DelimeterSet.CreateTAB()
       };
     }
 
     /// <summary>
     /// Pasted text is treated as all data with no header row.
     /// </summary>
-    public static DataApp.Shared.Engine.ExchangeEdit.Interface.IConfiguration CreateDefault_PasteCSV()
+    public static IConfiguration CreateDefault_PasteCSV()
     {
-      return (DataApp.Shared.Engine.ExchangeEdit.Interface.IConfiguration) new DataApp.Shared.Engine.ExchangeEdit.Configuration.ConfigurationCSV()
+      return new ConfigurationCSV()
       {
-        Delimeters = WelmeLio.Core.TextTable.Shared.DelimeterSet.CreateTAB(),
+        Delimeters = DelimeterSet.CreateTAB(),
         HasHeader = false
       };
     }
@@ -34,24 +40,24 @@ namespace DataApp.Shared.Engine.Helper
     /// whether the active delimiters now enclose fields.
     /// </summary>
     public static bool UpdateCellSurrounds(
-      this DataApp.Shared.Engine.ExchangeEdit.Interface.IConfiguration configuration)
+      this IConfiguration configuration)
     {
-      if (configuration is DataApp.Shared.Engine.ExchangeEdit.Configuration.ConfigurationCSV configurationCsv)
+      if (configuration is ConfigurationCSV configurationCsv)
       {
-        if (WelmeLio.Core.TextTable.Shared.DelimeterSet.HasOpenClose(configurationCsv.DelimetersProfile))
+        if (DelimeterSet.HasOpenClose(configurationCsv.DelimetersProfile))
         {
           configurationCsv.Delimeters.FieldOpen = configurationCsv.DelimetersProfile.FieldOpen;
           configurationCsv.Delimeters.FieldClose = configurationCsv.DelimetersProfile.FieldClose;
         }
-        return WelmeLio.Core.TextTable.Shared.DelimeterSet.HasOpenClose(configurationCsv.Delimeters);
+        return DelimeterSet.HasOpenClose(configurationCsv.Delimeters);
       }
       return false;
     }
 
-    public static DataApp.Shared.Engine.ExchangeEdit.Interface.IConfiguration AdaptForPaste(
-      this DataApp.Shared.Engine.ExchangeEdit.Interface.IConfiguration configuration)
+    public static IConfiguration AdaptForPaste(
+      this IConfiguration configuration)
     {
-      if (configuration is DataApp.Shared.Engine.ExchangeEdit.Configuration.ConfigurationCSV configurationCsv)
+      if (configuration is ConfigurationCSV configurationCsv)
         configurationCsv.HasHeader = false;
       return configuration;
     }
@@ -61,28 +67,25 @@ namespace DataApp.Shared.Engine.Helper
     /// unknown names. When createDefault is set it falls back to ISO_EN. Can return null when
     /// createDefault is false.
     /// </summary>
-    public static System.Text.Encoding CreateEncoding(
-      this DataApp.Shared.Engine.ExchangeEdit.Interface.IConfigurationText profileDescriptor,
+    public static Encoding CreateEncoding(
+      this IConfigurationText profileDescriptor,
       bool createDefault)
     {
-      System.Text.Encoding encoding = (System.Text.Encoding) null;
-      System.Nullable<WelmeLio.Core.Text.TextFile.TextFileEncoding.EncodingSupported> encoding1 = profileDescriptor.Encoding;
+      Encoding encoding = null;
+      TextFileEncoding.EncodingSupported? profileEncoding = profileDescriptor.Encoding;
       
-      if (encoding1.HasValue)
+      if (profileEncoding.HasValue)
       {
-        encoding1 = profileDescriptor.Encoding;
-        encoding = WelmeLio.Core.Text.TextFile.TextFileEncoding.CreateEncoding(encoding1.Value, false);
+        encoding = TextFileEncoding.CreateEncoding(profileEncoding.Value, false);
       }
 
       if (encoding == null)
       {
-        encoding1 = profileDescriptor.Encoding;
-        WelmeLio.Core.Text.TextFile.TextFileEncoding.EncodingSupported encodingSupported = WelmeLio.Core.Text.TextFile.TextFileEncoding.EncodingSupported.ISO_FR;
-        if (encoding1.GetValueOrDefault() == encodingSupported & encoding1.HasValue && !string.IsNullOrWhiteSpace(profileDescriptor.EncodingSpecific))
+        if (profileEncoding == TextFileEncoding.EncodingSupported.ISO_FR && !string.IsNullOrWhiteSpace(profileDescriptor.EncodingSpecific))
         {
           try
           {
-            encoding = System.Text.Encoding.GetEncoding(profileDescriptor.EncodingSpecific);
+            encoding = Encoding.GetEncoding(profileDescriptor.EncodingSpecific);
           }
           catch
           {
@@ -91,7 +94,7 @@ namespace DataApp.Shared.Engine.Helper
       }
       
       if (createDefault && encoding == null)
-        encoding = WelmeLio.Core.Text.TextFile.TextFileEncoding.CreateEncoding(WelmeLio.Core.Text.TextFile.TextFileEncoding.EncodingSupported.ISO_EN, true);
+        encoding = TextFileEncoding.CreateEncoding(TextFileEncoding.EncodingSupported.ISO_EN, true);
       
       return encoding;
     }

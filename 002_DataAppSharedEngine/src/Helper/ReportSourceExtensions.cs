@@ -1,3 +1,9 @@
+using DataApp.Shared.Engine.ExchangeEdit.Configuration;
+using DataApp.Shared.Engine.ExchangeEdit.Container;
+using DataApp.Shared.Engine.ExchangeEdit.Interface;
+using DataApp.Shared.Engine.ExchangeEdit.Macro;
+using WelmeLio.Core.TextTable.Storage.TextStoreEditable.Interfaces;
+
 namespace DataApp.Shared.Engine.Helper
 {
   /********************************************************************************************/
@@ -7,17 +13,17 @@ namespace DataApp.Shared.Engine.Helper
     /// Renders every row as an HTML table into memory. On failure the target is closed without
     /// committing and the error is rethrown.
     /// </summary>
-    public static string CompileHTMLData(this WelmeLio.Core.TextTable.Storage.TextStoreEditable.Interfaces.IReportSource reportSource, DataApp.Shared.Engine.ExchangeEdit.Configuration.ConfigurationHTML configuration)
+    public static string CompileHTMLData(this IReportSource reportSource, ConfigurationHTML configuration)
     {
       int index = 0;
-      DataApp.Shared.Engine.ExchangeEdit.Container.BufferContainer container = new DataApp.Shared.Engine.ExchangeEdit.Container.BufferContainer();
-      using (DataApp.Shared.Engine.ExchangeEdit.Interface.ITarget target = DataApp.Shared.Engine.ExchangeEdit.Macro.AdapterMacros.CreateHTMLTableAdaptor((DataApp.Shared.Engine.ExchangeEdit.Interface.IConfiguration) configuration, (DataApp.Shared.Engine.ExchangeEdit.Interface.IContainer) container).CreateTarget())
+      BufferContainer container = new BufferContainer();
+      using (ITarget target = AdapterMacros.CreateHTMLTableAdaptor(configuration, container).CreateTarget())
       {
         try
         {
-          target.Open(((WelmeLio.Core.TextTable.Storage.TextStoreEditable.Interfaces.ICellSource) reportSource).Columns);
-          for (; index < ((WelmeLio.Core.TextTable.Storage.TextStoreEditable.Interfaces.ICellSource) reportSource).Rows.Count; ++index)
-            target.WriteRow(((WelmeLio.Core.TextTable.Storage.TextStoreEditable.Interfaces.ICellSource) reportSource).Columns, ((WelmeLio.Core.TextTable.Storage.TextStoreEditable.Interfaces.ICellSource) reportSource).Rows[index]);
+          target.Open(reportSource.Columns);
+          for (; index < reportSource.Rows.Count; ++index)
+            target.WriteRow(reportSource.Columns, reportSource.Rows[index]);
           target.Close(true);
         }
         catch

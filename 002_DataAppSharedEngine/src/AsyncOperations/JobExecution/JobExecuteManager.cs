@@ -1,6 +1,7 @@
 using DataApp.Shared.Engine.AsyncOperations.JobExecution.Interface;
 using DataApp.Shared.Engine.AsyncOperations.JobExecution.LogManagment.Manager;
 using DataApp.Shared.Engine.AsyncOperations.JobExecution.Shared;
+using DataApp.Shared.Engine.Constant;
 using DataApp.Shared.Engine.AsyncOperations.JobExecution.Tasks;
 using DataApp.Shared.Engine.DataClean;
 using DataApp.Shared.Engine.Exchange.Source.Interface;
@@ -109,7 +110,7 @@ namespace DataApp.Shared.Engine.AsyncOperations.JobExecution
         {
             // Returns null instead of queuing once three tasks wait, so callers must handle a null
             // tracker.
-            if (_liteMode && TasksQueued >= 3)
+            if (_liteMode && TasksQueued >= SystemConstants.MAX_LIST_TASKS)
             {
                 return null;
             }

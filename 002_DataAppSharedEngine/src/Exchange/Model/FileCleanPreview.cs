@@ -167,8 +167,7 @@ namespace DataApp.Shared.Engine.Exchange.Model
         {
             // Shares the same source and target descriptor objects; only the preview itself is
             // new.
-            var newCPrev = new FileCleanPreview( this);
-            return newCPrev;
+            return new FileCleanPreview( this);
         }
 
         /// <summary>
@@ -180,18 +179,18 @@ namespace DataApp.Shared.Engine.Exchange.Model
         private long GetInt64HashCode(string strText)
         {
             // Empty or null text gives ID 0.
-            long objRet = 0;
+            long hash = 0;
             if (!string.IsNullOrEmpty(strText))
             {
-                var objHash = new FNV1a(64);
+                var hasher = new FNV1a(64);
                 // The input is hashed as UTF-16 bytes, so IDs change if the encoding here changes.
                 byte[] bData = Encoding.Unicode.GetBytes(strText);
                 // The first 8 bytes of the 64-bit hash are read as a signed value, so IDs can be
                 // negative.
-                objRet = BitConverter.ToInt64(objHash.ComputeHash(bData), 0);
+                hash = BitConverter.ToInt64(hasher.ComputeHash(bData), 0);
             }
 
-            return objRet;
+            return hash;
         }
     }
 }

@@ -93,9 +93,9 @@ public class SourceCSV : SourceBase
         {
             // Line-break style and the trailing line are known only after reading, so they are
             // recorded at close time.
-            _csvReader.EstimateLineBreaks(out Format iRecordSeperator, out Format iFieldSeperator);
-            _adaptor.Configuration.LineSeperator = iRecordSeperator;
-            _adaptor.Configuration.CellSeperator = iFieldSeperator;
+            _csvReader.EstimateLineBreaks(out Format recordSeparator, out Format fieldSeparator);
+            _adaptor.Configuration.LineSeperator = recordSeparator;
+            _adaptor.Configuration.CellSeperator = fieldSeparator;
             _adaptor.Configuration.AppendExtraLine = _csvReader.HadTrailingLine;
 
             _csvReader.Dispose();

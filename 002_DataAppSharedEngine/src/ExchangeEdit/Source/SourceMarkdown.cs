@@ -33,9 +33,9 @@ namespace DataApp.Shared.Engine.ExchangeEdit.Source
 
         public override ColumnCollection OpenSchema()
         {
-            var text_inEncoding = _adaptor.Configuration.CreateEncoding(false);
+            var docEncoding = _adaptor.Configuration.CreateEncoding(false);
 
-            _textReader = _adaptor.Container.CreateReader(text_inEncoding
+            _textReader = _adaptor.Container.CreateReader(docEncoding
                 , _adaptor.Configuration.AutoDetectFallbackEncoding
                 , this.ValueBag);
 

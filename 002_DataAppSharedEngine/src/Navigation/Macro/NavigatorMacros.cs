@@ -1,3 +1,5 @@
+using DataApp.Shared.Engine.Navigation.Interface;
+
 namespace DataApp.Shared.Engine.Navigation.Macro
 {
   /********************************************************************************************/
@@ -9,46 +11,46 @@ namespace DataApp.Shared.Engine.Navigation.Macro
     /// walk.
     /// </summary>
     public static bool ShowPath(
-      this DataApp.Shared.Engine.Navigation.Interface.INavigateNode navigateRoot,
+      this INavigateNode navigateRoot,
       string path)
     {
       if (string.IsNullOrEmpty(path))
         return false;
-      DataApp.Shared.Engine.Navigation.Interface.INavigateNode navigateNode = navigateRoot;
+      INavigateNode navigateNode = navigateRoot;
       // Empty segments are kept, so "a//b" gives three segments and a leading or trailing '/' adds
       // an empty one.
-      string[] strArray = path.Split(new char[1]
+      string[] segments = path.Split(new char[1]
       {
         '/'
       });
       int index = 0;
-      for (; navigateNode != null && index < strArray.Length; ++index)
-        navigateNode = ((DataApp.Shared.Engine.Navigation.Interface.INavigateNode) navigateNode)
-                      .Navigate(strArray[index], index == strArray.Length - 1);
-      return index == strArray.Length;
+      for (; navigateNode != null && index < segments.Length; ++index)
+        navigateNode = navigateNode
+                      .Navigate(segments[index], index == segments.Length - 1);
+      return index == segments.Length;
     }
 
     /// <summary>
     /// Same walk as ShowPath but uses Peek, so no node is changed.
     /// </summary>
     public static bool CanShowPath(
-      this DataApp.Shared.Engine.Navigation.Interface.INavigateNode navigateRoot,
+      this INavigateNode navigateRoot,
       string path)
     {
       if (string.IsNullOrEmpty(path))
         return false;
-      DataApp.Shared.Engine.Navigation.Interface.INavigateNode navigateNode = navigateRoot;
-      string[] strArray = path.Split(new char[1]
+      INavigateNode navigateNode = navigateRoot;
+      string[] segments = path.Split(new char[1]
       {
         '/'
       });
       int index = 0;
-      for (; navigateNode != null && index < strArray.Length; ++index)
-        navigateNode = ((DataApp.Shared.Engine.Navigation.Interface.INavigateNode) navigateNode)
-                      .Peek(strArray[index]);
+      for (; navigateNode != null && index < segments.Length; ++index)
+        navigateNode = navigateNode
+                      .Peek(segments[index]);
       // The lookup that failed is counted too, so a path whose last segment cannot be reached
       // still reports true, for example two of three segments.
-      return index >= strArray.Length;
+      return index >= segments.Length;
     }
   }
 

@@ -138,8 +138,7 @@ namespace DataApp.Shared.Engine.DataClean.Processors.Operation.Cell.Shared
                        if (!lastReplace)
                        {
                            lastReplace = true;
-                           string result = match.Result(_strReplaceWithLocal);
-                           return result;
+                           return match.Result(_strReplaceWithLocal);
                        }
                        else
                        {
