@@ -14,6 +14,7 @@ using DataApp.Shared.Engine.ExchangeEdit.Adapter;
 using DataApp.Shared.Engine.ExchangeEdit.Interface;
 using DataApp.Shared.Engine.ExchangeEdit.Shared;
 using DataApp.Shared.Engine.Helper;
+using DataApp.Shared.Engine.ExchangeEdit.Constant;
 
 // System.Text.Encoding <> WelmeLio.Core.Text.TextFile.TextFileEncoding.EncodingSupported
 
@@ -77,7 +78,7 @@ public class SourceCSV : SourceBase
         columnCollection = FetchHeader();
 
         // Stored for TargetCSV, which writes these lines again when KeepSkippedLines is set.
-        ValueBag["Lines-Skipped"] = _csvReader.SkippedLines;
+        ValueBag[ValueCode.LinesSkipped] = _csvReader.SkippedLines;
 
         return columnCollection;
     }

@@ -12,6 +12,7 @@ using DataApp.Shared.Engine.ExchangeEdit.Shared;
 // System.Text.Encoding <> WelmeLio.Core.Text.TextFile.TextFileEncoding.EncodingSupported
 using DataApp.Shared.Engine.ExchangeEdit.Adapter;
 using DataApp.Shared.Engine.Helper;
+using DataApp.Shared.Engine.ExchangeEdit.Constant;
 
 
 #nullable enable
@@ -70,7 +71,7 @@ public class SourceHTML : SourceBase
         _sourceSize = _textReader.Size ?? 0;
 
         // The detected document encoding is published in the value bag under this key.
-        ValueBag!["Text-Encoding"] = _textReader.EncodingDocument;
+        ValueBag![ValueCode.TextEncoding] = _textReader.EncodingDocument;
 
         return FetchHeader();
     }

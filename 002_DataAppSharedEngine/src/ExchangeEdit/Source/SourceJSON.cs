@@ -10,6 +10,7 @@ using WelmeLio.Core.TextTable.Storage.TextStoreEditable;
 using WelmeLio.Core.TextTable.TableReader.JSONTableReader;
 using System.Collections.Generic;
 using System.Text;
+using DataApp.Shared.Engine.ExchangeEdit.Constant;
 
 namespace DataApp.Shared.Engine.ExchangeEdit.Source
 {
@@ -79,7 +80,7 @@ namespace DataApp.Shared.Engine.ExchangeEdit.Source
             _sourceSize = _textReader.Size ?? 0;
 
             // Record the encoding in the value bag so it may be patched for any target use;
-            ValueBag["Text-Encoding"] = _textReader.EncodingDocument;
+            ValueBag[ValueCode.TextEncoding] = _textReader.EncodingDocument;
 
             // FetchRowText the schema and cache and return it;
             return FetchHeader();

@@ -6,6 +6,7 @@ using WelmeLio.Core.Text.Serialisation.Collections.ValueBag;
 using WelmeLio.Core.TextTable.Storage.TextStoreEditable;
 using WelmeLio.Core.TextTable.TableReader.MarkDownTableReader;
 using System.Collections.Generic;
+using DataApp.Shared.Engine.ExchangeEdit.Constant;
 
 namespace DataApp.Shared.Engine.ExchangeEdit.Source
 {
@@ -47,7 +48,7 @@ namespace DataApp.Shared.Engine.ExchangeEdit.Source
             _sourceSize = _textReader.Size ?? 0;
 
             // Set the document encoding in the bag
-            this.ValueBag["Text-Encoding"] = _textReader.EncodingDocument;
+            this.ValueBag[ValueCode.TextEncoding] = _textReader.EncodingDocument;
 
             // Return the header
             return FetchHeader();

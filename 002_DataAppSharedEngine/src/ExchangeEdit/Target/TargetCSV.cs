@@ -8,6 +8,7 @@ using DataApp.Shared.Engine.ExchangeEdit.Adapter;
 using DataApp.Shared.Engine.ExchangeEdit.Interface;
 using DataApp.Shared.Engine.ExchangeEdit.Shared;
 using DataApp.Shared.Engine.Helper;
+using DataApp.Shared.Engine.ExchangeEdit.Constant;
 
 // System.Text.Encoding <> WelmeLio.Core.Text.TextFile.TextFileEncoding.EncodingSupported
 
@@ -149,7 +150,7 @@ public class TargetCSV : TargetBase
         {
             // SourceCSV stores these lines under this key, so they only appear when the same value
             // bag carried a CSV source.
-            string[]? arSkippedLines = ValueBag.GetValue<string[]?>("Lines-Skipped", null);
+            string[]? arSkippedLines = ValueBag.GetValue<string[]?>(ValueCode.LinesSkipped, null);
             if (arSkippedLines != null)
             {
                 for (int intLine = 0; intLine < arSkippedLines.Length; intLine++)

@@ -10,6 +10,7 @@ namespace DataApp.Shared.Engine.Exchange.Source.SourceReader
     using System.IO.Compression;
     using Azure.Storage.Blobs;
     using Azure.Storage.Blobs.Specialized;
+    using DataApp.Shared.Engine.Exchange.Constant;
 
     /// <summary>
     /// Opens a blob as a binary stream on first access of Reader; the stream is owned here and
@@ -104,7 +105,7 @@ namespace DataApp.Shared.Engine.Exchange.Source.SourceReader
 
         private Stream Open()
         {
-            _valueBag["Source-Name"] = Path.GetFileNameWithoutExtension(_strFileName);
+            _valueBag[ValueCode.SourceName] = Path.GetFileNameWithoutExtension(_strFileName);
             _blobContainer = new BlobContainerClient(_connectionString, _containerName);
             _blobClient = _blobContainer.GetBlobClient(_strFileName);
 

@@ -6,6 +6,7 @@ namespace DataApp.Shared.Engine.Exchange.Source.SourceReader
     using WelmeLio.Core.WEB.Shared;
     using System;
     using System.IO;
+    using DataApp.Shared.Engine.Exchange.Constant;
 
     /// <summary>
     /// Opens a local file as a read-only binary stream on first access of Reader.
@@ -82,7 +83,7 @@ namespace DataApp.Shared.Engine.Exchange.Source.SourceReader
 
         private Stream Open()
         {
-            _valueBag["Source-Name"] = Path.GetFileNameWithoutExtension(_strFileName);
+            _valueBag[ValueCode.SourceName] = Path.GetFileNameWithoutExtension(_strFileName);
             // FileShare.Read lets other readers open the file while it is open here, but not
             // writers.
             return new FileStream(_strFileName, FileMode.Open, FileAccess.Read, FileShare.Read, BUFFER_SIZE);

@@ -10,6 +10,7 @@ namespace DataApp.Shared.Engine.Exchange.Source.SourceReader
     using System.Text;
     using Azure.Storage.Blobs;
     using Azure.Storage.Blobs.Specialized;
+    using DataApp.Shared.Engine.Exchange.Constant;
 
     /// <summary>
     /// Opens a blob as text, using the encoding required in the bag or detecting it from the
@@ -110,7 +111,7 @@ namespace DataApp.Shared.Engine.Exchange.Source.SourceReader
         private TextReader Open()
         {
             int nBOP = 0;
-            _valueBag["Source-Name"] = Path.GetFileNameWithoutExtension(_strFileName);
+            _valueBag[ValueCode.SourceName] = Path.GetFileNameWithoutExtension(_strFileName);
 
             _blobContainer = new BlobContainerClient(_connectionString, _containerName);
             _blobClient = _blobContainer.GetBlobClient(_strFileName);
@@ -120,7 +121,7 @@ namespace DataApp.Shared.Engine.Exchange.Source.SourceReader
             // Wrapped so the bytes read during detection can be handed back to the text reader.
             _streamRollback = new StreamRollback(_streamRead);
 
-            EncodingSupported? encoding = _valueBag.GetValue<EncodingSupported?>("Required-Encoding");
+            EncodingSupported? encoding = _valueBag.GetValue<EncodingSupported?>(ValueCode.RequiredEncoding);
 
             if (!encoding.HasValue)
             {

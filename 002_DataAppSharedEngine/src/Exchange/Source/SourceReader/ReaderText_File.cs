@@ -7,6 +7,7 @@ namespace DataApp.Shared.Engine.Exchange.Source.SourceReader
     using System;
     using System.IO;
     using System.Text;
+    using DataApp.Shared.Engine.Exchange.Constant;
 
     /// <summary>
     /// Opens a local file as text, using the encoding required in the bag or detecting it from the
@@ -104,9 +105,9 @@ namespace DataApp.Shared.Engine.Exchange.Source.SourceReader
         {
             // Read before the file opens; a missing value means the encoding is detected from the
             // bytes.
-            EncodingSupported? eEncoding = _valueBag.GetValue<EncodingSupported?>("Required-Encoding");
+            EncodingSupported? eEncoding = _valueBag.GetValue<EncodingSupported?>(ValueCode.RequiredEncoding);
             int nBOP = 0;
-            _valueBag["Source-Name"] = Path.GetFileNameWithoutExtension(_strFileName);
+            _valueBag[ValueCode.SourceName] = Path.GetFileNameWithoutExtension(_strFileName);
             _streamRead = new FileStream(_strFileName, FileMode.Open, FileAccess.Read, FileShare.Read, BUFFER_SIZE);
             // Wrapped so the bytes read during detection can be handed back to the text reader.
             _streamRollback = new StreamRollback(_streamRead);

@@ -16,6 +16,7 @@ using WelmeLio.Core.Architecture.ZoneManager;
 using WelmeLio.Core.WEB.Interface;
 using WelmeLio.Core.Text.TextFile;
 using WelmeLio.Core.WEB.Helper;
+using DataApp.Shared.Engine.Exchange.Constant;
 
 namespace DataApp.Shared.Engine.Exchange.Source.SourceReader {
     /// <summary>
@@ -109,7 +110,7 @@ namespace DataApp.Shared.Engine.Exchange.Source.SourceReader {
 
             // Exposes the last URL segment without its extension to later stages through the
             // shared value bag.
-            _valueBag["Source-Name"] = Path.GetFileNameWithoutExtension(_strFileName);
+            _valueBag[ValueCode.SourceName] = Path.GetFileNameWithoutExtension(_strFileName);
 
             _webRequest  = WebRequestFactory.CreateRequest(
                 _urlSource,
@@ -128,9 +129,9 @@ namespace DataApp.Shared.Engine.Exchange.Source.SourceReader {
                 _encodingDocument = HTMLFileHelper.DetectEncoding(_streamRollback, Encoding.UTF8);
             }
             else {
-                // A "Required-Encoding" entry in the value bag overrides detection for non-HTML
+                // A ValueCode.RequiredEncoding entry in the value bag overrides detection for non-HTML
                 // content.
-                TextFileEncoding.EncodingSupported? encodingHint = _valueBag.GetValue<TextFileEncoding.EncodingSupported?>("Required-Encoding", null);
+                TextFileEncoding.EncodingSupported? encodingHint = _valueBag.GetValue<TextFileEncoding.EncodingSupported?>(ValueCode.RequiredEncoding, null);
                 if (!encodingHint.HasValue) {
                     // Only this branch sets intPreambleCount, so a byte order mark is skipped only
                     // when the encoding was detected, not when it was required.

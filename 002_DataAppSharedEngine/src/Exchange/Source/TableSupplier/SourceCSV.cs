@@ -9,6 +9,7 @@ using WelmeLio.Core.TextTable.TableReader.TabularParser;
 using WelmeLio.Core.TextTable.TableReader.TabularParser.Helper;
 using DataApp.Shared.Engine.Exchange.Source.Interface;
 using WelmeLio.Core.TextTable.TableReader.TabularParser.Interface;
+using DataApp.Shared.Engine.Exchange.Constant;
 
 namespace DataApp.Shared.Engine.Exchange.Source.TableSupplier
 {
@@ -43,8 +44,8 @@ namespace DataApp.Shared.Engine.Exchange.Source.TableSupplier
             }
             
             // These values are set before CreateReaderText, which receives the ValueBag.
-            ValueBag["Include-Header"] = _sourceDescriptor.Instance.HasHeader;
-            ValueBag["Required-Encoding"] = _sourceDescriptor.Instance.Encoding;
+            ValueBag[ValueCode.IncludeHeader] = _sourceDescriptor.Instance.HasHeader;
+            ValueBag[ValueCode.RequiredEncoding] = _sourceDescriptor.Instance.Encoding;
                             
             _dataReader = containerDescriptor.CreateReaderText(_sourceDescriptor, ValueBag);
             
@@ -52,8 +53,8 @@ namespace DataApp.Shared.Engine.Exchange.Source.TableSupplier
 
             // Read after the reader is created, to record the encoding actually detected in the
             // document.
-            ValueBag["Text-Encoding"] = _dataReader.EncodingDocument;
-            ValueBag["Lines-Skipped"] = _csvReader.SkippedLines;
+            ValueBag[ValueCode.TextEncoding] = _dataReader.EncodingDocument;
+            ValueBag[ValueCode.LinesSkipped] = _csvReader.SkippedLines;
 
             return FetchHeader();
         }

@@ -7,6 +7,7 @@ using WelmeLio.Core.TextTable.TableReader.TabularParser;
 using WelmeLio.Core.TextTable.TableReader.TabularParser.Helper;
 using WelmeLio.Core.TextTable.TableReader.TabularParser.Interface;
 using System.IO;
+using DataApp.Shared.Engine.Exchange.Constant;
 
 namespace DataApp.Shared.Engine.Exchange.Source.TableSupplier
 {
@@ -34,7 +35,7 @@ namespace DataApp.Shared.Engine.Exchange.Source.TableSupplier
             // is involved.
             ICellParser parser = CellParserFactory.FromTokenSet(_sourceDescriptor.Instance.Tokens);
 
-            ValueBag["Include-Header"] = _sourceDescriptor.Instance.HasHeader;
+            ValueBag[ValueCode.IncludeHeader] = _sourceDescriptor.Instance.HasHeader;
                                 
             // Reads the whole descriptor text from memory, so no encoding is detected or recorded.
             _textReader = new System.IO.StringReader(_sourceDescriptor.SourceText);

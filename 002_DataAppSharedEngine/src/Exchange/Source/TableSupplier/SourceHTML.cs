@@ -10,6 +10,7 @@ using WelmeLio.Core.TextTable.TableReader.HTMLTableReader;
 using WelmeLio.Core.WEB.Markup.HTML.Common;
 using WelmeLio.Core.WEB.Markup.HTML.Constant;
 using DataApp.Shared.Engine.Exchange.Source.Interface;
+using DataApp.Shared.Engine.Exchange.Constant;
 
 namespace DataApp.Shared.Engine.Exchange.Source.TableSupplier
 {
@@ -41,15 +42,15 @@ namespace DataApp.Shared.Engine.Exchange.Source.TableSupplier
                 AttributeValue = _sourceDescriptor.Instance.AttributeValue
             };
 
-            ValueBag["Include-Header"] = _sourceDescriptor.Instance.HasHeader;
-            ValueBag["Required-Encoding"] = _sourceDescriptor.Instance.Encoding;
+            ValueBag[ValueCode.IncludeHeader] = _sourceDescriptor.Instance.HasHeader;
+            ValueBag[ValueCode.RequiredEncoding] = _sourceDescriptor.Instance.Encoding;
             
             _dataReader = containerDescriptor.CreateReaderText(_sourceDescriptor, ValueBag);
             
             // Reads the stream positioned by _dataReader. Disposing _dataReader first would break
             // row reads.
             _htmlReader = new (_dataReader.Reader, target, _sourceDescriptor.Instance.HasHeader);
-            ValueBag["Text-Encoding"] = _dataReader.EncodingDocument;
+            ValueBag[ValueCode.TextEncoding] = _dataReader.EncodingDocument;
 
             return FetchHeader();
         }

@@ -9,6 +9,7 @@ using WelmeLio.Core.TextTable.Storage.Shared.Storage;
 using WelmeLio.Core.TextTable.TableReader.JSONTableReader;
 using DataApp.Shared.Engine.Exchange.Source.Interface;
 using DataApp.Shared.Engine.Exchange.Model;
+using DataApp.Shared.Engine.Exchange.Constant;
 
 namespace DataApp.Shared.Engine.Exchange.Source.TableSupplier
 {
@@ -45,13 +46,13 @@ namespace DataApp.Shared.Engine.Exchange.Source.TableSupplier
                 return null;
             }
             
-            ValueBag["Required-Encoding"] = _sourceDescriptor.Instance.Encoding;
+            ValueBag[ValueCode.RequiredEncoding] = _sourceDescriptor.Instance.Encoding;
                             
             _dataReader = containerDescriptor.CreateReaderText(_sourceDescriptor, ValueBag);
             
             _jsonReader = new JSONDataReader(_dataReader.Reader, _sourceDescriptor.Instance.ContainerPath, _sourceDescriptor.Instance.ElementName);
 
-            ValueBag["Text-Encoding"] = _dataReader.EncodingDocument;
+            ValueBag[ValueCode.TextEncoding] = _dataReader.EncodingDocument;
 
             return FetchHeader();
         }

@@ -10,6 +10,7 @@ using DataApp.Shared.Engine.Exchange.Stage;
 using WelmeLio.Core.Architecture.Logging.Interface;
 using WelmeLio.Core.Data.Schema.Model;
 using WelmeLio.Core.Data.Schema.Shared;
+using DataApp.Shared.Engine.Exchange.Constant;
 
 namespace DataApp.Shared.Engine.Exchange.Source.TableSupplier
 {
@@ -38,7 +39,7 @@ namespace DataApp.Shared.Engine.Exchange.Source.TableSupplier
             _command = new SqlCommand(SelectSql(_sourceDescriptor.Location, _sourceDescriptor.Name), _connection);
             _reader = _command.ExecuteReader(CommandBehavior.SequentialAccess);
 
-            ValueBag["Source-Name"] = _sourceDescriptor.Name;
+            ValueBag[ValueCode.SourceName] = _sourceDescriptor.Name;
 
             var columns = new StageColumnCollection();
             for (int index = 0; index < _reader.FieldCount; index++)

@@ -9,6 +9,7 @@ namespace DataApp.Shared.Engine.Exchange.Source.TableSupplier
     using WelmeLio.Core.TextTable.TableReader.TabularParser.Helper;
     using System.Text;
     using DataColumn = WelmeLio.Core.TextTable.Storage.Shared.Storage.DataColumn;
+    using DataApp.Shared.Engine.Exchange.Constant;
 
     /// <summary>
     /// Reads delimited text from a stream container, splitting cells with a parser built from the
@@ -38,15 +39,15 @@ namespace DataApp.Shared.Engine.Exchange.Source.TableSupplier
 
             // These keys must be set before CreateReaderText, which reads the required encoding
             // from the bag when it opens the stream.
-            ValueBag["Include-Header"] = _sourceDescriptor.Instance.HasHeader;
-            ValueBag["Required-Encoding"] = _sourceDescriptor.Instance.Encoding;
+            ValueBag[ValueCode.IncludeHeader] = _sourceDescriptor.Instance.HasHeader;
+            ValueBag[ValueCode.RequiredEncoding] = _sourceDescriptor.Instance.Encoding;
             _dataReader = streamSource.CreateReaderText(_sourceDescriptor, ValueBag);
 
             _csvReader = new TextDataReader(_dataReader.Reader, cellParser, _sourceDescriptor.Instance.HasHeader);
 
             // Read after the reader is built, since a detected encoding is only known once the
             // text reader has opened.
-            ValueBag["Text-Encoding"] = _dataReader.EncodingDocument;
+            ValueBag[ValueCode.TextEncoding] = _dataReader.EncodingDocument;
             return FetchHeader();
         }
         public override bool FetchRow(Model.SourceData rowData)

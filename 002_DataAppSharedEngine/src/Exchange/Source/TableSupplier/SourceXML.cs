@@ -11,6 +11,7 @@ namespace DataApp.Shared.Engine.Exchange.Source.TableSupplier
     using System.Collections.Generic;
     using System.Text;
     using DataColumn = WelmeLio.Core.TextTable.Storage.Shared.Storage.DataColumn;
+    using DataApp.Shared.Engine.Exchange.Constant;
 
     /// <summary>
     /// Reads records from XML under a container path and element name, flattening each record's
@@ -43,12 +44,12 @@ namespace DataApp.Shared.Engine.Exchange.Source.TableSupplier
                 return null;
             }
 
-            ValueBag["Required-Encoding"] = _sourceDescriptor.Instance.Encoding;
+            ValueBag[ValueCode.RequiredEncoding] = _sourceDescriptor.Instance.Encoding;
             _dataReader = streamSource.CreateReaderText(_sourceDescriptor, ValueBag);
 
             _xmlReader = new XMLDataReader(_dataReader.Reader, _sourceDescriptor.Instance.ContainerPath, _sourceDescriptor.Instance.ElementName);
 
-            ValueBag["Text-Encoding"] = _dataReader.EncodingDocument;
+            ValueBag[ValueCode.TextEncoding] = _dataReader.EncodingDocument;
             return FetchHeader();
         }
         public override bool FetchRow(Model.SourceData rowData)

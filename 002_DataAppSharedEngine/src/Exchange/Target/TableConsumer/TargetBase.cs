@@ -4,6 +4,7 @@ using WelmeLio.Core.TextTable.Storage.Shared.Storage;
 using DataApp.Shared.Engine.AsyncOperations.JobExecution.Interface;
 using DataApp.Shared.Engine.Exchange.Stage;
 using WelmeLio.Core.Text.Serialisation.Collections.ValueBag;
+using DataApp.Shared.Engine.Exchange.Constant;
 
 namespace DataApp.Shared.Engine.Exchange.Target.TableConsumer
 {
@@ -25,9 +26,9 @@ namespace DataApp.Shared.Engine.Exchange.Target.TableConsumer
       _valueBag = valueBag;
       _logTarget = logTarget;
 
-      // Read once at construction, so a later change to "Preview-Mode" in the bag has no effect on
+      // Read once at construction, so a later change to ValueCode.PreviewMode in the bag has no effect on
       // this target.
-      _previewMode = ValueBag.GetValue("Preview-Mode", false);
+      _previewMode = ValueBag.GetValue(ValueCode.PreviewMode, false);
     }
 
     public string GroupName => _groupName;
@@ -50,15 +51,15 @@ namespace DataApp.Shared.Engine.Exchange.Target.TableConsumer
 
     protected void SetPreviewOutput(ISinkText sinkText)
     {
-      // Only buffered sinks have text to hand back; any other sink leaves "Preview-Result"
+      // Only buffered sinks have text to hand back; any other sink leaves ValueCode.PreviewResult
       // unchanged.
       if (sinkText is Sink.SinkText_Buffer sinkBuffer)
-        ValueBag["Preview-Result"] = sinkBuffer.Result;
+        ValueBag[ValueCode.PreviewResult] = sinkBuffer.Result;
     }
 
     protected void SetPreviewOutput(string outputText)
     {
-      ValueBag["Preview-Result"] = outputText;
+      ValueBag[ValueCode.PreviewResult] = outputText;
     }
   }
 }

@@ -9,6 +9,7 @@ using DataApp.Shared.Engine.Exchange.Target.Descriptor;
 using WelmeLio.Core.Architecture.Logging.Extentions;
 using WelmeLio.Core.TextTable.TabularFormat;
 using DataApp.Shared.Engine.Exchange.Target.Helper;
+using DataApp.Shared.Engine.Exchange.Constant;
 
 namespace DataApp.Shared.Engine.Exchange.Target.TableConsumer
 {
@@ -66,7 +67,7 @@ namespace DataApp.Shared.Engine.Exchange.Target.TableConsumer
         public override void Open(ITaskMonitor monitor, WelmeLio.Core.TextTable.Storage.Shared.Storage.DataColumnCollection<WelmeLio.Core.TextTable.Storage.Shared.Storage.DataColumn> sourceSchema)
         {
             // The caller may ask for the column header line to be left out.
-            var bAppendOutput = ValueBag.GetValue("Include-Header", true);
+            var bAppendOutput = ValueBag.GetValue(ValueCode.IncludeHeader, true);
 
             LogTarget.WriteInformation("Processing '" + _targetDescriptor.Location + "'", GetType().Name, _targetDescriptor.Name);
 
@@ -186,7 +187,7 @@ namespace DataApp.Shared.Engine.Exchange.Target.TableConsumer
             {
                 // When we used the Flat-File Loader we hold on to the 'skipped lines', so if
                 // they are available, output them here.
-	            if (ValueBag.GetValue<string[]>("Lines-Skipped", null) is { } arrSkippedLines)
+	            if (ValueBag.GetValue<string[]>(ValueCode.LinesSkipped, null) is { } arrSkippedLines)
 	            {
 		            for (var cntr = 0; cntr < arrSkippedLines.Length; cntr++)
 		            {
@@ -227,7 +228,7 @@ namespace DataApp.Shared.Engine.Exchange.Target.TableConsumer
 	        if (_textStorage == null)
 	        {
 		        // Helper, if the caller has defined the string-encoding to use, we honour that request.
-		        var encoding = ValueBag.GetValue("Text-Encoding", (Encoding)null);
+		        var encoding = ValueBag.GetValue(ValueCode.TextEncoding, (Encoding)null);
 
 				// This is the mechanism that allows the caller, if they wish, to ignore the specified encoding == to force the specific encoding to be used for all text output.
 		        var textEncoding = _targetDescriptor.Profile.CreateEncoding(encoding);

@@ -12,6 +12,7 @@ using WelmeLio.Core.Architecture.Logging.Extentions;
 using DataApp.Shared.Engine.Exchange.Target.Helper;
 using WelmeLio.Core.Text.TokenParser.Specialised;
 using WelmeLio.Core.TextTable.Storage.Shared.Interface;
+using DataApp.Shared.Engine.Exchange.Constant;
 
 namespace DataApp.Shared.Engine.Exchange.Target.TableConsumer
 {
@@ -57,7 +58,7 @@ namespace DataApp.Shared.Engine.Exchange.Target.TableConsumer
 		public override void Open(ITaskMonitor monitor, WelmeLio.Core.TextTable.Storage.Shared.Storage.DataColumnCollection<WelmeLio.Core.TextTable.Storage.Shared.Storage.DataColumn> sourceSchema)
         {
             // The caller may ask for the column header row to be left out.
-            var bAppendOutput = ValueBag.GetValue("Include-Header", true);
+            var bAppendOutput = ValueBag.GetValue(ValueCode.IncludeHeader, true);
 
             LogTarget.WriteInformation("Processing '" + _targetDescriptor.Location + "'", GetType().Name, _targetDescriptor.Name);
 
@@ -232,7 +233,7 @@ namespace DataApp.Shared.Engine.Exchange.Target.TableConsumer
 	        if (_textStorage == null)
 	        {
 		        // Helper, if the caller has defined the string-encoding to use, we honour that request.
-		        var encoding = ValueBag.GetValue("Text-Encoding", (Encoding)null);
+		        var encoding = ValueBag.GetValue(ValueCode.TextEncoding, (Encoding)null);
 
 				// This is the mechanism that allows the caller, if they wish, to ignore the specified encoding == to force the specific encoding to be used for all text output.
 		        var textEncoding = _targetDescriptor.Profile.CreateEncoding(encoding);

@@ -13,6 +13,7 @@ using WelmeLio.Core.Text.Serialisation.JSON.Helper;
 using DataApp.Shared.Engine.Exchange.Target.Helper;
 using WelmeLio.Core.TextTable.Storage.Shared.Helper;
 using WelmeLio.Core.TextTable.Storage.Shared.Interface;
+using DataApp.Shared.Engine.Exchange.Constant;
 
 namespace DataApp.Shared.Engine.Exchange.Target.TableConsumer
 {
@@ -205,7 +206,7 @@ namespace DataApp.Shared.Engine.Exchange.Target.TableConsumer
 	        if (_textStorage == null)
 	        {
 		        // Helper, if the caller has defined the string-encoding to use, we honour that request.
-		        var encoding = ValueBag.GetValue("Text-Encoding", (Encoding)null);
+		        var encoding = ValueBag.GetValue(ValueCode.TextEncoding, (Encoding)null);
 
 				// This is the mechanism that allows the caller, if they wish, to ignore the specified encoding == to force the specific encoding to be used for all text output.
 		        var textEncoding = _targetDescriptor.Profile.CreateEncoding(encoding);

@@ -3,6 +3,7 @@ using WelmeLio.Core.Text.Serialisation.Collections.ValueBag;
 using WelmeLio.Core.Architecture.Logging.Interface;
 using DataApp.Shared.Engine.Exchange.Target.Interface;
 using DataApp.Shared.Engine.Exchange.Target.Helper;
+using DataApp.Shared.Engine.Exchange.Constant;
 
 namespace DataApp.Shared.Engine.Exchange.Target.TableConsumer
 {
@@ -36,7 +37,7 @@ namespace DataApp.Shared.Engine.Exchange.Target.TableConsumer
         {
             if (_textStorage == null)
             {
-                var encoding = ValueBag.GetValue("Text-Encoding", (Encoding)null);
+                var encoding = ValueBag.GetValue(ValueCode.TextEncoding, (Encoding)null);
                 var textEncoding = Profile.CreateEncoding(encoding);
                 var strFileName = TargetNameHelper.FileNameWithGroup(_targetDescriptor.Location, GroupName);
 

@@ -6,6 +6,7 @@ using WelmeLio.Core.TextTable.Storage.Shared.Storage;
 using DataApp.Shared.Engine.Exchange.Stage;
 using DataApp.Shared.Engine.Exchange.Target.Descriptor;
 using WelmeLio.Core.Architecture.Logging.Extentions;
+using DataApp.Shared.Engine.Exchange.Constant;
 
 namespace DataApp.Shared.Engine.Exchange.Target.TableConsumer
 {
@@ -36,7 +37,7 @@ namespace DataApp.Shared.Engine.Exchange.Target.TableConsumer
 
         public override void Open(ITaskMonitor monitor, DataColumnCollection<DataColumn> sourceSchema)
         {
-            var bAppendOutput = ValueBag.GetValue("Include-Header", true);
+            var bAppendOutput = ValueBag.GetValue(ValueCode.IncludeHeader, true);
 
             LogTarget.WriteInformation("Processing '" + _targetDescriptor.Location + "'", GetType().Name, _targetDescriptor.Name);
 
