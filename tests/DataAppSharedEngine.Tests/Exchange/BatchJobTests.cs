@@ -24,6 +24,8 @@ using DataApp.Shared.Engine.Exchange.Target.Instance.Container;
 using DataApp.Shared.Engine.Exchange.Target.Instance.Target;
 using DataApp.Shared.Engine.Exchange.Target.Interface;
 using WelmeLio.Core.Architecture.AsyncWorker;
+using WelmeLio.Core.Architecture.Logging.Interface;
+using WelmeLio.Core.Text.Serialisation.Collections.ValueBag;
 using WelmeLio.Core.TextTable.Shared;
 using Xunit;
 
@@ -138,6 +140,13 @@ namespace DataAppSharedEngine.Tests.Exchange
             Assert.Equal("N\r\nA\r\nB", File.ReadAllText(PathOf("out-0001.csv")).TrimStart('\uFEFF'));
             Assert.Equal("N\r\nC", File.ReadAllText(PathOf("out-0002.csv")).TrimStart('\uFEFF'));
             Assert.False(File.Exists(PathOf("out.csv")));
+
+            // A group name of null stands for the ungrouped output, the file without a suffix.
+            var filled = new RuleSelectionRow_Empty { ColumnSelectorID = rules.ColumnSelectors[0].ID, SetGroupName = true, GroupFilledName = null };
+            rules.RowSelectors.Add(filled);
+            var ungrouped = Run(rules, CsvFile("in.csv", "N\na\nb\n"), CsvTarget("out.csv", new CSVTargetInstanceDescriptor { SplitFile = true, SplitRowSelectorID = filled.ID }));
+            Assert.True(ungrouped.IsSucessful(), ungrouped.Message);
+            Assert.Equal("N\r\nA\r\nB", File.ReadAllText(PathOf("out.csv")).TrimStart('\uFEFF'));
         }
 
         [Fact]
@@ -210,6 +219,79 @@ namespace DataAppSharedEngine.Tests.Exchange
                 Assert.Equal(ActionState.Status.Complete, tracker.Status);
                 Assert.IsType<ResultDataClean>(tracker.Result);
             }
+        }
+
+        /// <summary>A table source whose second fetch waits for the test, and which fails a fetch once it is closed, as a closed reader does.</summary>
+        private sealed class PausingSource : ISourceDescriptor, ISource
+        {
+            private readonly ISourceDescriptor _inner;
+            private ISource _source;
+            private int _fetches;
+            private volatile bool _closed;
+
+            public PausingSource(ISourceDescriptor inner) => _inner = inner;
+
+            public System.Threading.ManualResetEventSlim Fetching { get; } = new();
+            public System.Threading.ManualResetEventSlim Resume { get; } = new();
+            public ISourceContainerDescriptor Container => _inner.Container;
+            public ISourceInstanceDescriptor Instance => _inner.Instance;
+            public string Location => _inner.Location;
+            public string Name => _inner.Name;
+            public string FullLocation => _inner.FullLocation;
+            public NameValueBagObject ValueBag => _source.ValueBag;
+
+            public ISource CreateSource(ILogTarget logTarget)
+            {
+                _source = _inner.CreateSource(logTarget);
+                return this;
+            }
+
+            public StageColumnCollection OpenSchema() => _source.OpenSchema();
+
+            public bool FetchRow(SourceData rowData)
+            {
+                if (++_fetches == 2)
+                {
+                    Fetching.Set();
+                    Resume.Wait();
+                }
+                if (_closed)
+                    throw new ObjectDisposedException(Name);
+                return _source.FetchRow(rowData);
+            }
+
+            public void Close()
+            {
+                _closed = true;
+                _source.Close();
+            }
+
+            public void Dispose() { }
+        }
+
+        [Fact]
+        public void StopDuringARowFetchAbandonsWithoutAnError()
+        {
+            var table = new StageTable();
+            var column = table.Columns.Add("Word");
+            for (int n = 0; n < 3; n++)
+            {
+                var row = table.CreateRow();
+                row[column] = "word";
+                table.Rows.Add(row);
+            }
+            var source = new PausingSource(new BufferSourceDescriptor(new BufferTableSourceContainer { BufferTable = table }, new BufferSourceInstance()));
+            var manager = new JobExecuteManager(true);
+            manager.StartProcessing(new[] { TidyRules() });
+            var tracker = manager.QueueCleanTask(source, CsvTarget("out.csv"));
+            Assert.True(source.Fetching.Wait(20000));
+            manager.StopProcessing();
+            source.Resume.Set();
+            for (int wait = 0; manager.IsActive() && wait < 500; wait++)
+                System.Threading.Thread.Sleep(10);
+
+            Assert.Equal(ActionState.Status.Abandoned, tracker.Status);
+            Assert.IsType<ResultDataClean>(tracker.Result);
         }
 
         [Fact]

@@ -110,13 +110,12 @@ namespace DataApp.Shared.Engine.AsyncOperations.JobExecution.Tasks
     }
 
     /// <summary>
-    /// Cancel moves the tracker to Abandoned, which ends the fetch loop. The source is then closed
-    /// and cleared, so the finally block in Execute finds nothing left to close.
+    /// Cancel moves the tracker to Abandoned, which ends the fetch loop. The source is left to the
+    /// finally block in Execute, so it is not closed under a running fetch.
     /// </summary>
     void ITask.Abandon()
     {
       _tracker.Cancel();
-      CloseSource();
     }
 
     //-----------------------------------------------------------------------------------------------------------------
@@ -142,8 +141,8 @@ namespace DataApp.Shared.Engine.AsyncOperations.JobExecution.Tasks
 
     private void CloseSource()
     {
-      // Close may be reached from both Abandon and Execute, at the same time: the source is taken
-      // and cleared in one step, so only one of them closes it.
+      // Reached from the finally block in Execute: the source is taken and cleared in one step,
+      // so it is closed once.
       System.Threading.Interlocked.Exchange(ref _source, null)?.Close();
     }
 
