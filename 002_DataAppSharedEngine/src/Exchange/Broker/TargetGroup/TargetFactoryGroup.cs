@@ -42,15 +42,16 @@ namespace DataApp.Shared.Engine.Exchange.Broker.TargetGroup {
 			bool bMoveNode = true;
 
 			// The dictionary holds every target ever opened; the linked list holds only the open
-			// ones, with the most recently used first.
-			if (!_dictOutputs.TryGetValue(groupName, out node)) {
+			// ones, with the most recently used first. The ungrouped output (null) is kept under
+			// the empty name, which names the same file or table.
+			if (!_dictOutputs.TryGetValue(groupName ?? string.Empty, out node)) {
 				ITarget newTarget = _targetDescriptor.CreateTarget(groupName, _valueBag, _logTarget);
 				newTarget.Open(monitor, destSchema);
 
 				node = new LinkedListNode<ITarget>(newTarget);
 
 				// new target
-				_dictOutputs[newTarget.GroupName] = node;
+				_dictOutputs[newTarget.GroupName ?? string.Empty] = node;
 
 				_linkedListUsed.AddFirst(node);
 			} else {
