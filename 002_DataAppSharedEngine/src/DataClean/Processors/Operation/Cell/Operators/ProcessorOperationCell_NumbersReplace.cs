@@ -216,8 +216,8 @@ namespace DataApp.Shared.Engine.DataClean.Processors.Operation.Cell.Operators {
 				}
 
 				if (bMatch) {
-					//Either replace or add the value to the match
-					if (_decReplace.HasValue) {
+					//Either replace or add the value to the match; Keep_Match needs no number
+					if (_decReplace.HasValue || _roAction == RuleOperationCell_NumbersReplace.ReplaceOperation.Keep_Match) {
 						switch (_roAction) {
 							case RuleOperationCell_NumbersReplace.ReplaceOperation.Replace:
 								outNumber = _decReplace.Value;
@@ -251,7 +251,6 @@ namespace DataApp.Shared.Engine.DataClean.Processors.Operation.Cell.Operators {
 						continue;
 					} else {
 						switch (_roAction) {
-							case RuleOperationCell_NumbersReplace.ReplaceOperation.Keep_Match:
 							case RuleOperationCell_NumbersReplace.ReplaceOperation.Add:
 							case RuleOperationCell_NumbersReplace.ReplaceOperation.Subtract:
 							case RuleOperationCell_NumbersReplace.ReplaceOperation.Multiply:
