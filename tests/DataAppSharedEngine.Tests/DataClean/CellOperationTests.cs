@@ -103,6 +103,9 @@ public class CellOperationTests
     {
         var rule = new RuleOperationCell_LookupReplace { WholeWord = true, LookupItems = { new("St", "Street"), new("Rd", "Road") } };
         Assert.Equal("1 Stone Street, 2 Road", Clean(rule, "1 Stone St, 2 Rd"));
+
+        rule = new RuleOperationCell_LookupReplace { IgnoreAccents = true, LookupItems = { new("cafe", "tea") } };
+        Assert.Equal("tea bar", Clean(rule, "café bar"));
     }
 
     [Fact]
@@ -132,6 +135,9 @@ public class CellOperationTests
     {
         var rule = new RuleOperationCell_NumbersReplace { Action = RuleOperationCell_NumbersReplace.ReplaceOperation.Add, NumberReplace = 10 };
         Assert.Equal("15 apples, 30 pears", Clean(rule, "5 apples, 20 pears"));
+
+        rule = new RuleOperationCell_NumbersReplace { Action = RuleOperationCell_NumbersReplace.ReplaceOperation.Keep_Match, NumberReplace = null, Digits = 0 };
+        Assert.Equal("5 apples, 20 pears", Clean(rule, "5 apples, 20 pears"));
     }
 
     [Fact]
@@ -224,6 +230,9 @@ public class CellOperationTests
     {
         var rule = new RuleOperationCell_TextReplace { SearchFor = "cat", ReplaceWith = "dog$1", WholeWord = true };
         Assert.Equal("dog$1 catalog dog$1", Clean(rule, "Cat catalog cat"));
+
+        rule = new RuleOperationCell_TextReplace { SearchFor = "cafe", ReplaceWith = "tea", WholeWord = true, IgnoreAccents = true };
+        Assert.Equal("tea bar", Clean(rule, "Café bar"));
     }
 
     [Fact]

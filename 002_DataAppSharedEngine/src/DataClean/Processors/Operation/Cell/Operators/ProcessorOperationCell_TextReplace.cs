@@ -129,6 +129,13 @@ namespace DataApp.Shared.Engine.DataClean.Processors.Operation.Cell.Operators
 
             if (_reMatch != null)
             {
+                // With accents ignored the cell loses its accents here too, as in IsMatch, so the
+                // pattern replaces what it matched there.
+                if (_bIgnoreAccents)
+                {
+                    strSource = DiacriticsHelper.RemoveDiacritics(strSource);
+                }
+
                 bool lastReplace = false;
                 int lastEnd = -1;
                 // An empty match right after a replaced match is dropped, so a pattern such as

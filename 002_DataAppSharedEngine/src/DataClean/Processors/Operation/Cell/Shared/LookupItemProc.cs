@@ -124,6 +124,12 @@ namespace DataApp.Shared.Engine.DataClean.Processors.Operation.Cell.Shared
                 }
                 if (_reMatch != null)
                 {
+                    // As in IsMatch, the cell loses its accents when they are ignored, so the
+                    // pattern replaces what it matched there.
+                    if (processorContext.IgnoreAccents)
+                    {
+                        strSource = DiacriticsHelper.RemoveDiacritics(strSource);
+                    }
                     lastReplace = false;
                     return _reMatch.Replace(strSource, (Match match) =>
                    {
