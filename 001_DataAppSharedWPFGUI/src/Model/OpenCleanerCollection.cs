@@ -313,12 +313,12 @@ namespace DataApp.Shared.WPFGUI.Model
 		private void _RemoveAt(int intIndex)
 		{
 			IOpenCleaner fileHandle = _lstItems[intIndex];
-			// The event is raised while the item is still in the list, so the reported index is
-			// still valid for listeners.
-			OnCollectionChanged(NotifyCollectionChangedAction.Remove, fileHandle, intIndex);
 
 			// Remove the item first as the handler will try to save data and possibly close the document
 			_lstItems.RemoveAt(intIndex);
+
+			// Listeners see the list without the item; the index is where it stood.
+			OnCollectionChanged(NotifyCollectionChangedAction.Remove, fileHandle, intIndex);
 
 			// Disposed only after removal, so nothing can reach a disposed entry through this
 			// collection.

@@ -49,7 +49,7 @@ namespace DataApp.Shared.WPFGUI.EditorCleaner.Operation.Cell
         /// </summary>
         CleanRule_Base IRuleEditor.Rule
         {
-            // The rule comes from that column-add model.
+            // The rule comes from that lookup-fill model.
             get { return ViewModel.Rule; }
         }
         #endregion

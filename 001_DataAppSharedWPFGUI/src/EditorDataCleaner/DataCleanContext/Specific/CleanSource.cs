@@ -168,7 +168,7 @@ namespace DataApp.Shared.WPFGUI.EditorDataCleaner.DataCleanContext.Specific
                             _rowEnd++;
 
                             sourceRow = _viewSource.Source.CreateRow();
-                            _viewSource.Source.Rows.Insert(_rowNumber, sourceRow);
+                            _viewSource.Rows.Insert(_rowNumber, sourceRow);
                         }
 
                         UpdateTargetRow(columns, targetTable.Rows[n], sourceRow);
